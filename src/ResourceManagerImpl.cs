@@ -1,0 +1,45 @@
+using UnityEngine;
+
+using DllEnvAgent_com;   
+
+public class ResourceManagerImpl : ResourceManagerBase
+{
+    private GameObject  m_pullarPrefab = null;
+
+    public ResourceManagerImpl() {
+
+    }
+
+    public GameObject   GetPullarByCelScoreFromFile() {
+        string path = getPullarResPath();
+        if(Com.USE_PACK) {
+            // Packed mode loads the bundle synchronously on every call. In raw mode nothing is
+            // loaded and the field is returned as it stands.
+            m_pullarPrefab = (GameObject)AssetBundle.CreateFromFile(path).mainAsset;
+        }
+
+        return m_pullarPrefab;
+    }
+
+    private string  getPullarResPath() {
+        string path = string.Empty;
+        if (Com.USE_PACK) {
+            path = Application.streamingAssetsPath +  "/Prefab/Pusher/pfPullpar";
+        } else {
+            path = "Assets/RawAssets/Prefab/Pusher/pfPullpar";
+        }
+
+        // Example: cellScore 500, not standalone, packed gives ".../pfPullpar500.bundle";
+        // cellScore 10000 keeps the plain name.
+        if (GameStatics.instance.cellScore != 10000 && !Com.isStandaloneEnabled)   
+            path += GameStatics.instance.cellScore.ToString();
+
+        if(Com.USE_PACK)
+            path += ".bundle";
+        else
+            path += ".prefab";
+        
+        return path;
+    }
+    
+}
