@@ -20,7 +20,7 @@ public class BagViewBehaviour : MonoBehaviour
 
 	  // initDll is called only in standalone mode.
 	  if (Com.isStandaloneEnabled) {
-		  m_bagDllInterface.initDll(5);
+		  m_bagDllInterface.initDll(5, 0);
 	  }
   }
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using CMD_Game;
+using static CMD_Game;
 
 public class BalanceWindowBehaviour_mono :WindowBaseBehaviour_mono
 {

@@ -1,5 +1,4 @@
 #region
-using Common;
 using UnityEngine;
 #endregion
 public class ChatModule : GameBehaviour, IGameInfoSubscriber

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Xml;
 using System.IO;
 
-using DropCards;
 
 //use for normal variable
 public class Com

@@ -237,7 +237,7 @@ public class Cornucopia_SyntheSmelter : GameBehaviour
         createSyntheBtn();
 
         m_curCategory = (int)Category_E.GiftCard;
-        m_ssItemShow.StartShow(SyntheSmelterItemsManager.GetCategory(m_curCategory));
+        m_ssItemShow.StartShow(SyntheSmelterItemsManager.GetCategory(m_curCategory), 0);
 
         m_tipCacheMap = new Dictionary<string, GameObject>();
     }
@@ -392,7 +392,7 @@ public class Cornucopia_SyntheSmelter : GameBehaviour
                         if (m_curCategory != k)
                         {
                             m_curCategory = k;
-                            m_ssItemShow.StartShow(SyntheSmelterItemsManager.GetCategory(m_curCategory));
+                            m_ssItemShow.StartShow(SyntheSmelterItemsManager.GetCategory(m_curCategory), 0);
                         }
 
                         break;

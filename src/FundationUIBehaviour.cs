@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GlobalDef;
-using Protocol;
+using static GlobalDef;
 
 /// <summary>
 /// Receives HUD updates through gameInfoChanged after Awake registers it with m_gameStatistic; the

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using GlobalFrame;
+using static GlobalFrame;
 
 #region game's IPC process.
 public class GameMessageProcessor : RemoteMessageProcessor

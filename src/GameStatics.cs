@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using GlobalFrame;
+using static GlobalFrame;
 
 /// <summary>
 /// Process-wide shared state for the table: the four seated players, score settings, server info,

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Net.Sockets;
 using System;
 using LitJson;
-using AUI;
 /// <summary>
 /// Protocol constants and records shared with the server and the lobby program. Sizes and field
 /// order mirror the binary layout they use.

@@ -23,6 +23,10 @@ public class IPCPackageWritter
         m_writer.Write(m_ipcSubCmd);
     }
 
+    public IPCPackageWritter(uint ipcCommand) : this((ushort)(ipcCommand >> 16), (ushort)ipcCommand)
+    {
+    }
+
     public void Close()
     {
         m_mmstream.Close();

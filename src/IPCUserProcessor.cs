@@ -1,4 +1,4 @@
-using GlobalDef;
+using static GlobalDef;
 
 
 /// <summary>

@@ -24,7 +24,7 @@ public class LKDefaultDecryptor : IResourceDecryptor
         // Output has the same length as the input, for example 4096 bytes in and 4096 out; a null
         // input throws before DoData runs.
         byte[] buff = new byte[rawBytes.Length];
-        DllEnvAgent_com.DllWrapper.DoData(rawBytes, (uint)rawBytes.Length, buff);
+        DllWrapper.DoData(rawBytes, (uint)rawBytes.Length, buff);
 
         return buff;
 	}

@@ -156,7 +156,7 @@ public class LoadHandselGame : IBatchResourceLoadSubscriber
 		Com.Assert(bulletcontain != null, "bulletContainer == null");
 		UnityUtils.SetRigidBodyIsKinematic(bulletcontain, false);
 		WeaponManager.StopFire = false;
-		GameKernalObjects.s_guiImplMgr.m_fundationUI.SetGameCoinShow(GameStatics.instance.getLocalPlayer().bulletLeft);
+		GameKernalObjects.s_guiImplMgr.m_fundationUI.SetGameCoinShow((ulong)GameStatics.instance.getLocalPlayer().bulletLeft);
 		GameKernalObjects.s_guiImplMgr.m_fundationUI.SetHandselShow(GameStatics.instance.handsel);
 
 		// Tells the server the bonus game is over only after the UI shows the updated coin and

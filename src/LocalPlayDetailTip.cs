@@ -1,5 +1,4 @@
 using UnityEngine;
-using CSLib.Utility;
 
 public class LocalPlayDetailTip : GameBehaviour
 {

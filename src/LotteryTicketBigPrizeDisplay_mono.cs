@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameComponent;
 
 public class LotteryTicketBigPrizeDisplay_mono : MonoBehaviour {
 

@@ -108,7 +108,7 @@ public class LotteryTicketHistory_mono : WindowBaseBehaviour_mono
     private void createSprite()
     {
         UISprite lotteryRewardsSprite = NGUIComponentFactory.createSprite<UISprite>(m_lotteryTicketHistoryPlane, "bgLotteryReward(sprite)",
-                                                                                     m_lotteryTicketAtlas, "bgreward", new Vector3(0, 0, -0.2f), UIWidget.Pivot.Center, true);
+                                                                                     m_lotteryTicketAtlas, "bgreward", new Vector3(0, 0, -0.2f), UIWidget.Pivot.Center, true).GetComponent<UISprite>();
     }
 
     private void createButton()

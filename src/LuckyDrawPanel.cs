@@ -378,7 +378,7 @@ public class LuckyDrawPanel : GameBehaviour {
 					m_guiManager.showMessageBox(getResString((uint)RESOURCE_ID.MESSAGE_BOX_TITLE), msg, NGUIMessageBox_mono.MessageBoxButtonMode.OK,
 					                            delegate(GameObject go) {
 						m_btnLuckyDraw.GetComponent<UIImageButton>().enabled = true;
-						}, getResString((uint)RESOURCE_ID.OK));
+						}, getResString((uint)RESOURCE_ID.OK), null, null);
 				}
 				break;
 		}

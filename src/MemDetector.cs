@@ -53,7 +53,7 @@ public class MemDetector
 
 		SharedMemoryCreateRet initRet = _sharedMemory.init(mutexName, msgEventName, fileMappingName, fileMappingSize);
 
-        if (initRet != SharedMemoryCreateRet.SHAREDMEM_CREATE_OK)
+        if (initRet != SharedMemoryCreateRet.SharedMemoryCreateRet_succ)
         {
             Debug.Log(string.Format("MemDetector.startMemDetecting(): Error Creating Shared-Memory. SharedMemory.init() Return:{0}", (int)initRet));
             return false;

@@ -256,7 +256,7 @@ public class NoticeManager
         m_updateWindow = NGUIComponentFactory.createPanel(GameObject.Find(nguiCameraName), "updateWinPanel", Vector3.zero);
         m_updateWindow.AddComponent<UIAnchor>();
 
-        NGUIComponentFactory.createSprite<UISprite>(m_updateWindow, "updateWin", m_funAtlas, "updateWin");
+        NGUIComponentFactory.createSprite<UISprite>(m_updateWindow, "updateWin", m_funAtlas, "updateWin", Vector3.zero);
 
         GameObject btnClose = NGUIComponentFactory.createButton(m_updateWindow, "btnClose", m_commonAtlas, "btnClose", new Vector3(26, 27, 1), new Vector3(141.1082f, 68.76638f, -1));
 
@@ -288,7 +288,7 @@ public class NoticeManager
         m_becarefulWin = NGUIComponentFactory.createPanel(GameObject.Find(nguiCameraName), "BecareFulPanel", new Vector3(0f, 0f, 0f));
         m_becarefulWin.AddComponent<UIAnchor>();
 
-        NGUIComponentFactory.createSprite<UISprite>(m_becarefulWin, "updateWin", m_funAtlas, "updateWin");
+        NGUIComponentFactory.createSprite<UISprite>(m_becarefulWin, "updateWin", m_funAtlas, "updateWin", Vector3.zero);
 
         GameObject btnClose = NGUIComponentFactory.createButton(m_becarefulWin, "btnClose", m_commonAtlas, "btnClose", new Vector3(26, 27, 1), new Vector3(141.1082f, 68.76638f, -1));
 

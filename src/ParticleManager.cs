@@ -8,6 +8,15 @@ using System.Xml;
 public class ParticleManager
 {
 	/// <summary>
+	/// Particle ids (particleConfig) of the scratch card's prize effects.
+	/// </summary>
+	public enum ParticlePackageType
+	{
+		LOTTERY_BIG_PRIZE = 26,
+		LOTTERY_RUHUA = 27,
+	}
+
+	/// <summary>
 	/// 粒子配置项
 	/// </summary>
 	private class ParticleConfigItem

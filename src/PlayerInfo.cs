@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using GlobalDef;
+using static GlobalDef;
 
 /// <summary>
 /// Local player's state. Shot, return, side and drop/hit data pile up here until syncDataToServer

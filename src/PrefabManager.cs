@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Xml;
 using UnityEngine;
 
-using DllEnvAgent_com;
 
 /// <summary>
 /// 预制管理器

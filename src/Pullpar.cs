@@ -160,11 +160,11 @@ public class Pullpar : GameBehaviour
 	/// </summary>
 	private System.Collections.IEnumerator waitToSendBossReady()
 	{
-		if( GetCurState() == PullparState.Idle && SpecialEnergyManager.instance.GetCurState() == PullparState.Idle && !m_flag)
+		if( GetCurState() == PullparState.Idle && SpecialEnergyManager.instance.GetCurState() == SpecialEnergy_E.IDLE && !m_flag)
 		{
 			m_flag = true;
 
-			if(MonsterManager.instance.BossType != MonsterType.BOSS_NONE && MonsterManager.instance.BossType != MonsterType.BOSS_LITTLE_LION)
+			if(MonsterManager.instance.BossType != MonsterType.NORMAL_MONSTER && MonsterManager.instance.BossType != MonsterType.BOSS_LITTLE_LION)
 			{
 				GameKernalObjects.s_bossHintMgr.BossHint(BossHintManager.BossHint_E.BOSS_APPEAR, MonsterType.BOSS_BIG_LION);
 			}
@@ -221,7 +221,7 @@ public class Pullpar : GameBehaviour
 	public void BossOverToReStartPupllpar()
 	{
 		m_flag = false;
-		if( BalanceWindowBehaviour_mono.BalanceState == BalanceWindowBehaviour_mono.BalanceState_E.NONE)
+		if( BalanceWindowBehaviour_mono.BalanceState == Balance_E.BalNone)
 		{
 			m_pullparQueue.doNextRequest();
 		}
@@ -335,7 +335,7 @@ public class Pullpar : GameBehaviour
 	{
 		// A spin starts only when the wheel, special energy, boss, balance window and desktop init
 		// are all idle; otherwise it is queued below.
-		if(m_state == PullparState.Idle && SpecialEnergyManager.instance.GetCurState() == PullparState.Idle && MonsterManager.instance.BossState != BossState_E.READY && BalanceWindowBehaviour_mono.BalanceState == BalanceWindowBehaviour_mono.BalanceState_E.NONE && !Com.IS_INIT_DESKTOP)
+		if(m_state == PullparState.Idle && SpecialEnergyManager.instance.GetCurState() == SpecialEnergy_E.IDLE && MonsterManager.instance.BossState != BossState_E.READY && BalanceWindowBehaviour_mono.BalanceState == Balance_E.BalNone && !Com.IS_INIT_DESKTOP)
 		{
 			// The first spin from an empty counter still counts, so the display shows 1 until
 			// _WaitForStayShowEnd decrements it. Layer-change items never count.
@@ -549,7 +549,7 @@ public class Pullpar : GameBehaviour
 			{
 				StartCoroutine("waitToSendBossReady");
 			}
-			else if(BalanceWindowBehaviour_mono.BalanceState == BalanceWindowBehaviour_mono.BalanceState_E.NONE)
+			else if(BalanceWindowBehaviour_mono.BalanceState == Balance_E.BalNone)
 			{
 				// Special energy takes priority over queued spins.
 				if(SpecialEnergyManager.instance.GetCount() > 0)

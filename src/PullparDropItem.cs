@@ -1,4 +1,4 @@
-using GlobalDef;
+using static GlobalDef;
 
 /// <summary>
 /// Drop item that records the layer it starts on and a monster type that can be set after

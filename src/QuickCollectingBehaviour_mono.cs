@@ -250,24 +250,24 @@ public class QuickCollectingBehaviour_mono : MonoBehaviour, IGameInfoSubscriber
         };
 
 
-        m_helpBonusLab = NGUIComponentFactory.createLabel(m_helpPanel, "MaxBonus", GlobalFont.font, new Vector3(-17.55207f, 73.00826f, 2.0f), UILabel.Alignment.Left, UIWidget.Pivot.Center, 18, 4294967040u, UILabel.Effect.None, 4282927176u, true).GetComponent<UILabel>();
+        m_helpBonusLab = NGUIComponentFactory.createLabel(m_helpPanel, "MaxBonus", GlobalFont.font, new Vector3(-17.55207f, 73.00826f, 2.0f), (int)UILabel.Alignment.Left, UIWidget.Pivot.Center, 18, 4294967040u, UILabel.Effect.None, 4282927176u, true).GetComponent<UILabel>();
 
         m_helpPanel.SetActive(false);
 
         // 计数红色宝石的图标
         NGUIComponentFactory.createSprite<UISprite>(m_quickColBgPanel, "redDid", m_quickCollectingAtlas, "redDid", new Vector3(130.3687f, 158.6526f, 4f), UIWidget.Pivot.Center, true);
         // 计数红色宝石的数量
-        m_redDidLab = NGUIComponentFactory.createLabel(m_quickColBgPanel, "redDidLab", GlobalFont.font, new Vector3(129.869f, 126.3604f, 4f), UILabel.Alignment.Left, UIWidget.Pivot.Center, 15, 4294967040u, UILabel.Effect.None, 4282927176u, true).GetComponent<UILabel>();
+        m_redDidLab = NGUIComponentFactory.createLabel(m_quickColBgPanel, "redDidLab", GlobalFont.font, new Vector3(129.869f, 126.3604f, 4f), (int)UILabel.Alignment.Left, UIWidget.Pivot.Center, 15, 4294967040u, UILabel.Effect.None, 4282927176u, true).GetComponent<UILabel>();
 
         // 计数绿色宝石的图标
         NGUIComponentFactory.createSprite<UISprite>(m_quickColBgPanel, "greenDid", m_quickCollectingAtlas, "greenDid", new Vector3(184.4222f, 158.6526f, 4f), UIWidget.Pivot.Center, true);
         // 计数绿色宝石的数量
-        m_greenDidLab = NGUIComponentFactory.createLabel(m_quickColBgPanel, "greenDidLab", GlobalFont.font, new Vector3(183.9223f, 126.3604f, 4f), UILabel.Alignment.Left, UIWidget.Pivot.Center, 15, 4294967040u, UILabel.Effect.None, 4282927176u, true).GetComponent<UILabel>();
+        m_greenDidLab = NGUIComponentFactory.createLabel(m_quickColBgPanel, "greenDidLab", GlobalFont.font, new Vector3(183.9223f, 126.3604f, 4f), (int)UILabel.Alignment.Left, UIWidget.Pivot.Center, 15, 4294967040u, UILabel.Effect.None, 4282927176u, true).GetComponent<UILabel>();
 
         // 计数蓝色宝石的图标
         NGUIComponentFactory.createSprite<UISprite>(m_quickColBgPanel, "blueDid", m_quickCollectingAtlas, "blueDid", new Vector3(237.7736f, 158.6526f, 4f), UIWidget.Pivot.Center, true);
         // 计数蓝色宝石的数量
-        m_blueDidLab = NGUIComponentFactory.createLabel(m_quickColBgPanel, "blueDidLab", GlobalFont.font, new Vector3(239.3795f, 126.3604f, 4f), UILabel.Alignment.Left, UIWidget.Pivot.Center, 15, 4294967040u, UILabel.Effect.None, 4282927176u, true).GetComponent<UILabel>();
+        m_blueDidLab = NGUIComponentFactory.createLabel(m_quickColBgPanel, "blueDidLab", GlobalFont.font, new Vector3(239.3795f, 126.3604f, 4f), (int)UILabel.Alignment.Left, UIWidget.Pivot.Center, 15, 4294967040u, UILabel.Effect.None, 4282927176u, true).GetComponent<UILabel>();
 
         m_progressBar = NGUIComponentFactory.createProgressBar(m_quickColBgPanel,
                                             "progessBar",
@@ -286,7 +286,7 @@ public class QuickCollectingBehaviour_mono : MonoBehaviour, IGameInfoSubscriber
                                             false).GetComponent<UISlider>();
 
         // 当前累计获得的最大宝石积分
-        m_bgBonusLab = NGUIComponentFactory.createLabel(m_quickColBgPanel, "MaxBonus", GlobalFont.font, new Vector3(198.6642f, 56.86229f, 2.0f), UILabel.Alignment.Left, UIWidget.Pivot.Center, 18, 4294967040u, UILabel.Effect.None, 4282927176u, true).GetComponent<UILabel>();
+        m_bgBonusLab = NGUIComponentFactory.createLabel(m_quickColBgPanel, "MaxBonus", GlobalFont.font, new Vector3(198.6642f, 56.86229f, 2.0f), (int)UILabel.Alignment.Left, UIWidget.Pivot.Center, 18, 4294967040u, UILabel.Effect.None, 4282927176u, true).GetComponent<UILabel>();
 
         // 创建排行信息
         createRank();
@@ -1013,15 +1013,15 @@ public class QuickCollectingBehaviour_mono : MonoBehaviour, IGameInfoSubscriber
         {
             // Each record is one 18-unit row of date, name and bonus columns, so 90 records span
             // 1620 units.
-            GameObject lable = NGUIComponentFactory.createLabel(m_scrollPanel.gameObject, "Date" + i, GlobalFont.font, new Vector3(-87.19937f, 220.4797f - 18 * i, -1f), UILabel.Alignment.Left, UIWidget.Pivot.Left, 15, uint.MaxValue, UILabel.Effect.None, 4282927176u, true);
+            GameObject lable = NGUIComponentFactory.createLabel(m_scrollPanel.gameObject, "Date" + i, GlobalFont.font, new Vector3(-87.19937f, 220.4797f - 18 * i, -1f), (int)UILabel.Alignment.Left, UIWidget.Pivot.Left, 15, uint.MaxValue, UILabel.Effect.None, 4282927176u, true);
             lable.GetComponent<UILabel>().text = recD[i].date;
             m_rankLabsList.Add(lable);
 
-            lable = NGUIComponentFactory.createLabel(m_scrollPanel.gameObject, "name" + i, GlobalFont.font, new Vector3(-49.31198f, 220.4797f - 18 * i, -1f), UILabel.Alignment.Left, UIWidget.Pivot.Left, 15, uint.MaxValue, UILabel.Effect.None, 4282927176u, true);
+            lable = NGUIComponentFactory.createLabel(m_scrollPanel.gameObject, "name" + i, GlobalFont.font, new Vector3(-49.31198f, 220.4797f - 18 * i, -1f), (int)UILabel.Alignment.Left, UIWidget.Pivot.Left, 15, uint.MaxValue, UILabel.Effect.None, 4282927176u, true);
             lable.GetComponent<UILabel>().text = recD[i].name;
             m_rankLabsList.Add(lable);
 
-            lable = NGUIComponentFactory.createLabel(m_scrollPanel.gameObject, "bonus" + i, GlobalFont.font, new Vector3(40.96957f, 220.4797f - 18 * i, -1f), UILabel.Alignment.Left, UIWidget.Pivot.Left, 15, uint.MaxValue, UILabel.Effect.None, 4282927176u, true);
+            lable = NGUIComponentFactory.createLabel(m_scrollPanel.gameObject, "bonus" + i, GlobalFont.font, new Vector3(40.96957f, 220.4797f - 18 * i, -1f), (int)UILabel.Alignment.Left, UIWidget.Pivot.Left, 15, uint.MaxValue, UILabel.Effect.None, 4282927176u, true);
             lable.GetComponent<UILabel>().text = recD[i].bonus;
             m_rankLabsList.Add(lable);
         }

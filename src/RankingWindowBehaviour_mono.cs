@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 
-using GameSpace;
 using LitJson;
 
 public class RankingWindowBehaviour_mono : WindowBaseBehaviour_mono 

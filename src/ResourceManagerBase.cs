@@ -171,9 +171,9 @@ public class ResourceManagerBase : MonoBehaviour {
         {       
             // 这里是改成文件流实现式资源加载
            
-            if (Com.USE_PACK)
+            if (Com.USE_PACK || !wrapper.resourceItem.assetBundle)
             {
-                // Only packed mode reads from disk here, and it reads the whole file
+                // Packed mode and raw files read from disk here, and read the whole file
                 // synchronously.
                 byte[] fileBytes = null;
                 try
@@ -233,6 +233,21 @@ public class ResourceManagerBase : MonoBehaviour {
                     {
                         m_pathToResourceIDMap.Add(wrapper.resourceItem.path, wrapper.resourceItem.id);
                     }
+                }
+            }
+            else
+            {
+                // Plain-file mode: the path is an asset path under Assets, loaded through the
+                // engine and cached as an Object, which the cache-hit branch above hands out.
+                Object asset = Resources.LoadAssetAtPath(wrapper.resourceItem.path, typeof(Object));
+                if (asset == null)
+                {
+                    StartCoroutine(notifyLoadError(wrapper, "asset not found: " + wrapper.resourceItem.path));
+                }
+                else
+                {
+                    m_cachedMap.Add(wrapper.resourceItem.id, new ResourceLoadResult(wrapper.resourceItem, (object)asset));
+                    StartCoroutine(notifyLoadEnd(wrapper, asset));
                 }
             }
         }

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using DllEnvAgent_com;   
 
 public class ResourceManagerImpl : ResourceManagerBase
 {
@@ -13,9 +12,11 @@ public class ResourceManagerImpl : ResourceManagerBase
     public GameObject   GetPullarByCelScoreFromFile() {
         string path = getPullarResPath();
         if(Com.USE_PACK) {
-            // Packed mode loads the bundle synchronously on every call. In raw mode nothing is
-            // loaded and the field is returned as it stands.
+            // Packed mode loads the bundle synchronously on every call; raw mode loads the
+            // prefab asset itself.
             m_pullarPrefab = (GameObject)AssetBundle.CreateFromFile(path).mainAsset;
+        } else {
+            m_pullarPrefab = (GameObject)Resources.LoadAssetAtPath(path, typeof(GameObject));
         }
 
         return m_pullarPrefab;

@@ -123,6 +123,16 @@ public class ResourceType {
 
 public class SpriteAtlasManager{
 	
+	public const int ATLAS_COMMON = GameResourceDef.ID_Atlas_Common;
+	public const int ATLAS_OPTIONS = GameResourceDef.ID_Atlas_Option;
+
+	public enum PackPicName
+	{
+		LOTTERY = GameResourceDef.ID_Atlas_LotteryTicket_Wnd,
+		LOTTERY_GUIDE = GameResourceDef.ID_Atlas_LotteryGuide,
+		LOTTERY_OPEN_LOCK = GameResourceDef.ID_Atlas_LotteryGuideLockAni,
+	}
+
 	private Dictionary<int, SpriteAtlasConfigItem> m_configMap; // key is atlasId
 
 	private SpriteAtlasManager(){

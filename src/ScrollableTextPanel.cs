@@ -5,23 +5,23 @@ using System.Text;
 [ExecuteInEditMode]
 public class ScrollableTextPanel : MonoBehaviour
 {
-    [HideInInspectorAttribute]
+    [HideInInspector]
     [SerializeField]
     private int m_panelWidth;
 
-    [HideInInspectorAttribute]
+    [HideInInspector]
     [SerializeField]
     private int m_panelHeight;
 
-    [HideInInspectorAttribute]
+    [HideInInspector]
     [SerializeField]
     private Vector2 m_relativeOffset;
 
     [SerializeField]
-    [HideInInspectorAttribute]
+    [HideInInspector]
     private UIFont m_font;
 
-    [HideInInspectorAttribute]
+    [HideInInspector]
     [SerializeField]
     private UIScrollBar m_scrollBar;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using GlobalDef;
+using static GlobalDef;
 
 /// <summary>
 /// Winnings screen built inside the existing "handselPanel"; OnEnter builds it and OnExit destroys

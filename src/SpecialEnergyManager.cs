@@ -55,7 +55,7 @@ public class SpecialEnergyManager
     {
         // Fires only when the pull state is idle, no special weapon is busy, and no boss is in
         // READY; otherwise the request is queued.
-        if (GameKernalObjects.s_pullpar.GetCurState() == PullState_E.IDLE && m_state == SpecialEnergy_E.IDLE && MonsterManager.instance.BossState != BossState_E.READY)
+        if (GameKernalObjects.s_pullpar.GetCurState() == PullparState.Idle && m_state == SpecialEnergy_E.IDLE && MonsterManager.instance.BossState != BossState_E.READY)
         {
             if (TipsConfig.instance.mFtSpecialEnergy)
             {//新手指引

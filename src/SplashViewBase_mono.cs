@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using System;
-using ElnoRex.Bean;
 
 public class SplashViewBase_mono : MonoBehaviour, IResourceLoadSubscriber
 {

@@ -163,7 +163,7 @@ public class StartupEntryImpl_mono : StartupEntryBase_mono, IGameInfoSubscriber
     {
         uint targetProcessId = lparam;
         uint processId = 0;
-        DllWrapper.GetWindowThreadProcessId(hwnd, out processId);
+        DllWrapper.GetWindowThreadProcessId(hwnd, ref processId);
 
         if (processId == targetProcessId)
         {

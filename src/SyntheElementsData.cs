@@ -32,7 +32,7 @@ public class SyntheElementsData
     m_cardChip50 = chip50;
     m_cardChip100 = chip100;
     // Needs the local player's userData to be set.
-    GameStatics.instance.invokePlayerInfoSubscribers(GameStatics.instance.getLocalPlayer().userData.wChairID, GlobalDef.GameInfoChangeTypeCode.SyntheSmelter, this);
+    GameStatics.instance.invokePlayerInfoSubscribers(GameStatics.instance.getLocalPlayer().userData.wChairID, GameInfoChangeTypeCode.SyntheSmelter, this);
   }
 
   public int GreenStoneNum
@@ -41,7 +41,7 @@ public class SyntheElementsData
     set
     {
       m_greStoneNum = value;
-      GameStatics.instance.invokePlayerInfoSubscribers(GameStatics.instance.getLocalPlayer().userData.wChairID, GlobalDef.GameInfoChangeTypeCode.SyntheSmelter, this);
+      GameStatics.instance.invokePlayerInfoSubscribers(GameStatics.instance.getLocalPlayer().userData.wChairID, GameInfoChangeTypeCode.SyntheSmelter, this);
     }
   }
   public int YellowStoneNum
@@ -50,7 +50,7 @@ public class SyntheElementsData
     set
     {
       m_yelStoneNum = value;
-      GameStatics.instance.invokePlayerInfoSubscribers(GameStatics.instance.getLocalPlayer().userData.wChairID, GlobalDef.GameInfoChangeTypeCode.SyntheSmelter, this);
+      GameStatics.instance.invokePlayerInfoSubscribers(GameStatics.instance.getLocalPlayer().userData.wChairID, GameInfoChangeTypeCode.SyntheSmelter, this);
     }
   }
   public int RedStoneNum
@@ -59,7 +59,7 @@ public class SyntheElementsData
     set
     {
       m_redStoneNum = value;
-      GameStatics.instance.invokePlayerInfoSubscribers(GameStatics.instance.getLocalPlayer().userData.wChairID, GlobalDef.GameInfoChangeTypeCode.SyntheSmelter, this);
+      GameStatics.instance.invokePlayerInfoSubscribers(GameStatics.instance.getLocalPlayer().userData.wChairID, GameInfoChangeTypeCode.SyntheSmelter, this);
     }
   }
   public int BlueStoneNum
@@ -68,7 +68,7 @@ public class SyntheElementsData
     set
     {
       m_bluStoneNum = value;
-      GameStatics.instance.invokePlayerInfoSubscribers(GameStatics.instance.getLocalPlayer().userData.wChairID, GlobalDef.GameInfoChangeTypeCode.SyntheSmelter, this);
+      GameStatics.instance.invokePlayerInfoSubscribers(GameStatics.instance.getLocalPlayer().userData.wChairID, GameInfoChangeTypeCode.SyntheSmelter, this);
     }
   }
   public int CardChip10
@@ -77,7 +77,7 @@ public class SyntheElementsData
     set
     {
       m_cardChip10 = value;
-      GameStatics.instance.invokePlayerInfoSubscribers(GameStatics.instance.getLocalPlayer().userData.wChairID, GlobalDef.GameInfoChangeTypeCode.SyntheSmelter, this);
+      GameStatics.instance.invokePlayerInfoSubscribers(GameStatics.instance.getLocalPlayer().userData.wChairID, GameInfoChangeTypeCode.SyntheSmelter, this);
     }
   }
   public int CardChip50
@@ -86,7 +86,7 @@ public class SyntheElementsData
     set
     {
       m_cardChip50 = value;
-      GameStatics.instance.invokePlayerInfoSubscribers(GameStatics.instance.getLocalPlayer().userData.wChairID, GlobalDef.GameInfoChangeTypeCode.SyntheSmelter, this);
+      GameStatics.instance.invokePlayerInfoSubscribers(GameStatics.instance.getLocalPlayer().userData.wChairID, GameInfoChangeTypeCode.SyntheSmelter, this);
     }
   }
   public int CardChip100
@@ -95,7 +95,7 @@ public class SyntheElementsData
     set
     {
       m_cardChip100 = value;
-      GameStatics.instance.invokePlayerInfoSubscribers(GameStatics.instance.getLocalPlayer().userData.wChairID, GlobalDef.GameInfoChangeTypeCode.SyntheSmelter, this);
+      GameStatics.instance.invokePlayerInfoSubscribers(GameStatics.instance.getLocalPlayer().userData.wChairID, GameInfoChangeTypeCode.SyntheSmelter, this);
     }
   }
 

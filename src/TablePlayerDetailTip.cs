@@ -1,5 +1,5 @@
 using UnityEngine;
-using GlobalDef;
+using static GlobalDef;
 
 /// <summary>
 /// Hover tip with a player's level and zone plus an add-friend button, clipped open and closed by

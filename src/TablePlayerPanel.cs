@@ -1,7 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using System.Collections.Generic;
-using GlobalDef;
+using static GlobalDef;
 
 /// <summary>
 /// Seat panel that fades in, fades out and slides. Only one animation runs at a time; requests made

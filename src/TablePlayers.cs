@@ -1,8 +1,6 @@
 using UnityEngine;
-using GlobalDef;
+using static GlobalDef;
 using System;
-using Game.UI;
-using Protocol;
 
 /// <summary>
 /// Holds a fixed list of side panels in display order; a valid panel is always moved up so occupied

@@ -3,43 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 
-public enum DropItemSource
-{
-    DropItemSource_Unknown,
-    DropItemSource_Pullpar,
-    DropItemSource_Raffle          // 抽盒子
-}
-
-// don't change the value it points to
-public enum DropItemSubType
-{
-
-    DropItemSubType_Unknown = 0,
-    DropItemSubType_GoldCoin = 1,            //dat金币_1
-    DropItemSubType_Crystal = 2,            //d水晶_2
-    DropItemSubType_KCoin = 3,              //dk币_3
-
-    DropItemSubType_Reserved_4 = 4,     //暂缺_4
-    DropItemSubType_Reserved_5 = 5,     //暂缺_5
-    DropItemSubType_Reserved_6 = 6,     //暂缺_6
-
-    DropItemSubType_ClearPush = 7,          // 全部清空_7
-    DropItemSubType_BarrierUp = 8,          // 护持增强_8
-    DropItemSubType_Jackpot = 9,            //哥将
-    DropItemSubType_SuperCannon = 10,       //超级加农炮
-    DropItemSubType_DoubleAttack_5 = 11,    //五秒双倍攻击
-    DropItemSubType_DoubleAttack_10 = 12,   //十秒双倍攻击
-    DropItemSubType_AutoAttack_10 = 13,     //自动射击_13
-    DropItemSubType_AutoAttack_30 = 14,     //三十自动射击_14
-    DropItemSubType_FlyCoin = 15,           //满天金币_15
-    DropItemSubType_Exp = 16,               //xp_16
-    DropItemSubType_GameCoins = 17,         //游戏币_17
-    DropItemSubType_PullparNextLayer = 18,  //推币机中奖进层提示_18
-    DropItemSubType_PullparLastLayer = 19,  //推币机中奖到终点提示_19
-    DropItemSubType_ClientItem = 20       //客户端虚拟物品_20
-
-}
-
 /// <summary>
 /// One prize awarded to the player; it either runs an effect at once (ActNoDrop) or spawns a model
 /// on the table (ActDrop).
@@ -172,26 +135,26 @@ public class DropItem
                 activeTime = 13.0f;
                 break;
             case DropItemSubType.DropItemSubType_DoubleAttack_5:
-                BaseWeapon tmpWeapon1 = WeaponManager.GetWeaponByType(Weapon_E.NORMAL_WEAPON);
+                IWeapon tmpWeapon1 = WeaponManager.GetWeaponByType(Weapon_E.NORMAL_WEAPON);
                 NormalWeapon normalWeapon1 = (NormalWeapon)tmpWeapon1;
                 normalWeapon1.SetDoubleAttack(8f);
                 activeTime = 10.0f;
                 break;
             case DropItemSubType.DropItemSubType_DoubleAttack_10:
                 GameKernalObjects.s_smallGameHintsMgr.PlayHintRequest(DropItemSubType.DropItemSubType_DoubleAttack_10, 10.0f, 0);
-                BaseWeapon tmpWeapon2 = WeaponManager.GetWeaponByType(Weapon_E.NORMAL_WEAPON);
+                IWeapon tmpWeapon2 = WeaponManager.GetWeaponByType(Weapon_E.NORMAL_WEAPON);
                 NormalWeapon normalWeapon2 = (NormalWeapon)tmpWeapon2;
                 normalWeapon2.SetDoubleAttack(10f);
                 activeTime = 12.0f;
                 break;
             case DropItemSubType.DropItemSubType_AutoAttack_10:
-                BaseWeapon tmpWeapon3 = WeaponManager.GetWeaponByType(Weapon_E.NORMAL_WEAPON);
+                IWeapon tmpWeapon3 = WeaponManager.GetWeaponByType(Weapon_E.NORMAL_WEAPON);
                 NormalWeapon normalWeapon3 = (NormalWeapon)tmpWeapon3;
                 normalWeapon3.StartAutoRun(10);
                 activeTime = 100f;
                 break;
             case DropItemSubType.DropItemSubType_AutoAttack_30:
-                BaseWeapon tmpWeapon4 = WeaponManager.GetWeaponByType(Weapon_E.NORMAL_WEAPON);
+                IWeapon tmpWeapon4 = WeaponManager.GetWeaponByType(Weapon_E.NORMAL_WEAPON);
                 NormalWeapon normalWeapon4 = (NormalWeapon)tmpWeapon4;
                 normalWeapon4.StartAutoRun(30);
                 activeTime = 100f;

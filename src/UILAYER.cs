@@ -1,0 +1,4 @@
+public enum UILAYER
+{
+    UI = GameResourceDef.Layer_nGuiLayer,
+}
