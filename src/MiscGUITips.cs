@@ -382,8 +382,9 @@ public class MiscGUITips : MonoBehaviour, IResourceLoadSubscriber
 
         if (m_cursorTex == null)
         {
-            AssetBundle ab = (AssetBundle)GameKernalObjects.resourceManager.getResource((int)ResourcesID.texCommonCursor);
-            m_cursorTex = (Texture2D)ab.mainAsset;
+            // Packed mode caches the bundle, raw mode the texture itself.
+            object resource = GameKernalObjects.resourceManager.getResource((int)ResourcesID.texCommonCursor);
+            m_cursorTex = Com.USE_PACK ? (Texture2D)((AssetBundle)resource).mainAsset : (Texture2D)resource;
         }
 
         if (m_cursorTex != null)
@@ -402,8 +403,9 @@ public class MiscGUITips : MonoBehaviour, IResourceLoadSubscriber
 
         if (m_lotteryCursorTex == null)
         {
-            AssetBundle ab = (AssetBundle)GameKernalObjects.resourceManager.getResource((int)ResourcesID.texLotteryCommonCursor);
-            m_lotteryCursorTex = (Texture2D)ab.mainAsset;
+            // Packed mode caches the bundle, raw mode the texture itself.
+            object resource = GameKernalObjects.resourceManager.getResource((int)ResourcesID.texLotteryCommonCursor);
+            m_lotteryCursorTex = Com.USE_PACK ? (Texture2D)((AssetBundle)resource).mainAsset : (Texture2D)resource;
         }
 
         if (m_lotteryCursorTex != null)

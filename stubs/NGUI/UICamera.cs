@@ -6,9 +6,14 @@
 //  * static entry points the host or a test calls: Click, Press, Hover, Drag on a GameObject, and
 //    Raycast / ClickAt on a screen point;
 //  * a UICamera component (put on the "NGUICamera" object, as the scene had it) that each frame
-//    reads Input (mouse position, buttons 0 and 1) and raises hover, press, drag and click itself.
+//    reads Input (mouse position, buttons 0 and 1) and raises hover, press, drag and click itself,
+//    so Engine.Click and the mouse state reach NGUI with no other call. Use one or the other for a
+//    given click, not both.
 // UI space follows NGUI's pixel-perfect convention: a screen pixel p sits at p - screen centre in
-// the local space of the UICamera component's object (world space when there is none).
+// the local space of the UICamera component's object (world space when there is none). Hit tests
+// consider the enabled BoxColliders (center/size in their object's space) of active objects that
+// sit under a UIPanel (and under the UICamera's object when there is one); the nearest one (lowest
+// z) wins, and a clipping panel hides what lies outside its clip area.
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
@@ -47,7 +52,7 @@ public class UICamera : MonoBehaviour
 		if (go == null) return;
 		Press(go, true, touchID);
 		Press(go, false, touchID);
-		Deliver(go, "OnClick", null, touchID);
+		Deliver(go, "OnClick", null, touchID, true);
 	}
 
 	/// <summary>OnPress(isDown) to go; pressing also gives go the focus.</summary>
@@ -79,10 +84,12 @@ public class UICamera : MonoBehaviour
 		}
 	}
 
-	/// <summary>OnDrag(delta) to go, delta in screen pixels.</summary>
+	/// <summary>OnDrag(delta) to go, delta in screen pixels; the touch moves on from where it was (go's centre after Press).</summary>
 	public static void Drag(GameObject go, Vector2 delta, int touchID = -1)
 	{
-		Deliver(go, "OnDrag", delta, touchID);
+		if (go == null) return;
+		lastTouchPosition = new Vector2(lastTouchPosition.x + delta.x, lastTouchPosition.y + delta.y);
+		Deliver(go, "OnDrag", delta, touchID, false);
 	}
 
 	/// <summary>
@@ -239,7 +246,7 @@ public class UICamera : MonoBehaviour
 	}
 
 	/// <summary>Sends an event with currentTouchID set; lastTouchPosition becomes go's position unless kept.</summary>
-	static void Deliver(GameObject go, string message, object arg, int touchID, bool placeTouch = true)
+	static void Deliver(GameObject go, string message, object arg, int touchID, bool placeTouch)
 	{
 		if (go == null) return;
 		if (placeTouch)

@@ -7,7 +7,7 @@ public class UILabel : UIWidget
 {
 	public enum Effect { None, Shadow, Outline }
 
-	public enum Alignment { Automatic, Left, Center, Right }
+	public enum Alignment { Left, Center, Right }
 
 	string mText = "";
 	int mMaxLineCount;

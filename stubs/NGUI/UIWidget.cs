@@ -8,14 +8,12 @@ public abstract class UIWidget : MonoBehaviour
 {
 	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
 
-	Color mColor = Color.white;
-
-	public Color color { get { return mColor; } set { mColor = value; } }
+	public Color color { get; set; } = Color.white;
 
 	public float alpha
 	{
-		get { return mColor.a; }
-		set { Color c = mColor; c.a = value; mColor = c; }
+		get { return color.a; }
+		set { Color c = color; c.a = value; color = c; }
 	}
 
 	public int depth { get; set; }

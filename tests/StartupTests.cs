@@ -1,0 +1,42 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+public class StartupTests
+{
+    // The start: StartupEntryImpl_mono loads the shipped configs and reaches batchComplete.
+    [Fact]
+    public void StartLoadsConfigsAndBuildsTheGui()
+    {
+        Isolated.Run(() =>
+        {
+            TestScene.Build();
+            TestScene.Start();
+            TestScene.StepUntil(() => GameKernalObjects.s_guiImplMgr != null);
+
+            Assert.NotNull(BulletManager.instance.getBullet(1));
+            Assert.NotNull(MonsterManager.instance.getMonsterConfig(1));
+            Assert.NotNull(LevelConstraint.instance.getConstaint(1));
+            Assert.NotEqual(string.Empty, I18NReposite.instance.getResString(GameResourceDef.I18N_App_Title));
+            Assert.NotNull(GameObject.Find("pfMainPanel(Clone)"));
+            Assert.Null(GameObject.Find(GameResourceDef.Name_startupGlobalObj).GetComponent<GameEssentialResLoader>());
+        });
+    }
+
+    // The lobby start: the ready package brings server info, the local player and the scene.
+    [Fact]
+    public void LobbyHandshakeBringsPlayerAndScene()
+    {
+        Isolated.Run(() =>
+        {
+            Lobby lobby = TestScene.Play();
+
+            Assert.True(lobby.readyReceived);
+            Assert.Equal(lobby.localChair, (int)GameStatics.instance.mechairID);
+            PlayerInfo local = GameStatics.instance.getLocalPlayer();
+            Assert.Equal(lobby.localUser.name, local.userData.szName.TrimEnd('\0'));
+            Assert.Equal(lobby.localUser.gold, local.userData.lGoldCoin);
+            Assert.Equal(lobby.localUser.coins, local.bulletLeft);
+        }, Isolated.LobbyArgs());
+    }
+}

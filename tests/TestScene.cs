@@ -1,0 +1,131 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Builds the scene objects that the game finds by name (scenes and prefab contents are not
+/// written), then starts the game as the scene's "StartupGlobalObject" does.
+/// </summary>
+public static class TestScene
+{
+    public static UIAtlas atlas;
+
+    /// <summary>The cameras, the HUD of the GUI root and the table objects of the main scene.</summary>
+    public static void Build()
+    {
+        new GameObject("Main Camera").AddComponent<Camera>();
+        GameObject nguiCamera = new GameObject("NGUICamera");
+        nguiCamera.layer = GameResourceDef.Layer_nGuiLayer;
+        nguiCamera.AddComponent<Camera>();
+        atlas = new GameObject("sceneAtlas").AddComponent<UIAtlas>();
+
+        foreach (string panel in new string[] { "mainGamePanel", "bottomPanel", "topPanel", "rightPanel",
+            "leftPanel", "centerPanel", "hintPanel", "bossHintPanel", "lotteryPanel" })
+        {
+            child(nguiCamera, panel).AddComponent<UIPanel>();
+        }
+        foreach (string button in new string[] { "buy coin", "recharge", "compose", "balance", "rankings",
+            "setting", "help", "backpack", "chat" })
+        {
+            GameObject go = child(nguiCamera, "Image Button (" + button + ")");
+            UIImageButton image = go.AddComponent<UIImageButton>();
+            image.target = sprite<UISprite>(go, "Background", "btn_" + button);
+            image.normalSprite = image.target.spriteName;
+            go.AddComponent<BoxCollider>();
+        }
+        GameObject handsel = child(nguiCamera, "handsel");
+        sprite<UISprite>(handsel, "Sprite (total winnings)", "totalWinnings");
+        GameObject gameCoin = child(nguiCamera, "gameCoin");
+        sprite<UISprite>(gameCoin, "Sprite (generation_goldcoins)", "goldcoins");
+        for (int i = 0; i < 10; i++)
+        {
+            sprite<UISprite>(handsel, "handsel (" + i + ")", "hs(0)");
+            sprite<UISprite>(gameCoin, "gameCoin (" + i + ")", "gc(0)");
+        }
+        GameObject energy = child(nguiCamera, "specialEnergyPanel");
+        sprite<UIFilledSprite>(energy, "FilledSprite (energy)", "energy");
+        sprite<UISprite>(energy, "Sprite (special energy)", "specialEnergy");
+        foreach (string label in new string[] { "goldCoinTotal", "playerLevel", "playerName", "playerLottery" })
+        {
+            child(nguiCamera, label).AddComponent<UILabel>();
+        }
+        sprite<UIFilledSprite>(nguiCamera, "playerExp", "exp");
+        sprite<UISprite>(nguiCamera, "localHeader", "header");
+        child(nguiCamera, "localPlayerInfo");
+
+        GameObject scene = new GameObject("Scene");
+        GameObject pusher = child(scene, "pfPusherStrike");
+        child(pusher, "pfPusherStrike_collider").AddComponent<BoxCollider>();
+        child(scene, "pfZombieRoulette").AddComponent<BoxCollider>();
+        new GameObject("logic");
+
+        prefabChild("Scene/pfBloodBar", "bloodBuffer_bar");
+        for (int i = 1; i <= 3; i++)
+        {
+            prefabChild("Pusher/pfPullpar100", "Layer_" + i);
+            prefabChild("Pusher/pfPullpar100", "pullpar_indicator_layer_" + i);
+        }
+    }
+
+    /// <summary>Adds a child with a Renderer to a prefab's placeholder, as the prefab holds it.</summary>
+    public static GameObject prefabChild(string prefab, string name)
+    {
+        GameObject template = (GameObject)Resources.LoadAssetAtPath("Assets/RawAssets/Prefab/" + prefab + ".prefab", typeof(GameObject));
+        GameObject go = child(template, name);
+        go.AddComponent<Renderer>();
+        return go;
+    }
+
+    /// <summary>Starts the game; with the lobby's 9 arguments on the command line, the lobby stand-in first.</summary>
+    public static Lobby Start()
+    {
+        Lobby lobby = null;
+        string[] args = Environment.GetCommandLineArgs();
+        if (args.Length >= 9)
+        {
+            lobby = new Lobby();
+            lobby.Start(args);
+        }
+        new GameObject(GameResourceDef.Name_startupGlobalObj).AddComponent<StartupEntryImpl_mono>();
+        return lobby;
+    }
+
+    /// <summary>Runs frames until the condition holds; fails after the given number of frames.</summary>
+    public static void StepUntil(Func<bool> condition, int maxFrames = 600)
+    {
+        for (int i = 0; i < maxFrames; i++)
+        {
+            if (condition())
+            {
+                return;
+            }
+            Engine.Step();
+            // The lobby's thread writes into the game's block; give it its turn.
+            System.Threading.Thread.Sleep(1);
+        }
+        throw new TimeoutException("condition not reached in " + maxFrames + " frames");
+    }
+
+    /// <summary>Builds the scene, starts the game with its lobby and plays until the scene message arrived.</summary>
+    public static Lobby Play()
+    {
+        Build();
+        Lobby lobby = Start();
+        StepUntil(() => GameStatics.instance.sceneRecieved);
+        return lobby;
+    }
+
+    public static GameObject child(GameObject parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = parent.transform;
+        return go;
+    }
+
+    static T sprite<T>(GameObject parent, string name, string spriteName) where T : UISprite
+    {
+        T s = child(parent, name).AddComponent<T>();
+        s.atlas = atlas;
+        s.spriteName = spriteName;
+        return s;
+    }
+}
