@@ -9,7 +9,7 @@ using UnityEngine;
 /// <summary>
 /// Plays Unity's part: starts the lobby stand-in when given the lobby's 8 arguments, puts the start
 /// component on "StartupGlobalObject" and runs frames, feeding the scenario's input.
-///   Host.exe [--start Type] [--frames N] [--scenario FILE] [8 lobby arguments]
+///   Host.exe [--start Type[,Type...]] [--frames N] [--scenario FILE] [8 lobby arguments]
 /// </summary>
 public static class Host
 {
@@ -56,13 +56,17 @@ public static class Host
         {
             new Lobby().Start(gameArgs.ToArray());
         }
-        Type type = typeof(StartupEntryBase_mono).Assembly.GetType(startType);
-        if (type == null)
+        GameObject startup = new GameObject(GameResourceDef.Name_startupGlobalObj);
+        foreach (string name in startType.Split(','))
         {
-            Console.WriteLine("no MonoBehaviour named " + startType);
-            return 2;
+            Type type = typeof(StartupEntryBase_mono).Assembly.GetType(name);
+            if (type == null)
+            {
+                Console.WriteLine("no MonoBehaviour named " + name);
+                return 2;
+            }
+            startup.AddComponent(type);
         }
-        new GameObject(GameResourceDef.Name_startupGlobalObj).AddComponent(type);
 
         Scenario input = new Scenario(scenario);
         for (int frame = 0; frame < frames && !Engine.QuitRequested; ++frame)
