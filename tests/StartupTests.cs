@@ -37,6 +37,7 @@ public class StartupTests
             Assert.Equal(lobby.localUser.name, local.userData.szName.TrimEnd('\0'));
             Assert.Equal(lobby.localUser.gold, local.userData.lGoldCoin);
             Assert.Equal(lobby.localUser.coins, local.bulletLeft);
+            TestScene.StepUntil(() => lobby.HasReceived(GlobalFrame.MDM_GF_GAME, CMD_CoinPusher.SUB_C_RES_LOADED));
         }, Isolated.LobbyArgs());
     }
 }
