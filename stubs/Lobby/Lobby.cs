@@ -66,6 +66,8 @@ public class Lobby
 	public LobbyUser localUser;
 	public List<LobbyUser> users = new List<LobbyUser>();
 	public GameServer server;
+	/// <summary>The rank and record pages the game fetches over http (LobbyWeb.proxyAddress).</summary>
+	public LobbyWeb web;
 
 	/// <summary>Raised on the lobby's thread once the answer to the ready package is written.</summary>
 	public event Action Ready;
@@ -110,6 +112,7 @@ public class Lobby
 		m_toGame = new LobbyChannel(args[4], args[5], args[6], size);
 		seatUsers();
 		server = new GameServer(this);
+		web = new LobbyWeb(this);
 
 		m_thread = new Thread(run);
 		m_thread.IsBackground = true;
@@ -128,6 +131,10 @@ public class Lobby
 	{
 		ReleaseParent();
 		m_stopping = true;
+		if (web != null)
+		{
+			web.Stop();
+		}
 		if (m_thread != null && m_thread != Thread.CurrentThread)
 		{
 			m_thread.Join(2000);
