@@ -12,8 +12,8 @@ public class ColorBlockToDraw : ElementToDraw
 		m_color = UnityUtils.parseSolidColorBGR(color);
 
 		m_colorBlock = new Texture2D(1, 1);
-		// Texture is 1x1 and this writes outside it; with Repeat wrap the block relies on the
-		// texture's fill colour.
+		// Texture is 1x1 and this writes outside it; with Repeat wrap (the default) the write
+		// wraps onto its one pixel.
 		m_colorBlock.SetPixel(1, 1, m_color);
 		m_colorBlock.wrapMode = TextureWrapMode.Repeat;
 		m_colorBlock.Apply();

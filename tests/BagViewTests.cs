@@ -29,7 +29,8 @@ public class BagViewTests
             Assert.True(bag.visible);
             Assert.Equal(new int[] { (Screen.width - 360) / 2, (Screen.height - 200) / 2, 360, 200 }, new int[] { bag.x, bag.y, bag.w, bag.h });
             IList parts = elements(1);
-            Assert.IsType<ColorBlockToDraw>(parts[0]);
+            // The item client's colour block (COLORREF 0x503018) fills its 1x1 texture.
+            Assert.Equal(new Color(0x18 / 255f, 0x30 / 255f, 0x50 / 255f, 1f), ((Texture2D)field(parts[0], "m_colorBlock")).GetPixel(0, 0));
             Assert.Equal("背包  gold 1000000  crystal 500  K 88.50", field(parts[2], "m_text"));
             Assert.Equal(new int[] { 8, 4 }, new int[] { texture(1).width, texture(1).height });
             // Drawn by BagViewBehaviour.OnGUI at its natural size, 16 px into the window.

@@ -55,10 +55,22 @@ namespace UnityEngine
             return t;
         }
 
-        // Pixels are stored row by row from the bottom row up, as in Unity.
+        // Pixels are stored row by row from the bottom row up, as in Unity. A coordinate outside
+        // the texture repeats or clamps by the wrap mode, as in Unity.
         public void SetPixel(int x, int y, Color color)
         {
-            if (x >= 0 && y >= 0 && x < m_width && y < m_height) m_pixels[y * m_width + x] = color;
+            if (m_width == 0 || m_height == 0) return;
+            if (wrapMode == TextureWrapMode.Repeat)
+            {
+                x = (x % m_width + m_width) % m_width;
+                y = (y % m_height + m_height) % m_height;
+            }
+            else
+            {
+                x = Mathf.Clamp(x, 0, m_width - 1);
+                y = Mathf.Clamp(y, 0, m_height - 1);
+            }
+            m_pixels[y * m_width + x] = color;
         }
 
         public Color GetPixel(int x, int y)
