@@ -143,7 +143,7 @@ public class DemoWindow : MonoBehaviour
         m_showTweener.onProgress = _OnShowProgress;
 
         m_hideTweener = new AUITweener(0.5f);
-        m_showTweener.method = AUITweener.TweenMethod.EaseInOut;
+        m_hideTweener.method = AUITweener.TweenMethod.EaseInOut;
         m_hideTweener.onProgress = null;
         m_hideTweener.onProgress = _OnCloseProgress;
         m_hideTweener.onFinishedAndDisabled = _OnCloseFinished;
