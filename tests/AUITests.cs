@@ -17,7 +17,6 @@ public class AUITests
     {
         Isolated.Run(() =>
         {
-            try {
             TestScene.Build();
             TestScene.Start();
             TestScene.StepUntil(() => GameKernalObjects.s_guiImplMgr != null);
@@ -78,7 +77,6 @@ public class AUITests
             Assert.Contains("Once 104", s_events);
             Assert.Contains("PingPong 105", s_events);
             Assert.Contains("PingPong 106", s_events);
-            } catch (Exception e) { Console.WriteLine("DBG " + e); throw new Exception(e.Message); }
         });
     }
 
@@ -91,7 +89,6 @@ public class AUITests
     {
         Isolated.Run(() =>
         {
-            try {
             Engine.FrameStep = 0.1f;
             AUIAtlas atlas = atlasWith("dialog", 262, 247, "btnEmotion", 120, 40, "guideGirl", 100, 150,
                 "spriteSheet", 505, 376, "starBg", 64, 64, "star", 32, 32);
@@ -130,7 +127,6 @@ public class AUITests
             Engine.Step(3);
             Assert.False(window.showing);
             Assert.Equal(0, AUIStage.instance.numChildren);
-            } catch (Exception e) { Console.WriteLine("DBG " + e); throw new Exception(e.Message); }
         });
     }
 

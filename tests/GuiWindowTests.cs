@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Xml;
 using UnityEngine;
 using Xunit;
@@ -98,7 +97,6 @@ public class GuiWindowTests
     {
         Isolated.Run(() =>
         {
-            try {
             started();
             Assert.Equal(708, Screen.height);
             Assert.Equal(4, QualitySettings.GetQualityLevel());
@@ -107,7 +105,6 @@ public class GuiWindowTests
             Transform sound = options.transform.Find("soundPanel");
             TestScene.StepUntil(() => GameObject.Find("gamebgm.ogg") != null, 100);
             AudioSource music = GameObject.Find("gamebgm.ogg").GetComponent<AudioSource>();
-            Console.WriteLine("DBG vol " + music.volume);
             UICamera.Click(sound.Find("noMusic").gameObject);
             Assert.Equal(0f, music.volume);
             GameObject soundSlider = sound.GetChild(sound.childCount - 1).gameObject;
@@ -134,7 +131,6 @@ public class GuiWindowTests
             Assert.Equal(0.25f, next.SoundFactor, 4);
             Assert.Equal(Quality_E.NORMAL, next.CurQuality);
             Assert.Equal(ScreenMode_E.FULL_SCREEN_1024_768, next.CurScreenMode);
-            } catch (Exception e) { Console.WriteLine("DBG " + e); throw new Exception(e.Message); }
         });
     }
 
@@ -202,14 +198,13 @@ public class GuiWindowTests
     }
 
     // Job 17: with Com.GUI_VISUAL the overlay's buttons work: the debug window shows the log,
-    // clears it and buys coins on its "local" tab; the lights and the coin chart toggle and
-    // "Clear Coins" fires every coin.
+    // clears it and buys coins on its "local" tab; the lights and the coin chart toggle,
+    // "Clear Coins" fires every coin and "Other test" plays the AUI item-get box.
     [Fact]
     public void DebugWindowAndOverlayButtons()
     {
         Isolated.Run(() =>
         {
-            try {
             Com.GUI_VISUAL = true;
             TestScene.Build();
             GameObject lamp = new GameObject("lamp");
@@ -231,8 +226,31 @@ public class GuiWindowTests
             Assert.False(GameObject.Find("mainCamera").GetComponent<DEBUG_CoinConsumption>().enabled);
             gui(925f, 202f);    // "Clear Coins"
             Assert.Equal(0, GameStatics.instance.getLocalPlayer().bulletLeft);
-            } catch (Exception e) { Console.WriteLine("DBG " + e); throw new Exception(e.Message); }
+
+            // "Other test": the AUI item-get box rises, shows the next drop (1000 crystals) and goes.
+            fillAtlas("Assets/RawAssets/Texture/Atlas/ItemGetBoxAniAtlas.prefab", "aniItemGetBox", "shuffleEffect", "aniItemGetTitle");
+            gui(925f, 322f);
+            Engine.Step(40);
+            ItemGetAnimation box = (ItemGetAnimation)AUIStage.instance.getChildAt(0);
+            Assert.Equal(580f, box.y);
+            Assert.StartsWith("1000", ((AUILabel)box.getChildAt(box.numChildren - 1)).text);
+            Engine.Step(120);
+            Assert.Equal(0, AUIStage.instance.numChildren);
         }, Isolated.LobbyArgs());
+    }
+
+    // Gives a placeholder atlas prefab's AUIAtlas a texture and the named sprites, as the prefab holds them.
+    static void fillAtlas(string prefab, params string[] sprites)
+    {
+        AUIAtlas atlas = ((GameObject)Resources.LoadAssetAtPath(prefab, typeof(GameObject))).GetComponent<AUIAtlas>();
+        atlas.atlasTexture = new Texture2D(8, 8);
+        foreach (string name in sprites)
+        {
+            AUIAtlasInnerSprite sprite = new AUIAtlasInnerSprite(name, "", new Rect(0f, 0f, 1f, 1f));
+            sprite.width = 1016;
+            sprite.height = 213;
+            atlas.sprites.Add(sprite);
+        }
     }
 
     // Clicks an IMGUI control at a GUI point (y down) and runs the frame.
