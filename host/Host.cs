@@ -54,7 +54,13 @@ public static class Host
 
         if (gameArgs.Count >= 9)
         {
-            new Lobby().Start(gameArgs.ToArray());
+            Lobby lobby = new Lobby();
+            lobby.Start(gameArgs.ToArray());
+            // Unless a proxy is set, the game's web requests go to the lobby's pages.
+            if (Environment.GetEnvironmentVariable("UNITY_WWW_PROXY") == null)
+            {
+                Environment.SetEnvironmentVariable("UNITY_WWW_PROXY", lobby.web.proxyAddress);
+            }
         }
         GameObject startup = new GameObject(GameResourceDef.Name_startupGlobalObj);
         foreach (string name in startType.Split(','))
