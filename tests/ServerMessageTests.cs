@@ -11,7 +11,7 @@ public class ServerMessageTests
     // The scene of TestScene.Build with what the hints use from the scene and the main panel's
     // prefab (the energy bar's tweens, the digits' atlas), then the game with its lobby, played
     // until the scene message arrived.
-    static Lobby play()
+    static Lobby play(Action<Lobby> table = null)
     {
         TestScene.Build();
         GameObject mainPanel = (GameObject)Resources.LoadAssetAtPath("Assets/RawAssets/Prefab/UI/pfMainPanel.prefab", typeof(GameObject));
@@ -21,6 +21,10 @@ public class ServerMessageTests
             GameObject.Find(sprite).AddComponent<TweenColor>().enabled = false;
         }
         Lobby lobby = TestScene.Start();
+        if (table != null)
+        {
+            table(lobby);
+        }
         TestScene.StepUntil(() => GameStatics.instance.sceneRecieved);
         return lobby;
     }
@@ -37,6 +41,17 @@ public class ServerMessageTests
             clip.wrapMode = WrapMode.ClampForever;
         }
         return monster;
+    }
+
+    // Hits the monster with coins until the server's death message has taken it off the roulette.
+    static void kill(MonsterBaseBehaviour_mono monster)
+    {
+        uint id = monster.objectId;
+        TestScene.StepUntil(() =>
+        {
+            Engine.Collide(BulletManager.instance.getBullet(9), monster.gameObject);
+            return GameKernalObjects.s_zombieRoulette.GetMonsterById(id) == null;
+        });
     }
 
     // The player's pit, as the hidden-triggers prefab holds it.
@@ -78,11 +93,7 @@ public class ServerMessageTests
             MonsterBaseBehaviour_mono monster = monsterInSlot(1);
             uint id = monster.objectId;
             int gold = local.userData.lGoldCoin;
-            TestScene.StepUntil(() =>
-            {
-                Engine.Collide(BulletManager.instance.getBullet(9), monster.gameObject);
-                return roulette.GetMonsterById(id) == null;
-            });
+            kill(monster);
 
             TestScene.StepUntil(() => UnityEngine.Object.FindObjectsOfType(typeof(TabledDropItemBehaviour)).Length > 0);
             TabledDropItemBehaviour box = (TabledDropItemBehaviour)UnityEngine.Object.FindObjectsOfType(typeof(TabledDropItemBehaviour))[0];
@@ -117,6 +128,129 @@ public class ServerMessageTests
             GameObject coin = BulletManager.instance.getBullet(GameServer.SPIN_COINS);
             Engine.Trigger(coin, pit());
             TestScene.StepUntil(() => wheel.GetCurState() == PullparState.Rotating);
+        }, Isolated.LobbyArgs());
+    }
+
+    // Experience from a kill passes a level: the server's level-up reaches the player's level and
+    // its animation, and the level's present shows and is paid.
+    [Fact]
+    public void LevelUp()
+    {
+        Isolated.Run(() =>
+        {
+            Lobby lobby = play(table => table.localUser.gameExp = 295);
+            PlayerInfo local = GameStatics.instance.getLocalPlayer();
+            kill(monsterInSlot(1));
+            TestScene.StepUntil(() => local.gameLevel == 2);
+            Assert.Equal(lobby.localUser.gameExp, local.gameExp);
+            TestScene.StepUntil(() => GameObject.Find("LevelUpPanel") != null && GameObject.Find("LevelupPresentPanel") != null);
+            TestScene.StepUntil(() => local.userData.lGoldCoin == lobby.localUser.gold);
+            Assert.True(local.userData.lGoldCoin > 1000000);
+        }, Isolated.LobbyArgs());
+    }
+
+    // A shot feeds the jackpot (the server's pool comes back as the handsel) and the energy, by
+    // the factor of the server's start state.
+    [Fact]
+    public void ShotsFeedJackpotAndEnergy()
+    {
+        Isolated.Run(() =>
+        {
+            Lobby lobby = play();
+            PlayerInfo local = GameStatics.instance.getLocalPlayer();
+            TestScene.StepUntil(() => GameStatics.instance.CannonEnergyFactor == lobby.server.cannonEnergyFactor);
+            ulong handsel = GameStatics.instance.handsel;
+            Engine.SetKey(KeyCode.Space, true);
+            Engine.Step();
+            Engine.SetKey(KeyCode.Space, false);
+            Assert.Equal((int)(local.bulletType * lobby.server.cannonEnergyFactor), local.gameHeat);
+            TestScene.StepUntil(() => GameStatics.instance.handsel > handsel);
+            Assert.Equal(lobby.handsel, GameStatics.instance.handsel);
+        }, Isolated.LobbyArgs());
+    }
+
+    // The balance: the server's sums fill the window (one monster of the killed type), the coins
+    // left turn into gold and the game's gold ends where the server's does.
+    [Fact]
+    public void BalanceReply()
+    {
+        Isolated.Run(() =>
+        {
+            Lobby lobby = play();
+            PlayerInfo local = GameStatics.instance.getLocalPlayer();
+            MonsterBaseBehaviour_mono monster = monsterInSlot(1);
+            kill(monster);
+            int gold = lobby.localUser.gold + local.bulletLeft * (int)lobby.cellScore;
+            UICamera.Click(GameObject.Find("Image Button (balance)"));
+            TestScene.StepUntil(() => BalanceWindowBehaviour_mono.BalanceState == Balance_E.BalFinished, 1200);
+            Assert.Equal("1", GameObject.Find("animalNum" + (monster.configItem.id - 1)).GetComponent<UILabel>().text);
+            Assert.Equal(0, local.bulletLeft);
+            TestScene.StepUntil(() => lobby.localUser.gold == gold);
+            Assert.Equal(gold, local.userData.lGoldCoin);
+        }, Isolated.LobbyArgs());
+    }
+
+    // A scratch card: the server's ticket shows its animals, and once scraped its win is paid.
+    [Fact]
+    public void ScratchCardResult()
+    {
+        Isolated.Run(() =>
+        {
+            Lobby lobby = play(table => table.localUser.gameExp = 700);
+            PlayerInfo local = GameStatics.instance.getLocalPlayer();
+            GameObject scrapeOne = GameObject.Find("oneButton(ibtn)");
+            // clicked until the ticket is on sale (the server's start state opens it)
+            TestScene.StepUntil(() =>
+            {
+                UICamera.Click(scrapeOne);
+                return lobby.HasReceived(100, 1074);
+            });
+            TestScene.StepUntil(() => GameObject.Find("lotteryTicketScrapeArea(panel)") != null);
+            int animals = 0;
+            foreach (Transform sprite in GameObject.Find("lotteryTicketScrapeArea(panel)").transform)
+            {
+                animals += sprite.name.StartsWith("name ") ? 1 : 0;
+            }
+            Assert.Equal(1 + 6, animals);
+            TestScene.StepUntil(() => lobby.HasReceived(100, 1076), 1200);
+            TestScene.StepUntil(() => local.userData.lGoldCoin == lobby.localUser.gold);
+        }, Isolated.LobbyArgs());
+    }
+
+    // The smelter: the server makes the item of the formula from its stock and the game shows it.
+    [Fact]
+    public void SynthesisSuccess()
+    {
+        Isolated.Run(() =>
+        {
+            Lobby lobby = play();
+            SyntheElementsData elements = GameStatics.instance.getLocalPlayer().CurSyntheElementsData;
+            TestScene.StepUntil(() => elements.CardChip10 > 0);
+            UICamera.Click(GameObject.Find("Image Button (compose)"));
+            TestScene.StepUntil(() => GameObject.Find("tabBtnSynthe") != null);
+            UICamera.Click(GameObject.Find("tabBtnSynthe"));
+            Cornucopia_SyntheSmelter smelter = GameKernalObjects.s_guiImplMgr.m_cornucopiaView.m_synthePanel;
+            TestScene.StepUntil(() => smelter != null && smelter.transform.Find("syntheBtn") != null);
+            UICamera.Click(smelter.transform.Find("syntheBtn").gameObject);
+            TestScene.StepUntil(() => GameObject.Find("synthSccuessPanel") != null);
+            Assert.Equal(SyntheSmelterItemsManager.GetItemById(1).Name, GameObject.Find("synthSccuessPanel/itemName").GetComponent<UILabel>().text);
+            Assert.Equal(1, elements.CardChip10);
+        }, Isolated.LobbyArgs());
+    }
+
+    // A chat line goes to the server and comes back to the table's channel with the sender's name.
+    [Fact]
+    public void ChatReceived()
+    {
+        Isolated.Run(() =>
+        {
+            Lobby lobby = play();
+            UICamera.Click(GameObject.Find("Table"));
+            GameObject.Find("chatInput").GetComponent<UIInput>().text = "hello table";
+            UICamera.Click(GameObject.Find("btnSend"));
+            UILabel table = GameObject.Find("chatTextArea_Table").GetComponentInChildren<UILabel>();
+            TestScene.StepUntil(() => table.text.Contains("hello table"));
+            Assert.Contains(lobby.localUser.nickName, table.text);
         }, Isolated.LobbyArgs());
     }
 }

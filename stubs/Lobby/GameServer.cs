@@ -441,7 +441,11 @@ public class GameServer
 		m_lobby.SendUserScore(local);
 	}
 
-	/// <summary>The balance: the session's sums, then the coins left turned into gold.</summary>
+	/// <summary>
+	/// The balance: the session's sums, then the score. The game turns its coins left into gold
+	/// itself, on top of the score it holds when its window opens, so the score sent is the one
+	/// before that conversion; the server books the same conversion after it.
+	/// </summary>
 	private void onBalance()
 	{
 		BinaryWriter w = packet();
@@ -453,9 +457,9 @@ public class GameServer
 		w.Write(m_winGold);
 		w.Write(m_winCrystal);
 		send(GAME_END, w);
+		m_lobby.SendUserScore(local);
 		local.gold += local.coins * (int)m_lobby.cellScore;
 		local.coins = 0;
-		m_lobby.SendUserScore(local);
 		m_monsterBoxes.Clear();
 		m_wheelBoxes.Clear();
 		m_smallGames.Clear();
