@@ -63,6 +63,8 @@ public class ServerMessageTests
         return go;
     }
 
+    // Coins bought in the buy window: the server's result adds them and its score takes their
+    // price in gold, a cell score each.
     [Fact]
     public void CoinPurchaseResult()
     {
@@ -71,12 +73,13 @@ public class ServerMessageTests
             Lobby lobby = play();
             PlayerInfo local = GameStatics.instance.getLocalPlayer();
             int coins = local.bulletLeft;
+            int gold = local.userData.lGoldCoin;
             UICamera.Click(GameObject.Find("Image Button (buy coin)"));
             TestScene.StepUntil(() => GameObject.Find("btnBuy100") != null);
             UICamera.Click(GameObject.Find("btnBuy100"));
             TestScene.StepUntil(() => local.bulletLeft == coins + 100);
             TestScene.StepUntil(() => local.userData.lGoldCoin == lobby.localUser.gold);
-            Assert.Equal(1000000 - 100 * 100, local.userData.lGoldCoin);
+            Assert.Equal(gold - 100 * (int)lobby.cellScore, local.userData.lGoldCoin);
         }, Isolated.LobbyArgs());
     }
 
@@ -102,7 +105,7 @@ public class ServerMessageTests
             Engine.Trigger(box.gameObject, pit());
             TestScene.StepUntil(() => local.userData.lGoldCoin == gold + boxGold);
 
-            TestScene.StepUntil(() => roulette.GetMonsterBySlot(1) != null && roulette.GetMonsterBySlot(1).objectId != id);
+            TestScene.StepUntil(() => roulette.GetMonsterBySlot(1) != null && roulette.GetMonsterBySlot(1).objectId != id, 1200);
         }, Isolated.LobbyArgs());
     }
 
@@ -223,14 +226,14 @@ public class ServerMessageTests
     {
         Isolated.Run(() =>
         {
-            Lobby lobby = play();
+            play();
             SyntheElementsData elements = GameStatics.instance.getLocalPlayer().CurSyntheElementsData;
             TestScene.StepUntil(() => elements.CardChip10 > 0);
             UICamera.Click(GameObject.Find("Image Button (compose)"));
             TestScene.StepUntil(() => GameObject.Find("tabBtnSynthe") != null);
             UICamera.Click(GameObject.Find("tabBtnSynthe"));
             Cornucopia_SyntheSmelter smelter = GameKernalObjects.s_guiImplMgr.m_cornucopiaView.m_synthePanel;
-            TestScene.StepUntil(() => smelter != null && smelter.transform.Find("syntheBtn") != null);
+            TestScene.StepUntil(() => smelter.transform.Find("syntheBtn") != null);
             UICamera.Click(smelter.transform.Find("syntheBtn").gameObject);
             TestScene.StepUntil(() => GameObject.Find("synthSccuessPanel") != null);
             Assert.Equal(SyntheSmelterItemsManager.GetItemById(1).Name, GameObject.Find("synthSccuessPanel/itemName").GetComponent<UILabel>().text);

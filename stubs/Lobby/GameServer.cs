@@ -322,7 +322,7 @@ public class GameServer
 		{
 			m_lobby.SendUserScore(local);
 		}
-		for (m_pit += returned; m_pit >= SPIN_COINS; m_pit -= SPIN_COINS)
+		for (m_pit += returned; m_started && m_pit >= SPIN_COINS; m_pit -= SPIN_COINS)
 		{
 			Spin(1, m_random.Next(m_layers[0].Count));
 		}
