@@ -309,7 +309,7 @@ public class FundationUIBehaviour : GameBehaviour, IGameInfoSubscriber
 			handselStr = handselStr.Insert(0,"0");
 		}
 		//改变精灵表颜色
-		int digitsLen = MathUtils.GetNumDigits((int)handsel);
+		int digitsLen = handsel.ToString().Length;
 
 		// Alphas are only recomputed when the digit count changes, so updates of the same length
 		// skip that work.
@@ -461,11 +461,13 @@ public class FundationUIBehaviour : GameBehaviour, IGameInfoSubscriber
                     return;
 
                 m_tablePlayerDetailTip.setPlayerData(headerSprite, playerPanel.userData, m_tablePlayers.indexOf(playerPanel));
+                m_tablePlayerDetailTip.show();
             };
             buttonBehaviour.hoverOut = (GameObject headerSprite) =>
             {
                 if (UICamera.hoveredObject != m_tablePlayerDetailTip.colliderObject)
                 {
+                    m_tablePlayerDetailTip.hide();
                 }
             };
 

@@ -461,6 +461,7 @@ public class GUIManagerImpl_mono : GUIManagerBase_mono
     }
     private void onBtnChatClick(GameObject target)
     {
+        m_chatModule.toggle();
     }
     private void onBtnSettingClick(GameObject target)
     {

@@ -68,13 +68,17 @@ public class UICamera : MonoBehaviour
 		Deliver(go, "OnPress", isDown, touchID, placeTouch);
 	}
 
-	/// <summary>OnHover to go; hovering a new object first sends OnHover(false) to the old one.</summary>
+	/// <summary>
+	/// OnHover to go; hovering a new object first sends OnHover(false) to the old one, with
+	/// hoveredObject already the new one, as NGUI's raycast sets it before the highlight changes.
+	/// </summary>
 	public static void Hover(GameObject go, bool isOver)
 	{
 		if (isOver)
 		{
-			if (hoveredObject != null && hoveredObject != go) Notify(hoveredObject, "OnHover", false);
+			GameObject old = hoveredObject;
 			hoveredObject = go;
+			if (old != null && old != go) Notify(old, "OnHover", false);
 			if (go != null) Notify(go, "OnHover", true);
 		}
 		else if (go != null)
