@@ -49,8 +49,6 @@ public class GuiBuyBalanceTests
     {
         Isolated.Run(() =>
         {
-            // the trial room's wheel, as the placeholder of the 100 room's
-            File.Copy("Assets/RawAssets/Prefab/Pusher/pfPullpar100.prefab", "Assets/RawAssets/Prefab/Pusher/pfPullpar10.prefab");
             TestScene.Build();
             for (int i = 1; i <= 3; i++)
             {
