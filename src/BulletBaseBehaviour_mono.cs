@@ -113,7 +113,7 @@ public class BulletBaseBehaviour_mono : GameBehaviour
             // above 1.01 is clamped to 1.45.
             float returnedCoinRatio = m_gameStatistic.DEBUG_coinReturned;
             if (m_gameStatistic.DEBUG_coinDestroyed > 0) {
-                returnedCoinRatio = m_gameStatistic.DEBUG_coinReturned / m_gameStatistic.DEBUG_coinDestroyed;
+                returnedCoinRatio = (float)m_gameStatistic.DEBUG_coinReturned / m_gameStatistic.DEBUG_coinDestroyed;
             }
             // Inside 0.99..1.01 nothing changes; otherwise the ratio is clamped to 0.55..1.45 and
             // scales the x velocity of slow coins (speed under 1), e.g. 0.3 * 1.45 = 0.435.

@@ -34,6 +34,7 @@ public static class Isolated
         }
         finally
         {
+            domain.DoCallBack(TestScene.Shutdown);
             AppDomain.Unload(domain);
             Environment.CurrentDirectory = oldDir;
             Directory.Delete(work, true);

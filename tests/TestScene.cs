@@ -8,6 +8,7 @@ using UnityEngine;
 public static class TestScene
 {
     public static UIAtlas atlas;
+    public static Lobby lobby;
 
     /// <summary>The cameras, the HUD of the GUI root and the table objects of the main scene.</summary>
     public static void Build()
@@ -78,7 +79,6 @@ public static class TestScene
     /// <summary>Starts the game; with the lobby's 9 arguments on the command line, the lobby stand-in first.</summary>
     public static Lobby Start()
     {
-        Lobby lobby = null;
         string[] args = Environment.GetCommandLineArgs();
         if (args.Length >= 9)
         {
@@ -87,6 +87,23 @@ public static class TestScene
         }
         new GameObject(GameResourceDef.Name_startupGlobalObj).AddComponent<StartupEntryImpl_mono>();
         return lobby;
+    }
+
+    /// <summary>
+    /// Ends the run's threads before its AppDomain goes: the lobby releases the parent mutex (the
+    /// game's watch thread then ends) and the game's shared-memory reader is closed.
+    /// </summary>
+    public static void Shutdown()
+    {
+        if (lobby != null)
+        {
+            lobby.Stop();
+            System.Threading.Thread.Sleep(100);
+        }
+        if (GameKernalObjects.remoteConnection != null)
+        {
+            GameKernalObjects.remoteConnection.close();
+        }
     }
 
     /// <summary>Runs frames until the condition holds; fails after the given number of frames.</summary>
