@@ -171,8 +171,8 @@ public class PusherStrikeBehaviour_mono : MonoBehaviour {
 				{
 					SyncRestoredBullet.Instance.SyncBulletFromServer();
 					m_isInitGameCoin = false;
-					MiscGUITips.instance.SetLayCoinTipsVisibility(false);
 				}
+				MiscGUITips.instance.SetLayCoinTipsVisibility(false);
 				m_clearCount--;
 				m_isPaly = false;
 				m_moveMode = PusherMoveMode.Normal;

@@ -166,11 +166,11 @@ public class SideBarrierBehaviour_mono : MonoBehaviour {
         else
         {
             m_barrierState = BarrierState.Moving_Down;
-            m_posTween.Reset();
             // Starts from the current position, so lowering begins from wherever the barrier
             // actually is.
             m_posTween.from = m_transform.position;
             m_posTween.to = m_bottomPos;
+            m_posTween.Reset();
             m_posTween.Play(true);
 
             AudioManager.instance.PlayAudio("dangbanfangxia.ogg");
