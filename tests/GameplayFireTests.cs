@@ -20,7 +20,8 @@ public static class Gameplay
     }
 
     /// <summary>
-    /// TestScene.Play, with what the jobs find in the scene beyond it: the TweenColor of the two
+    /// TestScene.Play, with what the jobs find in the scene beyond it: the main camera's Animation
+    /// (its clips "pig_camera", "instercamers", "dp_camera"), the TweenColor of the two
     /// special-energy sprites (SmallGameHintMgr dims them), "camEffPanel" with the CamEffectMgr and
     /// "Double_fire_a" (the side barrier's fire), and the atlases that the GUI root prefab's Gres
     /// holds. The reward table and the synthesis tip of a first start (they hold the mouse) are then
@@ -29,6 +30,7 @@ public static class Gameplay
     public static Lobby Play()
     {
         TestScene.Build();
+        GameObject.Find("Main Camera").AddComponent<Animation>();
         GameObject.Find("FilledSprite (energy)").AddComponent<TweenColor>();
         GameObject.Find("Sprite (special energy)").AddComponent<TweenColor>();
         TestScene.child(GameObject.Find("NGUICamera"), "camEffPanel").AddComponent<UIPanel>();
