@@ -1,0 +1,80 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Issue 7, job 13: the idle auto-quit, Escape's exit dialog and the lobby's exit.</summary>
+public class GameplayQuitTests
+{
+    static bool shown(string name)
+    {
+        return GameObject.Find(name) != null;
+    }
+
+    // Job 13: Escape asks to quit, but the quit is cancelled and the exit dialog opens (holding the
+    // mouse); its cancel closes it; its quit button ends the game.
+    [Fact]
+    public void EscapeOpensTheExitDialogWhoseQuitEndsTheGame()
+    {
+        Isolated.Run(() => Gameplay.Guard(() =>
+        {
+            Gameplay.Play();
+            Engine.SetKey(KeyCode.Escape, true);
+            Engine.Step();
+            Engine.SetKey(KeyCode.Escape, false);
+            Engine.Step();
+            Assert.True(shown("IsExitGamePanel"));
+            Assert.False(Engine.QuitRequested);
+            Assert.False(GameLogicUtil.IsMouseFree());
+            UICamera.Click(GameObject.Find("IsExitGamePanel/btnCancel"));
+            Engine.Step();
+            Assert.False(shown("IsExitGamePanel"));
+            Assert.True(GameLogicUtil.IsMouseFree());
+
+            Engine.SetKey(KeyCode.Escape, true);
+            Engine.Step();
+            Engine.SetKey(KeyCode.Escape, false);
+            Engine.Step();
+            UICamera.Click(GameObject.Find("IsExitGamePanel/btnQuit"));
+            Engine.Step();
+            Assert.True(Engine.QuitRequested);
+        }), Isolated.LobbyArgs());
+    }
+
+    // Job 13: after 120 s without input a 30 s countdown shows and then the game quits; any key
+    // starts the idle time again and hides the countdown.
+    [Fact]
+    public void IdleCountsDownAndQuits()
+    {
+        Isolated.Run(() => Gameplay.Guard(() =>
+        {
+            Gameplay.Play();
+            Engine.Step(3590);
+            Assert.False(shown("exitTipPlane(Plane)"));
+            Engine.Step(40);
+            Assert.Equal("29", GameObject.Find("exitTipPlane(Plane)/exitTimeTip(Lable)").GetComponent<UILabel>().text);
+            Engine.SetKey(KeyCode.A, true);
+            Engine.Step();
+            Engine.SetKey(KeyCode.A, false);
+            Assert.False(shown("exitTipPlane(Plane)"));
+            Engine.Step(4500);
+            Assert.False(Engine.QuitRequested);
+            Assert.Equal("0", GameObject.Find("exitTipPlane(Plane)/exitTimeTip(Lable)").GetComponent<UILabel>().text);
+            TestScene.StepUntil(() => Engine.QuitRequested, 60);
+        }), Isolated.LobbyArgs());
+    }
+
+    // Job 13: the lobby going away (its parent mutex released) ends the game.
+    [Fact]
+    public void LobbyExitEndsTheGame()
+    {
+        Isolated.Run(() => Gameplay.Guard(() =>
+        {
+            Lobby lobby = Gameplay.Play();
+            Engine.Step(10);
+            Assert.False(Engine.QuitRequested);
+            lobby.ReleaseParent();
+            TestScene.StepUntil(() => Engine.QuitRequested, 300);
+            Assert.False(shown("IsExitGamePanel"));
+        }), Isolated.LobbyArgs());
+    }
+}
