@@ -5,11 +5,6 @@ using Xunit;
 /// <summary>Issue 7, job 12: audio, particles, hints, camera effects and fading through their managers.</summary>
 public class GameplayEffectsTests
 {
-    static bool shown(string name)
-    {
-        return GameObject.Find(name) != null;
-    }
-
     // Job 12: AudioManager plays the clip of the configured resource id on an AudioSource named after
     // the sound (loading it first when needed) and lets a one-shot go when the clip ends;
     // ParticleManager instantiates the configured particle prefab (loading it by its id first), and
@@ -29,37 +24,39 @@ public class GameplayEffectsTests
             Assert.Equal(0.3f, bgm.volume, 4);
 
             AudioManager.instance.PlayAudio("hitbomb.wav");
-            TestScene.StepUntil(() => shown("hitbomb.wav"), 5);
+            TestScene.StepUntil(() => Gameplay.Shown("hitbomb.wav"), 5);
             AudioSource hit = GameObject.Find("hitbomb.wav").GetComponent<AudioSource>();
             Assert.Same(GameKernalObjects.resourceManager.getResource(4007), hit.clip);
             Assert.False(hit.loop);
             Assert.True(hit.isPlaying);
             Engine.Step(2);
-            Assert.False(shown("hitbomb.wav"));
+            Assert.False(Gameplay.Shown("hitbomb.wav"));
             AudioManager.instance.StopAudio("gamebgm.ogg");
             Engine.Step();
             Assert.False(AudioManager.instance.IsPlaying("gamebgm.ogg"));
 
             ParticleManager.instance.PlayParticle(9, new Vector3(1, 2, 3), 2f);
-            TestScene.StepUntil(() => shown("ps09_cannonBlast(Clone)"), 5);
+            TestScene.StepUntil(() => Gameplay.Shown("ps09_cannonBlast(Clone)"), 5);
             GameObject blast = GameObject.Find("ps09_cannonBlast(Clone)");
             Assert.Equal(new Vector3(1, 2, 3), blast.transform.position);
             Assert.NotNull(blast.GetComponent<ParticleLifeDetector_mono>());
             Engine.Step(61);
-            Assert.False(shown("ps09_cannonBlast(Clone)"));
-            ParticleManager.instance.PlayParticle(9, GameObject.Find("Scene").transform, Vector3.up, Vector3.one, Vector3.zero);
-            blast = GameObject.Find("Scene/ps09_cannonBlast(Clone)");
-            Assert.Equal(Vector3.up, blast.transform.localPosition);
+            Assert.False(Gameplay.Shown("ps09_cannonBlast(Clone)"));
+            ParticleManager.instance.PlayParticle(9, new Vector3(3, 2, 1));
+            Assert.Equal(new Vector3(3, 2, 1), GameObject.Find("ps09_cannonBlast(Clone)").transform.position);
+            ParticleManager.instance.PlayParticle(24, GameObject.Find("Scene").transform, Vector3.up, Vector3.one, Vector3.zero);
+            TestScene.StepUntil(() => Gameplay.Shown("Scene/ps24_holdEnergy(Clone)"), 5);
+            Assert.Equal(Vector3.up, GameObject.Find("Scene/ps24_holdEnergy(Clone)").transform.localPosition);
             Engine.Step(145);
-            Assert.True(shown("Scene/ps09_cannonBlast(Clone)"));
+            Assert.True(Gameplay.Shown("ps09_cannonBlast(Clone)"));
             Engine.Step(10);
-            Assert.False(shown("Scene/ps09_cannonBlast(Clone)"));
+            Assert.False(Gameplay.Shown("ps09_cannonBlast(Clone)"));
         }), Isolated.LobbyArgs());
     }
 
     // Job 12: SmallGameHintMgr shows one hint at a time (a gold-coin count, then the queued crystal
     // one) with the energy bar dimmed until the queue is empty; DropCoinHintManager tallies returned
-    // coins and puts the tally away; DropItemHintMgr's gift-box pop-up times out.
+    // coins and puts the tally away; DropItemHintMgr's gift-box pop-up and a GameTips tip time out.
     [Fact]
     public void HintManagersShowOneHintAtATimeAndTimeThemOut()
     {
@@ -70,14 +67,14 @@ public class GameplayEffectsTests
             GameKernalObjects.s_smallGameHintsMgr.PlayHintRequest(DropItemSubType.DropItemSubType_GoldCoin, 0, 350);
             GameKernalObjects.s_smallGameHintsMgr.PlayHintRequest(DropItemSubType.DropItemSubType_Crystal, 0, 20);
             Engine.Step(30);
-            Assert.True(shown("GoldCoin") && !shown("crystal"));
+            Assert.True(Gameplay.Shown("GoldCoin") && !Gameplay.Shown("crystal"));
             Assert.Equal("pd3 pd5 pd0", GameObject.Find("GoldCoin/num2").GetComponent<UISprite>().spriteName + " "
                 + GameObject.Find("GoldCoin/num1").GetComponent<UISprite>().spriteName + " "
                 + GameObject.Find("GoldCoin/num0").GetComponent<UISprite>().spriteName);
             Assert.Equal(0.2470588f, energy.color.r, 3);
-            TestScene.StepUntil(() => shown("crystal"), 120);
-            Assert.False(shown("GoldCoin"));
-            TestScene.StepUntil(() => !shown("crystal"), 120);
+            TestScene.StepUntil(() => Gameplay.Shown("crystal"), 120);
+            Assert.False(Gameplay.Shown("GoldCoin"));
+            TestScene.StepUntil(() => !Gameplay.Shown("crystal"), 120);
             Engine.Step(30);
             Assert.Equal(Color.white, energy.color);
 
@@ -87,13 +84,17 @@ public class GameplayEffectsTests
             Assert.Equal("1", GameObject.Find("dropCoinHintPanel/tensDigit").GetComponent<UISprite>().sprite.name);
             Assert.Equal("3", GameObject.Find("dropCoinHintPanel/singleDigit").GetComponent<UISprite>().sprite.name);
             Engine.Step(100);
-            Assert.False(shown("dropCoinHintPanel"));
+            Assert.False(Gameplay.Shown("dropCoinHintPanel"));
 
             GameKernalObjects.s_dropItemHintMgr.PlayDropItemHint(DropItemHint_E.GiftBox1, 230);
+            GameTips.instance.Show(GameTips.GameTips_E.SgPushAll, NGUIPanelObjects.s_centerPanel, Vector3.zero, 2f);
             Engine.Step();
-            Assert.True(shown("dropItemHintPanel"));
+            Assert.True(Gameplay.Shown("dropItemHintPanel"));
+            Assert.True(Gameplay.Shown("centerPanel/GameTipsPanel/pushAll"));
             Engine.Step(90);
-            Assert.False(shown("dropItemHintPanel"));
+            Assert.False(Gameplay.Shown("dropItemHintPanel"));
+            Engine.Step(30);
+            Assert.False(Gameplay.Shown("centerPanel/GameTipsPanel/pushAll"));
         }), Isolated.LobbyArgs());
     }
 
@@ -120,15 +121,15 @@ public class GameplayEffectsTests
             Assert.Equal(1, fadedIn);
             Assert.Equal(1f, GameObject.Find("camEffPanel/fadeInOut").GetComponent<UISprite>().alpha);
             Engine.Step(70);
-            Assert.True(shown("camEffPanel/Sprite (break_camera)"));
-            Assert.True(shown("camEffPanel/fadeInOut"));
+            Assert.True(Gameplay.Shown("camEffPanel/Sprite (break_camera)"));
+            Assert.True(Gameplay.Shown("camEffPanel/fadeInOut"));
             Engine.Step(25);
-            Assert.False(shown("camEffPanel/fadeInOut"));
+            Assert.False(Gameplay.Shown("camEffPanel/fadeInOut"));
             Assert.Null(GameKernalObjects.s_camEffectMgr.GetComponent<ScreenFadeing>());
             Assert.Equal(1, fadedIn);
             Assert.InRange(GameObject.Find("camEffPanel/Sprite (break_camera)").GetComponent<UISprite>().alpha, 0.1f, 0.9f);
             Engine.Step(25);
-            Assert.False(shown("camEffPanel/Sprite (break_camera)"));
+            Assert.False(Gameplay.Shown("camEffPanel/Sprite (break_camera)"));
 
             GameObject bar = GameObject.Find("bloodBufferContainer").transform.GetChild(0).gameObject;
             Renderer renderer = bar.GetComponentInChildren<Renderer>();

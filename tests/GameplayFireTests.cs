@@ -49,6 +49,11 @@ public static class Gameplay
         return lobby;
     }
 
+    public static bool Shown(string path)
+    {
+        return GameObject.Find(path) != null;
+    }
+
     /// <summary>The coins on the table (the launcher model is a coin too, and is left out).</summary>
     public static List<BulletBaseBehaviour_mono> Coins()
     {
@@ -73,7 +78,10 @@ public static class Gameplay
         return go;
     }
 
-    /// <summary>Spins the wheel to one small-game item, as INIT_PULLPAR and START_PULLPAR make it do.</summary>
+    /// <summary>
+    /// Spins the wheel to one small-game item through the receivers that INIT_PULLPAR and
+    /// START_PULLPAR call (Pullpar.Initialize, Pullpar.StartPullpar).
+    /// </summary>
     public static void SpinWheelTo(DropItemSubType type, uint amount)
     {
         uint[] layer = new uint[] { 0, 100, (uint)type, amount, 3, 50 };
@@ -87,7 +95,6 @@ public static class Gameplay
 /// <summary>Issue 7, jobs 1 and 2: aim and fire coins; coin accounting and the per-frame sync.</summary>
 public class GameplayFireTests
 {
-
     // Job 1: mouse 0 held inside the firing rect fires coins of the player's type at the launcher's
     // rate, each taking its value from bulletLeft and adding heat; outside the rect nothing; Space fires
     // once per press; StopFire holds fire.
@@ -217,9 +224,9 @@ public class GameplayFireTests
     }
 
     // Job 2: the wall turns a trigger coin solid; a coin on the return layer comes back to bulletLeft,
-    // one on the lost layer is gone; the frame's sync (100,1006) carries what was played, returned,
-    // lost and collected, once, and nothing while nothing happened. Coin-on-coin contact scales the
-    // x speed of slow coins by the returned/lost ratio.
+    // one on the lost layer or fallen off the table is gone; the frame's sync (100,1006) carries what
+    // was played, returned, lost and collected, once, and nothing while nothing happened. Coin-on-coin
+    // contact scales the x speed of slow coins by the returned/lost ratio.
     [Fact]
     public void CoinsComeBackOrAreLostAndTheSyncCarriesIt()
     {
@@ -251,11 +258,12 @@ public class GameplayFireTests
             player.bulletType = 2;
             pressSpace();
             pressSpace();
-            foreach (BulletBaseBehaviour_mono c in Gameplay.Coins())
-            {
-                Engine.Trigger(c.gameObject, lost);
-            }
+            int syncs = recorder.sync.Count;
+            Gameplay.Coins()[1].transform.position = new Vector3(0, -1.5f, 0);
             Engine.Step();
+            Engine.Trigger(Gameplay.Coins()[0].gameObject, lost);
+            Engine.Step();
+            Assert.Equal(syncs + 1, recorder.sync.Count);
             Assert.Equal(496, player.bulletLeft);
             Assert.Empty(Gameplay.Coins());
             Assert.Equal("|0 0 4 496|", recorder.last());

@@ -5,11 +5,6 @@ using Xunit;
 /// <summary>Issue 7, job 13: the idle auto-quit, Escape's exit dialog and the lobby's exit.</summary>
 public class GameplayQuitTests
 {
-    static bool shown(string name)
-    {
-        return GameObject.Find(name) != null;
-    }
-
     // Job 13: Escape asks to quit, but the quit is cancelled and the exit dialog opens (holding the
     // mouse); its cancel closes it; its quit button ends the game.
     [Fact]
@@ -22,12 +17,12 @@ public class GameplayQuitTests
             Engine.Step();
             Engine.SetKey(KeyCode.Escape, false);
             Engine.Step();
-            Assert.True(shown("IsExitGamePanel"));
+            Assert.True(Gameplay.Shown("IsExitGamePanel"));
             Assert.False(Engine.QuitRequested);
             Assert.False(GameLogicUtil.IsMouseFree());
             UICamera.Click(GameObject.Find("IsExitGamePanel/btnCancel"));
             Engine.Step();
-            Assert.False(shown("IsExitGamePanel"));
+            Assert.False(Gameplay.Shown("IsExitGamePanel"));
             Assert.True(GameLogicUtil.IsMouseFree());
 
             Engine.SetKey(KeyCode.Escape, true);
@@ -49,13 +44,13 @@ public class GameplayQuitTests
         {
             Gameplay.Play();
             Engine.Step(3590);
-            Assert.False(shown("exitTipPlane(Plane)"));
+            Assert.False(Gameplay.Shown("exitTipPlane(Plane)"));
             Engine.Step(40);
             Assert.Equal("29", GameObject.Find("exitTipPlane(Plane)/exitTimeTip(Lable)").GetComponent<UILabel>().text);
             Engine.SetKey(KeyCode.A, true);
             Engine.Step();
             Engine.SetKey(KeyCode.A, false);
-            Assert.False(shown("exitTipPlane(Plane)"));
+            Assert.False(Gameplay.Shown("exitTipPlane(Plane)"));
             Engine.Step(4500);
             Assert.False(Engine.QuitRequested);
             Assert.Equal("0", GameObject.Find("exitTipPlane(Plane)/exitTimeTip(Lable)").GetComponent<UILabel>().text);
@@ -74,7 +69,7 @@ public class GameplayQuitTests
             Assert.False(Engine.QuitRequested);
             lobby.ReleaseParent();
             TestScene.StepUntil(() => Engine.QuitRequested, 300);
-            Assert.False(shown("IsExitGamePanel"));
+            Assert.False(Gameplay.Shown("IsExitGamePanel"));
         }), Isolated.LobbyArgs());
     }
 }
