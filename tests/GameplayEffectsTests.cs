@@ -12,9 +12,9 @@ public class GameplayEffectsTests
     [Fact]
     public void AudioAndParticlesPlayTheirConfiguredResources()
     {
-        Isolated.Run(() => Gameplay.Guard(() =>
+        Isolated.Run(() => TableKit.Guard(() =>
         {
-            Gameplay.Play();
+            TableKit.Play();
             AudioSource bgm = GameObject.Find("gamebgm.ogg").GetComponent<AudioSource>();
             Assert.Same(GameKernalObjects.resourceManager.getResource(4001), bgm.clip);
             Assert.True(bgm.loop && bgm.isPlaying);
@@ -24,33 +24,33 @@ public class GameplayEffectsTests
             Assert.Equal(0.3f, bgm.volume, 4);
 
             AudioManager.instance.PlayAudio("hitbomb.wav");
-            TestScene.StepUntil(() => Gameplay.Shown("hitbomb.wav"), 5);
+            TestScene.StepUntil(() => TableKit.Shown("hitbomb.wav"), 5);
             AudioSource hit = GameObject.Find("hitbomb.wav").GetComponent<AudioSource>();
             Assert.Same(GameKernalObjects.resourceManager.getResource(4007), hit.clip);
             Assert.False(hit.loop);
             Assert.True(hit.isPlaying);
             Engine.Step(2);
-            Assert.False(Gameplay.Shown("hitbomb.wav"));
+            Assert.False(TableKit.Shown("hitbomb.wav"));
             AudioManager.instance.StopAudio("gamebgm.ogg");
             Engine.Step();
             Assert.False(AudioManager.instance.IsPlaying("gamebgm.ogg"));
 
             ParticleManager.instance.PlayParticle(9, new Vector3(1, 2, 3), 2f);
-            TestScene.StepUntil(() => Gameplay.Shown("ps09_cannonBlast(Clone)"), 5);
+            TestScene.StepUntil(() => TableKit.Shown("ps09_cannonBlast(Clone)"), 5);
             GameObject blast = GameObject.Find("ps09_cannonBlast(Clone)");
             Assert.Equal(new Vector3(1, 2, 3), blast.transform.position);
             Assert.NotNull(blast.GetComponent<ParticleLifeDetector_mono>());
             Engine.Step(61);
-            Assert.False(Gameplay.Shown("ps09_cannonBlast(Clone)"));
+            Assert.False(TableKit.Shown("ps09_cannonBlast(Clone)"));
             ParticleManager.instance.PlayParticle(9, new Vector3(3, 2, 1));
             Assert.Equal(new Vector3(3, 2, 1), GameObject.Find("ps09_cannonBlast(Clone)").transform.position);
             ParticleManager.instance.PlayParticle(24, GameObject.Find("Scene").transform, Vector3.up, Vector3.one, Vector3.zero);
-            TestScene.StepUntil(() => Gameplay.Shown("Scene/ps24_holdEnergy(Clone)"), 5);
+            TestScene.StepUntil(() => TableKit.Shown("Scene/ps24_holdEnergy(Clone)"), 5);
             Assert.Equal(Vector3.up, GameObject.Find("Scene/ps24_holdEnergy(Clone)").transform.localPosition);
             Engine.Step(145);
-            Assert.True(Gameplay.Shown("ps09_cannonBlast(Clone)"));
+            Assert.True(TableKit.Shown("ps09_cannonBlast(Clone)"));
             Engine.Step(10);
-            Assert.False(Gameplay.Shown("ps09_cannonBlast(Clone)"));
+            Assert.False(TableKit.Shown("ps09_cannonBlast(Clone)"));
         }), Isolated.LobbyArgs());
     }
 
@@ -60,21 +60,21 @@ public class GameplayEffectsTests
     [Fact]
     public void HintManagersShowOneHintAtATimeAndTimeThemOut()
     {
-        Isolated.Run(() => Gameplay.Guard(() =>
+        Isolated.Run(() => TableKit.Guard(() =>
         {
-            Gameplay.Play();
+            TableKit.Play();
             UISprite energy = GameObject.Find("FilledSprite (energy)").GetComponent<UISprite>();
             GameKernalObjects.s_smallGameHintsMgr.PlayHintRequest(DropItemSubType.DropItemSubType_GoldCoin, 0, 350);
             GameKernalObjects.s_smallGameHintsMgr.PlayHintRequest(DropItemSubType.DropItemSubType_Crystal, 0, 20);
             Engine.Step(30);
-            Assert.True(Gameplay.Shown("GoldCoin") && !Gameplay.Shown("crystal"));
+            Assert.True(TableKit.Shown("GoldCoin") && !TableKit.Shown("crystal"));
             Assert.Equal("pd3 pd5 pd0", GameObject.Find("GoldCoin/num2").GetComponent<UISprite>().spriteName + " "
                 + GameObject.Find("GoldCoin/num1").GetComponent<UISprite>().spriteName + " "
                 + GameObject.Find("GoldCoin/num0").GetComponent<UISprite>().spriteName);
             Assert.Equal(0.2470588f, energy.color.r, 3);
-            TestScene.StepUntil(() => Gameplay.Shown("crystal"), 120);
-            Assert.False(Gameplay.Shown("GoldCoin"));
-            TestScene.StepUntil(() => !Gameplay.Shown("crystal"), 120);
+            TestScene.StepUntil(() => TableKit.Shown("crystal"), 120);
+            Assert.False(TableKit.Shown("GoldCoin"));
+            TestScene.StepUntil(() => !TableKit.Shown("crystal"), 120);
             Engine.Step(30);
             Assert.Equal(Color.white, energy.color);
 
@@ -84,17 +84,17 @@ public class GameplayEffectsTests
             Assert.Equal("1", GameObject.Find("dropCoinHintPanel/tensDigit").GetComponent<UISprite>().sprite.name);
             Assert.Equal("3", GameObject.Find("dropCoinHintPanel/singleDigit").GetComponent<UISprite>().sprite.name);
             Engine.Step(100);
-            Assert.False(Gameplay.Shown("dropCoinHintPanel"));
+            Assert.False(TableKit.Shown("dropCoinHintPanel"));
 
             GameKernalObjects.s_dropItemHintMgr.PlayDropItemHint(DropItemHint_E.GiftBox1, 230);
             GameTips.instance.Show(GameTips.GameTips_E.SgPushAll, NGUIPanelObjects.s_centerPanel, Vector3.zero, 2f);
             Engine.Step();
-            Assert.True(Gameplay.Shown("dropItemHintPanel"));
-            Assert.True(Gameplay.Shown("centerPanel/GameTipsPanel/pushAll"));
+            Assert.True(TableKit.Shown("dropItemHintPanel"));
+            Assert.True(TableKit.Shown("centerPanel/GameTipsPanel/pushAll"));
             Engine.Step(90);
-            Assert.False(Gameplay.Shown("dropItemHintPanel"));
+            Assert.False(TableKit.Shown("dropItemHintPanel"));
             Engine.Step(30);
-            Assert.False(Gameplay.Shown("centerPanel/GameTipsPanel/pushAll"));
+            Assert.False(TableKit.Shown("centerPanel/GameTipsPanel/pushAll"));
         }), Isolated.LobbyArgs());
     }
 
@@ -105,9 +105,9 @@ public class GameplayEffectsTests
     [Fact]
     public void CameraEffectsAndFadingRunTheirCourse()
     {
-        Isolated.Run(() => Gameplay.Guard(() =>
+        Isolated.Run(() => TableKit.Guard(() =>
         {
-            Gameplay.Play();
+            TableKit.Play();
             GameKernalObjects.s_camEffectMgr.Begin(CamEffect_E.HIT_SCREEN);
             GameKernalObjects.s_camEffectMgr.Begin(CamEffect_E.SHAKE);
             Assert.True(Camera.mainCamera.animation.IsPlaying("pig_camera"));
@@ -121,15 +121,15 @@ public class GameplayEffectsTests
             Assert.Equal(1, fadedIn);
             Assert.Equal(1f, GameObject.Find("camEffPanel/fadeInOut").GetComponent<UISprite>().alpha);
             Engine.Step(70);
-            Assert.True(Gameplay.Shown("camEffPanel/Sprite (break_camera)"));
-            Assert.True(Gameplay.Shown("camEffPanel/fadeInOut"));
+            Assert.True(TableKit.Shown("camEffPanel/Sprite (break_camera)"));
+            Assert.True(TableKit.Shown("camEffPanel/fadeInOut"));
             Engine.Step(25);
-            Assert.False(Gameplay.Shown("camEffPanel/fadeInOut"));
+            Assert.False(TableKit.Shown("camEffPanel/fadeInOut"));
             Assert.Null(GameKernalObjects.s_camEffectMgr.GetComponent<ScreenFadeing>());
             Assert.Equal(1, fadedIn);
             Assert.InRange(GameObject.Find("camEffPanel/Sprite (break_camera)").GetComponent<UISprite>().alpha, 0.1f, 0.9f);
             Engine.Step(25);
-            Assert.False(Gameplay.Shown("camEffPanel/Sprite (break_camera)"));
+            Assert.False(TableKit.Shown("camEffPanel/Sprite (break_camera)"));
 
             GameObject bar = GameObject.Find("bloodBufferContainer").transform.GetChild(0).gameObject;
             Renderer renderer = bar.GetComponentInChildren<Renderer>();

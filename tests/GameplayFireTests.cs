@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>What the gameplay tests of issue 7 share (jobs 1, 2, 6, 12, 13).</summary>
-public static class Gameplay
+public static class TableKit
 {
     /// <summary>Runs a test body so that a failed assert crosses back from the game's AppDomain with its message.</summary>
     public static void Guard(Action body)
@@ -101,9 +101,9 @@ public class GameplayFireTests
     [Fact]
     public void MouseOrSpaceFiresCoinsOfThePlayersType()
     {
-        Isolated.Run(() => Gameplay.Guard(() =>
+        Isolated.Run(() => TableKit.Guard(() =>
         {
-            Gameplay.Play();
+            TableKit.Play();
             PlayerInfo player = GameStatics.instance.getLocalPlayer();
             player.bulletType = 3;
             GameStatics.instance.CannonEnergyFactor = 2f;
@@ -112,7 +112,7 @@ public class GameplayFireTests
             Engine.MousePosition = new Vector3(500, 300, 0);
             Engine.SetMouseButton(0, true);
             Engine.Step(30);
-            List<BulletBaseBehaviour_mono> coins = Gameplay.Coins();
+            List<BulletBaseBehaviour_mono> coins = TableKit.Coins();
             Assert.Equal(4, coins.Count);
             Assert.Equal(left - 4 * 3, player.bulletLeft);
             Assert.Equal(4 * 3 * 2, player.gameHeat);
@@ -125,22 +125,22 @@ public class GameplayFireTests
 
             Engine.MousePosition = new Vector3(100, 300, 0);
             Engine.Step(30);
-            Assert.Equal(4, Gameplay.Coins().Count);
+            Assert.Equal(4, TableKit.Coins().Count);
             Engine.SetMouseButton(0, false);
 
             Engine.SetKey(KeyCode.Space, true);
             Engine.Step(30);
-            Assert.Equal(5, Gameplay.Coins().Count);
+            Assert.Equal(5, TableKit.Coins().Count);
             Engine.SetKey(KeyCode.Space, false);
 
             MiscGUITips.instance.ShowStopFire();
             Engine.MousePosition = new Vector3(500, 300, 0);
             Engine.SetMouseButton(0, true);
             Engine.Step(30);
-            Assert.Equal(5, Gameplay.Coins().Count);
+            Assert.Equal(5, TableKit.Coins().Count);
             MiscGUITips.instance.HideStopFire();
             Engine.Step(2);
-            Assert.Equal(6, Gameplay.Coins().Count);
+            Assert.Equal(6, TableKit.Coins().Count);
             Assert.Equal(left - 6 * 3, player.bulletLeft);
         }), Isolated.LobbyArgs());
     }
@@ -150,28 +150,28 @@ public class GameplayFireTests
     [Fact]
     public void WheelAutoAttackAndDoubleAttackChangeTheShots()
     {
-        Isolated.Run(() => Gameplay.Guard(() =>
+        Isolated.Run(() => TableKit.Guard(() =>
         {
-            Gameplay.Play();
+            TableKit.Play();
             PlayerInfo player = GameStatics.instance.getLocalPlayer();
             int left = player.bulletLeft;
-            Gameplay.SpinWheelTo(DropItemSubType.DropItemSubType_AutoAttack_10, 10);
+            TableKit.SpinWheelTo(DropItemSubType.DropItemSubType_AutoAttack_10, 10);
             TestScene.StepUntil(() => Com.AUTO_RUN, 200);
             Assert.Equal(DropItemSubType.DropItemSubType_AutoAttack_10, GameKernalObjects.s_pullpar.GetCurDropItem());
             Assert.True(WeaponManager.StopFire);
             Engine.Step(45);
-            Assert.Equal(5, Gameplay.Coins().Count);
+            Assert.Equal(5, TableKit.Coins().Count);
             TestScene.StepUntil(() => !Com.AUTO_RUN, 200);
-            Assert.Equal(10, Gameplay.Coins().Count);
+            Assert.Equal(10, TableKit.Coins().Count);
             Assert.Equal(left, player.bulletLeft);
             Assert.Equal(PullparState.Idle, GameKernalObjects.s_pullpar.GetCurState());
             Assert.False(WeaponManager.StopFire);
             Engine.Step(30);
-            Assert.Equal(10, Gameplay.Coins().Count);
+            Assert.Equal(10, TableKit.Coins().Count);
 
             Material launcher = GameObject.Find("bulletLanucher").renderer.material;
             Color normal = launcher.color;
-            Gameplay.SpinWheelTo(DropItemSubType.DropItemSubType_DoubleAttack_5, 5);
+            TableKit.SpinWheelTo(DropItemSubType.DropItemSubType_DoubleAttack_5, 5);
             TestScene.StepUntil(() => GameKernalObjects.s_pullpar.GetCurDropItem() == DropItemSubType.DropItemSubType_DoubleAttack_5, 200);
             Engine.Step(9);
             Assert.Equal(Color.red, launcher.color);
@@ -203,6 +203,8 @@ public class GameplayFireTests
             m_real.sendRemotePackage(pkg);
         }
 
+        public override void close() { m_real.close(); }
+
         /// <summary>The last sync as "drops|launched returned side left|hits".</summary>
         public string last()
         {
@@ -230,19 +232,19 @@ public class GameplayFireTests
     [Fact]
     public void CoinsComeBackOrAreLostAndTheSyncCarriesIt()
     {
-        Isolated.Run(() => Gameplay.Guard(() =>
+        Isolated.Run(() => TableKit.Guard(() =>
         {
-            Lobby lobby = Gameplay.Play();
+            Lobby lobby = TableKit.Play();
             Recorder recorder = new Recorder(GameKernalObjects.remoteConnection);
             GameKernalObjects.remoteConnection = recorder;
             PlayerInfo player = GameStatics.instance.getLocalPlayer();
-            GameObject wall = Gameplay.Boundary(29), back = Gameplay.Boundary(27), lost = Gameplay.Boundary(30);
+            GameObject wall = TableKit.Boundary(29), back = TableKit.Boundary(27), lost = TableKit.Boundary(30);
 
             player.bulletType = 3;
             pressSpace();
             Assert.Single(recorder.sync);
             Assert.Equal("|3 0 0 497|", recorder.last());
-            BulletBaseBehaviour_mono coin = Gameplay.Coins()[0];
+            BulletBaseBehaviour_mono coin = TableKit.Coins()[0];
             Assert.True(coin.collider.isTrigger);
             Engine.Trigger(coin.gameObject, wall);
             Assert.False(coin.collider.isTrigger);
@@ -251,7 +253,7 @@ public class GameplayFireTests
             Engine.Trigger(coin.gameObject, back);
             Engine.Step();
             Assert.Equal(500, player.bulletLeft);
-            Assert.Empty(Gameplay.Coins());
+            Assert.Empty(TableKit.Coins());
             Assert.Empty(BulletBaseBehaviour_mono.RestoredBullets);
             Assert.Equal("|0 3 0 500|", recorder.last());
 
@@ -259,13 +261,13 @@ public class GameplayFireTests
             pressSpace();
             pressSpace();
             int syncs = recorder.sync.Count;
-            Gameplay.Coins()[1].transform.position = new Vector3(0, -1.5f, 0);
+            TableKit.Coins()[1].transform.position = new Vector3(0, -1.5f, 0);
             Engine.Step();
-            Engine.Trigger(Gameplay.Coins()[0].gameObject, lost);
+            Engine.Trigger(TableKit.Coins()[0].gameObject, lost);
             Engine.Step();
             Assert.Equal(syncs + 1, recorder.sync.Count);
             Assert.Equal(496, player.bulletLeft);
-            Assert.Empty(Gameplay.Coins());
+            Assert.Empty(TableKit.Coins());
             Assert.Equal("|0 0 4 496|", recorder.last());
 
             DropItem drop = new DropItem(DropItemSource.DropItemSource_Unknown, DropItemSubType.DropItemSubType_GoldCoin, 55, 100, true);
@@ -279,7 +281,7 @@ public class GameplayFireTests
             // returned 3 against lost 4: slow coins keep 0.75 of their x speed, once from each side
             pressSpace();
             pressSpace();
-            List<BulletBaseBehaviour_mono> coins = Gameplay.Coins();
+            List<BulletBaseBehaviour_mono> coins = TableKit.Coins();
             coins[0].rigidbody.velocity = new Vector3(0.5f, 0, 0);
             coins[1].rigidbody.velocity = new Vector3(-0.8f, 0, 0);
             Engine.Collide(coins[0].gameObject, coins[1].gameObject);

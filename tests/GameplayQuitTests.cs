@@ -10,19 +10,19 @@ public class GameplayQuitTests
     [Fact]
     public void EscapeOpensTheExitDialogWhoseQuitEndsTheGame()
     {
-        Isolated.Run(() => Gameplay.Guard(() =>
+        Isolated.Run(() => TableKit.Guard(() =>
         {
-            Gameplay.Play();
+            TableKit.Play();
             Engine.SetKey(KeyCode.Escape, true);
             Engine.Step();
             Engine.SetKey(KeyCode.Escape, false);
             Engine.Step();
-            Assert.True(Gameplay.Shown("IsExitGamePanel"));
+            Assert.True(TableKit.Shown("IsExitGamePanel"));
             Assert.False(Engine.QuitRequested);
             Assert.False(GameLogicUtil.IsMouseFree());
             UICamera.Click(GameObject.Find("IsExitGamePanel/btnCancel"));
             Engine.Step();
-            Assert.False(Gameplay.Shown("IsExitGamePanel"));
+            Assert.False(TableKit.Shown("IsExitGamePanel"));
             Assert.True(GameLogicUtil.IsMouseFree());
 
             Engine.SetKey(KeyCode.Escape, true);
@@ -40,17 +40,17 @@ public class GameplayQuitTests
     [Fact]
     public void IdleCountsDownAndQuits()
     {
-        Isolated.Run(() => Gameplay.Guard(() =>
+        Isolated.Run(() => TableKit.Guard(() =>
         {
-            Gameplay.Play();
+            TableKit.Play();
             Engine.Step(3590);
-            Assert.False(Gameplay.Shown("exitTipPlane(Plane)"));
+            Assert.False(TableKit.Shown("exitTipPlane(Plane)"));
             Engine.Step(40);
             Assert.Equal("29", GameObject.Find("exitTipPlane(Plane)/exitTimeTip(Lable)").GetComponent<UILabel>().text);
             Engine.SetKey(KeyCode.A, true);
             Engine.Step();
             Engine.SetKey(KeyCode.A, false);
-            Assert.False(Gameplay.Shown("exitTipPlane(Plane)"));
+            Assert.False(TableKit.Shown("exitTipPlane(Plane)"));
             Engine.Step(4500);
             Assert.False(Engine.QuitRequested);
             Assert.Equal("0", GameObject.Find("exitTipPlane(Plane)/exitTimeTip(Lable)").GetComponent<UILabel>().text);
@@ -62,14 +62,14 @@ public class GameplayQuitTests
     [Fact]
     public void LobbyExitEndsTheGame()
     {
-        Isolated.Run(() => Gameplay.Guard(() =>
+        Isolated.Run(() => TableKit.Guard(() =>
         {
-            Lobby lobby = Gameplay.Play();
+            Lobby lobby = TableKit.Play();
             Engine.Step(10);
             Assert.False(Engine.QuitRequested);
             lobby.ReleaseParent();
             TestScene.StepUntil(() => Engine.QuitRequested, 300);
-            Assert.False(Gameplay.Shown("IsExitGamePanel"));
+            Assert.False(TableKit.Shown("IsExitGamePanel"));
         }), Isolated.LobbyArgs());
     }
 }

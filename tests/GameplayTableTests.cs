@@ -22,15 +22,15 @@ public class GameplayTableTests
     [Fact]
     public void ArmSweepsAndClearPushGoesToTheFront()
     {
-        Isolated.Run(() => Gameplay.Guard(() =>
+        Isolated.Run(() => TableKit.Guard(() =>
         {
-            Gameplay.Play();
+            TableKit.Play();
             Transform arm = GameKernalObjects.s_pusherStrike.transform;
             Assert.Equal(17f, arm.position.z, 1);
             Assert.Equal(10.5f, sweep(240), 1);
             Assert.Equal(17f, arm.position.z, 1);
 
-            Gameplay.SpinWheelTo(DropItemSubType.DropItemSubType_ClearPush, 1);
+            TableKit.SpinWheelTo(DropItemSubType.DropItemSubType_ClearPush, 1);
             TestScene.StepUntil(() => GameKernalObjects.s_pullpar.GetCurState() == PullparState.SmallGameRunning, 200);
             Assert.NotNull(GameObject.Find("pushAllPanel"));
             Engine.Step();
@@ -48,15 +48,15 @@ public class GameplayTableTests
     [Fact]
     public void BarrierUpRaisesTheSideBarrierForItsTime()
     {
-        Isolated.Run(() => Gameplay.Guard(() =>
+        Isolated.Run(() => TableKit.Guard(() =>
         {
-            Gameplay.Play();
+            TableKit.Play();
             Transform barrier = GameObject.Find("pusherSideBarrierDynamic").transform;
             GameObject fire = GameObject.Find("Scene").transform.Find("Double_fire_a").gameObject;
             Assert.Equal(-4f, barrier.position.y);
             Assert.False(fire.activeSelf);
 
-            Gameplay.SpinWheelTo(DropItemSubType.DropItemSubType_BarrierUp, 1);
+            TableKit.SpinWheelTo(DropItemSubType.DropItemSubType_BarrierUp, 1);
             TestScene.StepUntil(() => GameKernalObjects.s_pullpar.GetCurState() == PullparState.SmallGameRunning, 200);
             Assert.NotNull(GameObject.Find("BarrierUpPanel"));
             Assert.True(fire.activeSelf);

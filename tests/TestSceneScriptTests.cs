@@ -11,7 +11,7 @@ public class TestSceneScriptTests
     [Fact]
     public void FadingActionScriptSpinsOnItsButton()
     {
-        Isolated.Run(() => Gameplay.Guard(() =>
+        Isolated.Run(() => TableKit.Guard(() =>
         {
             Type type = typeof(StartupEntryBase_mono).Assembly.GetType("Test_btnFadingAction_mono");
             GameObject go = new GameObject(GameResourceDef.Name_startupGlobalObj);
