@@ -68,11 +68,11 @@ public class CannonBallBehaviour_mono : GameBehaviour {
       if (bmm.Slot < 0) { // 非庄家
         return;
       }
-      // Slots wrap within 1..12: slot 12 gives next 0 and slot 1 gives prev 12.
+      // Slots wrap within 0..11: slot 11 gives next 0 and slot 0 gives prev 11.
       int nextSolt = bmm.Slot + 1;
-      nextSolt = nextSolt > 12 ? 0 : nextSolt;
+      nextSolt = nextSolt > 11 ? 0 : nextSolt;
       int prevSolt = bmm.Slot - 1;
-      prevSolt = prevSolt < 1 ? 12 : prevSolt;
+      prevSolt = prevSolt < 0 ? 11 : prevSolt;
       MonsterBaseBehaviour_mono nextMonster = GameKernalObjects.s_zombieRoulette.GetMonsterBySlot(nextSolt);
       MonsterBaseBehaviour_mono prevMonster = GameKernalObjects.s_zombieRoulette.GetMonsterBySlot(prevSolt);
       // The split always sums to 10: 5+3+2 with both neighbours, 6+4 with one, the whole 10 with

@@ -49,9 +49,9 @@ public class ShowHandselResult
         HandselAnimalGUI.Handsel_E winLevel = HandselAnimalGUI.Handsel_E.GoldCoin;
         if (LoadHandselGame.s_handselCfg != null)
         {
-            // The config holds three entries per ID, and the win level is the second of them; this
-            // assumes s_curID starts at 1.
-            winLevel = (HandselAnimalGUI.Handsel_E)LoadHandselGame.s_handselCfg[(LoadHandselGame.s_curID - 1) * 3 + 1];
+            // The config holds three entries per animal, and the win level is the second of them;
+            // s_curID is the animal's index from 0, as the wheel and the animal board use it.
+            winLevel = (HandselAnimalGUI.Handsel_E)LoadHandselGame.s_handselCfg[LoadHandselGame.s_curID * 3 + 1];
         }
         string winLevelText = "goldCoin";
         switch (winLevel)

@@ -234,11 +234,11 @@ public class SmallGame_SkyFulOfGoldCoin : GameBehaviour
 
         for (int i = 0; i < tempEachGen; i++)
         {
-            // The index refers to the shrinking copy, but _generateCoin uses it on the full
-            // m_bornPoints list.
+            // The index refers to the shrinking copy; _generateCoin gets the point's index in the
+            // full m_bornPoints list.
             int thisIndex = Random.Range(0, bornList.Count);
+            StartCoroutine("_generateCoin", m_bornPoints.IndexOf(bornList[thisIndex]));
             bornList.RemoveAt(thisIndex);
-            StartCoroutine("_generateCoin", thisIndex);
         }
         m_totalcoin -= tempEachGen;
     }

@@ -336,12 +336,13 @@ public class SocketGameProcessor : GameMessageProcessor
         m_gameStatics.getLocalPlayer().gameHeat = reader.reader.ReadInt32();
     }
 
-    //大赢家: [i32 animal id][u32 bonus]; sent before the spin that lands on the Jackpot item
+    //大赢家: [i32 animal id 1..12][u32 bonus]; sent before the spin that lands on the Jackpot
+    //item. The bonus game keeps the animal's index 0..11.
     private void processJackpotReady(ushort mainCmd, ushort subCmd, IPCPackageReader reader)
     {
         System.IO.BinaryReader memReader = reader.reader;
         int id = memReader.ReadInt32();
-        LoadHandselGame.InsertJackpot(id, memReader.ReadUInt32());
+        LoadHandselGame.InsertJackpot(id - 1, memReader.ReadUInt32());
     }
 
     //Boss掉币: [i32 coins][i32 coin type]

@@ -97,10 +97,10 @@ public class ZombieRoulette : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Slot 0 is rejected here, although placement accepts slot 0 and health bars exist for it.
+	/// Slots run 0..11, as for placement and the health bars; a negative slot is rejected.
 	/// </summary>
 	public MonsterBaseBehaviour_mono GetMonsterBySlot(int slot){
-        if (slot <= 0)
+        if (slot < 0)
         {
             Debug.LogError("slot error.");
             return null;

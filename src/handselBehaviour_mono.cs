@@ -81,12 +81,12 @@ public class handselBehaviour_mono : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// The incoming id is shifted by one and wrapped into 0..11. An ID not found in the array, such
-	/// as 0, falls back to slot 0.
+	/// The incoming index 0..11 is shifted by one to the animal ID 1..12. An ID not found in the
+	/// array, such as 0, falls back to slot 0.
 	/// </summary>
 	public void StartRotate(int id){
 		id++;
-		if (id >= MAX_MONSTERS) {
+		if (id > MAX_MONSTERS) {
 			id %= MAX_MONSTERS;
 		}
 
