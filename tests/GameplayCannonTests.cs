@@ -31,15 +31,15 @@ public class GameplayCannonTests
             pressSpace();
             Assert.Equal(Weapon_E.SUPER_CANNON, WeaponManager.GetCurWeapon());
             Assert.Equal(SpecialEnergy_E.BUSY, SpecialEnergyManager.instance.GetCurState());
+            Engine.Step((int)(1f / Engine.FrameStep));
+            pressSpace();
+            Assert.Equal(0, cannonBalls());
             TestScene.StepUntil(() => lobby.HasReceived(100, CMD_CoinPusher.SUB_C_CANNON_REQUEST));
             ServerTable.send(CMD_CoinPusher.SUB_S_CANNON_READY, w => { });
             TestScene.StepUntil(() => SpecialEnergyManager.instance.GetCount() == 1);
             Assert.NotNull(GameObject.Find("bullet1"));
 
-            Engine.Step((int)(1.5f / Engine.FrameStep));
-            pressSpace();
-            Assert.Equal(0, cannonBalls());
-            Engine.Step((int)(0.7f / Engine.FrameStep));
+            Engine.Step((int)(1.2f / Engine.FrameStep));
             pressSpace();
             Assert.Equal(1, cannonBalls());
             GameObject ball = ((CannonBallBehaviour_mono)UnityEngine.Object.FindObjectsOfType(typeof(CannonBallBehaviour_mono))[0]).gameObject;

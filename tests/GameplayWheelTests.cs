@@ -19,9 +19,10 @@ public class GameplayWheelTests
         });
     }
 
-    // After the server's layout, each spin gives its item: a gold chest to the table with the
-    // chest's hint, or the small game with its hint (barrier up, clear push, next layer, double
-    // attack, auto attack, super cannon, sky full of gold coin, last layer).
+    // After the server's layout, each spin gives its item: a chest of gold to the table with the
+    // chest's hint (and the box's when it reaches the pit), or the small game with its hint
+    // (barrier up, clear push, next layer, double attack, auto attack, super cannon, sky full of
+    // gold coin with each wave on distinct points, last layer).
     [Fact]
     public void WheelItemsTakeEffect()
     {
@@ -40,7 +41,10 @@ public class GameplayWheelTests
 
             give(1, DropItemSubType.DropItemSubType_GoldCoin, 10 * lobby.cellScore, true, "get_silverbox");
             TestScene.StepUntil(() => UnityEngine.Object.FindObjectsOfType(typeof(TabledDropItemBehaviour)).Length == 1);
-            Assert.Equal(3000, ((TabledDropItemBehaviour)UnityEngine.Object.FindObjectsOfType(typeof(TabledDropItemBehaviour))[0]).targetItem.ModelID);
+            TabledDropItemBehaviour chest = (TabledDropItemBehaviour)UnityEngine.Object.FindObjectsOfType(typeof(TabledDropItemBehaviour))[0];
+            Assert.Equal(3000, chest.targetItem.ModelID);
+            Engine.Trigger(chest.gameObject, ServerTable.pit());
+            TestScene.StepUntil(() => GameObject.Find("silverBox") != null);
 
             Transform barrier = GameObject.Find("pusherSideBarrierDynamic").transform;
             give(1, DropItemSubType.DropItemSubType_BarrierUp, 1, false, "BarrierUpPanel");
@@ -69,7 +73,8 @@ public class GameplayWheelTests
 
             give(2, DropItemSubType.DropItemSubType_FlyCoin, 1, false, "get_flygold");
             Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(SmallGame_SkyFulOfGoldCoin)));
-            Engine.Step((int)(2.2f / Engine.FrameStep));
+            // the first wave (1.2 s, each coin within 0.9 s) and not the second (2.4 s)
+            Engine.Step((int)(2f / Engine.FrameStep));
             List<Vector3> wave = new List<Vector3>();
             foreach (BulletBaseBehaviour_mono coin in UnityEngine.Object.FindObjectsOfType(typeof(BulletBaseBehaviour_mono)))
             {
