@@ -215,20 +215,20 @@ public class SyntheSmelterItemsShow
         if (xLocalPos < -0.001f)
         {
             // Counts steps back to centre, assuming cards sit whole multiples of Xoffset apart.
-            // With Xoffset 100 and x = -200, two steps give m_curIndex -= 2. If a card's x is off
-            // that grid, or Xoffset is not positive, this loop does not stop.
+            // With Xoffset 100 and x = -200, two steps give m_curIndex += 2 (two left turns bring
+            // the card to centre). If Xoffset is not positive, this loop does not stop.
             while (xLocalPos < -0.001f)
             {
-                xLocalPos -= m_category.Xoffset;
-                m_curIndex--;
+                xLocalPos += m_category.Xoffset;
+                m_curIndex++;
             }
         }
         else if (xLocalPos > 0.001f)
         {
             while (xLocalPos > 0.001f)
             {
-                xLocalPos += m_category.Xoffset;
-                m_curIndex++;
+                xLocalPos -= m_category.Xoffset;
+                m_curIndex--;
             }
         }
     }
