@@ -25,12 +25,16 @@ public class GuiSyntheTests
             Assert.Null(GameObject.Find("syntheEnableTipPanel"));
             Assert.Equal("Card piece x100 3", label(s, "rankScrollPanel/name5") + " " + label(s, "rankScrollPanel/num5"));
 
-            // Gift cards: the first item in the centre, the third to its left
+            // Gift cards: the first item in the centre, the third to its left; a clicked card turns
+            // to the centre, from either side
             Assert.Equal(new string[] { "cardPiece10", "greenStone" }, formula(s));
             UICamera.Click(s.Find("categoryPanel/itemPanel/Gift card 100/Gift card 100").gameObject);
             Engine.Step(30);
             Assert.Equal(0f, s.Find("categoryPanel/itemPanel/Gift card 100").localPosition.x);
             Assert.Equal(new string[] { "cardPiece100", "redStone" }, formula(s));
+            UICamera.Click(s.Find("categoryPanel/itemPanel/Gift card 10/Gift card 10").gameObject);
+            Engine.Step(30);
+            Assert.Equal(new string[] { "cardPiece10", "greenStone" }, formula(s));
 
             // Phone cards: the left arrow turns the third card ("Phone card 50": 203:2,102:2) in
             UICamera.Click(s.Find("phoneCardBtn").gameObject);

@@ -19,6 +19,9 @@ namespace UnityEngine
         // The last URL given to Application.OpenURL.
         public static string LastOpenedUrl { get; internal set; }
 
+        // The texture last given to Cursor.SetCursor (null: the system cursor).
+        public static Texture2D CursorTexture { get; internal set; }
+
         // Set by Application.Quit and not cancelled by an OnApplicationQuit handler.
         public static bool QuitRequested { get { return Application.s_quitRequested; } }
 
@@ -202,6 +205,7 @@ namespace UnityEngine
             s_frameStep = 1f / 30f;
             s_quitDone = false;
             LastOpenedUrl = null;
+            CursorTexture = null;
             Time.Reset();
             Input.Reset();
             Screen.Reset();
