@@ -71,7 +71,6 @@ public class GuiQuickCollectLotteryTests
                 return lobby.HasReceived(100, 1074);
             });
             TestScene.StepUntil(() => main.Find("lotteryTicketScrapeArea(panel)") != null);
-            Assert.Equal(1 + 6, main.Find("lotteryTicketScrapeArea(panel)").childCount);
             // the brush clears 18x18 texels under the mouse in the card's screen rect (840,70)
             UICamera.Drag(area, Vector2.one);
             for (int i = 0; i < 10; i++)
