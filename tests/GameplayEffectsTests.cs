@@ -12,7 +12,7 @@ public class GameplayEffectsTests
     [Fact]
     public void AudioAndParticlesPlayTheirConfiguredResources()
     {
-        Isolated.Run(() => TableKit.Guard(() =>
+        Isolated.Run(() =>
         {
             TableKit.Play();
             AudioSource bgm = GameObject.Find("gamebgm.ogg").GetComponent<AudioSource>();
@@ -51,7 +51,7 @@ public class GameplayEffectsTests
             Assert.True(TableKit.Shown("ps09_cannonBlast(Clone)"));
             Engine.Step(10);
             Assert.False(TableKit.Shown("ps09_cannonBlast(Clone)"));
-        }), Isolated.LobbyArgs());
+        }, Isolated.LobbyArgs());
     }
 
     // Job 12: SmallGameHintMgr shows one hint at a time (a gold-coin count, then the queued crystal
@@ -60,7 +60,7 @@ public class GameplayEffectsTests
     [Fact]
     public void HintManagersShowOneHintAtATimeAndTimeThemOut()
     {
-        Isolated.Run(() => TableKit.Guard(() =>
+        Isolated.Run(() =>
         {
             TableKit.Play();
             UISprite energy = GameObject.Find("FilledSprite (energy)").GetComponent<UISprite>();
@@ -95,7 +95,7 @@ public class GameplayEffectsTests
             Assert.False(TableKit.Shown("dropItemHintPanel"));
             Engine.Step(30);
             Assert.False(TableKit.Shown("centerPanel/GameTipsPanel/pushAll"));
-        }), Isolated.LobbyArgs());
+        }, Isolated.LobbyArgs());
     }
 
     // Job 12: CamEffectMgr's hit screen shows the broken-glass sprite for 4 s, fades it and removes
@@ -105,7 +105,7 @@ public class GameplayEffectsTests
     [Fact]
     public void CameraEffectsAndFadingRunTheirCourse()
     {
-        Isolated.Run(() => TableKit.Guard(() =>
+        Isolated.Run(() =>
         {
             TableKit.Play();
             GameKernalObjects.s_camEffectMgr.Begin(CamEffect_E.HIT_SCREEN);
@@ -142,6 +142,6 @@ public class GameplayEffectsTests
             Assert.False(renderer.enabled);
             Assert.Same(shader, renderer.material.shader);
             Assert.Null(bar.GetComponent<GameObjectFading_mono>());
-        }), Isolated.LobbyArgs());
+        }, Isolated.LobbyArgs());
     }
 }

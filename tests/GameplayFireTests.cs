@@ -6,41 +6,13 @@ using Xunit;
 /// <summary>What the gameplay tests of issue 7 share (jobs 1, 2, 6, 12, 13).</summary>
 public static class TableKit
 {
-    /// <summary>Runs a test body so that a failed assert crosses back from the game's AppDomain with its message.</summary>
-    public static void Guard(Action body)
-    {
-        try
-        {
-            body();
-        }
-        catch (Exception e)
-        {
-            throw new Exception(e.ToString());
-        }
-    }
-
     /// <summary>
-    /// TestScene.Play, with what the jobs find in the scene beyond it: the main camera's Animation
-    /// (its clips "pig_camera", "instercamers", "dp_camera"), the TweenColor of the two
-    /// special-energy sprites (SmallGameHintMgr dims them), "camEffPanel" with the CamEffectMgr and
-    /// "Double_fire_a" (the side barrier's fire), and the atlases that the GUI root prefab's Gres
-    /// holds. The reward table and the synthesis tip of a first start (they hold the mouse) are then
-    /// closed by their buttons.
+    /// TestScene.Play, then the reward table and the synthesis tip of a first start (they hold the
+    /// mouse) are closed by their buttons.
     /// </summary>
     public static Lobby Play()
     {
-        TestScene.Build();
-        GameObject.Find("Main Camera").AddComponent<Animation>();
-        GameObject.Find("FilledSprite (energy)").AddComponent<TweenColor>();
-        GameObject.Find("Sprite (special energy)").AddComponent<TweenColor>();
-        TestScene.child(GameObject.Find("NGUICamera"), "camEffPanel").AddComponent<UIPanel>();
-        new GameObject("camEffectMgr").AddComponent<CamEffectMgr>();
-        TestScene.child(GameObject.Find("Scene"), "Double_fire_a");
-        Lobby lobby = TestScene.Start();
-        TestScene.StepUntil(() => GameKernalObjects.s_gres != null);
-        Gres gres = GameKernalObjects.s_gres;
-        gres.m_topAtlas = gres.m_bottomAtlas = gres.m_leftAtlas = gres.m_rightAtlas = gres.m_loadingAtlas = TestScene.atlas;
-        TestScene.StepUntil(() => GameStatics.instance.sceneRecieved);
+        Lobby lobby = TestScene.Play();
         foreach (string button in new string[] { "pullparDropWindow/btnClose", "syntheEnableTipPanel/confirmBtn" })
         {
             UICamera.Click(GameObject.Find(button));
@@ -69,15 +41,6 @@ public static class TableKit
         return coins;
     }
 
-    /// <summary>A trigger of the boundary the game sorts coins by (the hidden-trigger prefab holds them).</summary>
-    public static GameObject Boundary(int layer)
-    {
-        GameObject go = new GameObject("boundary " + layer);
-        go.layer = layer;
-        go.AddComponent<BoxCollider>().isTrigger = true;
-        return go;
-    }
-
     /// <summary>
     /// Spins the wheel to one small-game item through the receivers that INIT_PULLPAR and
     /// START_PULLPAR call (Pullpar.Initialize, Pullpar.StartPullpar).
@@ -101,7 +64,7 @@ public class GameplayFireTests
     [Fact]
     public void MouseOrSpaceFiresCoinsOfThePlayersType()
     {
-        Isolated.Run(() => TableKit.Guard(() =>
+        Isolated.Run(() =>
         {
             TableKit.Play();
             PlayerInfo player = GameStatics.instance.getLocalPlayer();
@@ -142,7 +105,7 @@ public class GameplayFireTests
             Engine.Step(2);
             Assert.Equal(6, TableKit.Coins().Count);
             Assert.Equal(left - 6 * 3, player.bulletLeft);
-        }), Isolated.LobbyArgs());
+        }, Isolated.LobbyArgs());
     }
 
     // Job 1: the wheel's auto attack fires by itself every AUTO_RUN_TIME without costing coins and
@@ -150,7 +113,7 @@ public class GameplayFireTests
     [Fact]
     public void WheelAutoAttackAndDoubleAttackChangeTheShots()
     {
-        Isolated.Run(() => TableKit.Guard(() =>
+        Isolated.Run(() =>
         {
             TableKit.Play();
             PlayerInfo player = GameStatics.instance.getLocalPlayer();
@@ -179,7 +142,7 @@ public class GameplayFireTests
             Engine.Step(240);
             Assert.Equal(normal, launcher.color);
             Assert.False(((NormalWeapon)WeaponManager.GetWeaponByType(Weapon_E.NORMAL_WEAPON)).IsDoubleAttack());
-        }), Isolated.LobbyArgs());
+        }, Isolated.LobbyArgs());
     }
 
     /// <summary>
@@ -232,13 +195,13 @@ public class GameplayFireTests
     [Fact]
     public void CoinsComeBackOrAreLostAndTheSyncCarriesIt()
     {
-        Isolated.Run(() => TableKit.Guard(() =>
+        Isolated.Run(() =>
         {
             Lobby lobby = TableKit.Play();
             Recorder recorder = new Recorder(GameKernalObjects.remoteConnection);
             GameKernalObjects.remoteConnection = recorder;
             PlayerInfo player = GameStatics.instance.getLocalPlayer();
-            GameObject wall = TableKit.Boundary(29), back = TableKit.Boundary(27), lost = TableKit.Boundary(30);
+            GameObject wall = TestScene.boundary(29), back = TestScene.boundary(27), lost = TestScene.boundary(30);
 
             player.bulletType = 3;
             pressSpace();
@@ -287,6 +250,6 @@ public class GameplayFireTests
             Engine.Collide(coins[0].gameObject, coins[1].gameObject);
             Assert.Equal(0.5f * 0.75f * 0.75f, coins[0].rigidbody.velocity.x, 4);
             Assert.Equal(-0.8f * 0.75f * 0.75f, coins[1].rigidbody.velocity.x, 4);
-        }), Isolated.LobbyArgs());
+        }, Isolated.LobbyArgs());
     }
 }

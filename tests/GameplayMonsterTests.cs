@@ -6,24 +6,11 @@ using Xunit;
 /// <summary>Scene and server helpers of the gameplay tests.</summary>
 public static class ServerTable
 {
-    // The scene of TestScene.Build with what the hints use from the scene and the main panel's
-    // prefab (the energy bar's tweens, the digits' atlas), then the game with its lobby, played
-    // until the scene message arrived.
+    // TestScene.Build with the monster prefabs' models, then the game with its lobby (table may set
+    // the lobby's table first), played until the start state arrived.
     public static Lobby play(Action<Lobby> table = null)
     {
         TestScene.Build();
-        GameObject mainPanel = (GameObject)Resources.LoadAssetAtPath("Assets/RawAssets/Prefab/UI/pfMainPanel.prefab", typeof(GameObject));
-        mainPanel.GetComponent<Gres>().m_topAtlas = TestScene.atlas;
-        foreach (string sprite in new string[] { "FilledSprite (energy)", "Sprite (special energy)" })
-        {
-            GameObject.Find(sprite).AddComponent<TweenColor>().enabled = false;
-        }
-        // the main camera's clips (dp_camera, instercamers, ...), the camera effects' panel
-        GameObject.Find("Main Camera").AddComponent<Animation>();
-        GameObject camEffects = TestScene.child(GameObject.Find("NGUICamera"), "camEffPanel");
-        camEffects.AddComponent<UIPanel>();
-        camEffects.AddComponent<CamEffectMgr>();
-        ((GameObject)Resources.LoadAssetAtPath("Assets/RawAssets/Prefab/Scene/pfCannonBall.prefab", typeof(GameObject))).AddComponent<CannonBallBehaviour_mono>();
         foreach (string file in Directory.GetFiles("Assets/RawAssets/Prefab/Monster"))
         {
             monsterPrefab(file);
@@ -82,14 +69,6 @@ public static class ServerTable
         w.Write(item);
     }
 
-    // The player's pit, as the hidden-triggers prefab holds it.
-    public static GameObject pit()
-    {
-        GameObject go = new GameObject("returnToPlayer");
-        go.layer = 27;
-        go.AddComponent<BoxCollider>().isTrigger = true;
-        return go;
-    }
 }
 
 public class GameplayMonsterTests
@@ -175,7 +154,7 @@ public class GameplayMonsterTests
             TabledDropItemBehaviour[] drops = tableDrops();
             Array.Sort(drops, (a, b) => a.targetItem.tagId.CompareTo(b.targetItem.tagId));
             int stones = elements.GreenStoneNum;
-            GameObject pit = ServerTable.pit();
+            GameObject pit = TestScene.boundary(GameResourceDef.Layer_bullet_return);
             string[] effects = { "giftBox8", "getKCoin", "GreenStone", "quickColBgPanel/01" };
             for (int i = 0; i < drops.Length; i++)
             {

@@ -10,7 +10,7 @@ public class GameplayQuitTests
     [Fact]
     public void EscapeOpensTheExitDialogWhoseQuitEndsTheGame()
     {
-        Isolated.Run(() => TableKit.Guard(() =>
+        Isolated.Run(() =>
         {
             TableKit.Play();
             Engine.SetKey(KeyCode.Escape, true);
@@ -32,7 +32,7 @@ public class GameplayQuitTests
             UICamera.Click(GameObject.Find("IsExitGamePanel/btnQuit"));
             Engine.Step();
             Assert.True(Engine.QuitRequested);
-        }), Isolated.LobbyArgs());
+        }, Isolated.LobbyArgs());
     }
 
     // Job 13: after 120 s without input a 30 s countdown shows and then the game quits; any key
@@ -40,7 +40,7 @@ public class GameplayQuitTests
     [Fact]
     public void IdleCountsDownAndQuits()
     {
-        Isolated.Run(() => TableKit.Guard(() =>
+        Isolated.Run(() =>
         {
             TableKit.Play();
             Engine.Step(3590);
@@ -55,14 +55,14 @@ public class GameplayQuitTests
             Assert.False(Engine.QuitRequested);
             Assert.Equal("0", GameObject.Find("exitTipPlane(Plane)/exitTimeTip(Lable)").GetComponent<UILabel>().text);
             TestScene.StepUntil(() => Engine.QuitRequested, 60);
-        }), Isolated.LobbyArgs());
+        }, Isolated.LobbyArgs());
     }
 
     // Job 13: the lobby going away (its parent mutex released) ends the game.
     [Fact]
     public void LobbyExitEndsTheGame()
     {
-        Isolated.Run(() => TableKit.Guard(() =>
+        Isolated.Run(() =>
         {
             Lobby lobby = TableKit.Play();
             Engine.Step(10);
@@ -70,6 +70,6 @@ public class GameplayQuitTests
             lobby.ReleaseParent();
             TestScene.StepUntil(() => Engine.QuitRequested, 300);
             Assert.False(TableKit.Shown("IsExitGamePanel"));
-        }), Isolated.LobbyArgs());
+        }, Isolated.LobbyArgs());
     }
 }

@@ -22,7 +22,7 @@ public class GameplayTableTests
     [Fact]
     public void ArmSweepsAndClearPushGoesToTheFront()
     {
-        Isolated.Run(() => TableKit.Guard(() =>
+        Isolated.Run(() =>
         {
             TableKit.Play();
             Transform arm = GameKernalObjects.s_pusherStrike.transform;
@@ -40,7 +40,7 @@ public class GameplayTableTests
             Assert.Null(GameObject.Find("layCoinTips"));
             Assert.Equal(PullparState.Idle, GameKernalObjects.s_pullpar.GetCurState());
             Assert.Equal(10.5f, sweep(240), 1);
-        }), Isolated.LobbyArgs());
+        }, Isolated.LobbyArgs());
     }
 
     // Job 6: the wheel's barrier up raises the side barrier in 2 s with its hint and fire, holds it
@@ -48,7 +48,7 @@ public class GameplayTableTests
     [Fact]
     public void BarrierUpRaisesTheSideBarrierForItsTime()
     {
-        Isolated.Run(() => TableKit.Guard(() =>
+        Isolated.Run(() =>
         {
             TableKit.Play();
             Transform barrier = GameObject.Find("pusherSideBarrierDynamic").transform;
@@ -73,6 +73,6 @@ public class GameplayTableTests
             Assert.Equal(-4f, barrier.position.y, 4);
             Assert.False(fire.activeSelf);
             Assert.Equal(PullparState.Idle, GameKernalObjects.s_pullpar.GetCurState());
-        }), Isolated.LobbyArgs());
+        }, Isolated.LobbyArgs());
     }
 }

@@ -43,7 +43,7 @@ public class GameplayWheelTests
             TestScene.StepUntil(() => UnityEngine.Object.FindObjectsOfType(typeof(TabledDropItemBehaviour)).Length == 1);
             TabledDropItemBehaviour chest = (TabledDropItemBehaviour)UnityEngine.Object.FindObjectsOfType(typeof(TabledDropItemBehaviour))[0];
             Assert.Equal(3000, chest.targetItem.ModelID);
-            Engine.Trigger(chest.gameObject, ServerTable.pit());
+            Engine.Trigger(chest.gameObject, TestScene.boundary(GameResourceDef.Layer_bullet_return));
             TestScene.StepUntil(() => GameObject.Find("silverBox") != null);
 
             Transform barrier = GameObject.Find("pusherSideBarrierDynamic").transform;

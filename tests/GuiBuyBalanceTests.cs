@@ -50,11 +50,6 @@ public class GuiBuyBalanceTests
         Isolated.Run(() =>
         {
             TestScene.Build();
-            for (int i = 1; i <= 3; i++)
-            {
-                TestScene.prefabChild("Pusher/pfPullpar10", "Layer_" + i);
-                TestScene.prefabChild("Pusher/pfPullpar10", "pullpar_indicator_layer_" + i);
-            }
             Lobby lobby = TestScene.Start();
             lobby.cellScore = 10;
             TestScene.StepUntil(() => GameStatics.instance.sceneRecieved);
@@ -96,10 +91,6 @@ public class GuiBuyBalanceTests
         Isolated.Run(() =>
         {
             TestScene.Build();
-            foreach (string sprite in new string[] { "FilledSprite (energy)", "Sprite (special energy)" })
-            {
-                GameObject.Find(sprite).AddComponent<TweenColor>().enabled = false;
-            }
             Lobby lobby = TestScene.Start();
             TestScene.StepUntil(() => GameStatics.instance.sceneRecieved);
             TestScene.StepUntil(() => GameStatics.instance.CannonEnergyFactor > 0);

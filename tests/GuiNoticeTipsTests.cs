@@ -188,22 +188,6 @@ public class GuiNoticeTipsTests
     static Lobby play(uint cellScore)
     {
         TestScene.Build();
-        // the energy bar's sprites fade with their tweens when a hint shows
-        foreach (string sprite in new string[] { "FilledSprite (energy)", "Sprite (special energy)" })
-        {
-            GameObject.Find(sprite).AddComponent<TweenColor>().enabled = false;
-        }
-        if (cellScore == 10)
-        {
-            // The trial room's wheel: Assets ships no placeholder for pfPullpar10; the scratch copy
-            // gets one as pfPullpar100's, with its layers.
-            File.Copy("Assets/RawAssets/Prefab/Pusher/pfPullpar100.prefab", "Assets/RawAssets/Prefab/Pusher/pfPullpar10.prefab");
-            for (int i = 1; i <= 3; i++)
-            {
-                TestScene.prefabChild("Pusher/pfPullpar10", "Layer_" + i);
-                TestScene.prefabChild("Pusher/pfPullpar10", "pullpar_indicator_layer_" + i);
-            }
-        }
         Lobby lobby = TestScene.Start();
         lobby.cellScore = cellScore;
         TestScene.StepUntil(() => GameStatics.instance.sceneRecieved);

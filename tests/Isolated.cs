@@ -30,7 +30,8 @@ public static class Isolated
         AppDomain domain = AppDomain.CreateDomain("game", null, AppDomain.CurrentDomain.SetupInformation);
         try
         {
-            domain.DoCallBack(new CrossAppDomainDelegate(body));
+            domain.SetData("body", body);
+            domain.DoCallBack(runBody);
         }
         finally
         {
@@ -38,6 +39,19 @@ public static class Isolated
             AppDomain.Unload(domain);
             Environment.CurrentDirectory = oldDir;
             Directory.Delete(work, true);
+        }
+    }
+
+    /// <summary>A failed assert leaves the game's AppDomain as a plain exception with its message and stack.</summary>
+    static void runBody()
+    {
+        try
+        {
+            ((Action)AppDomain.CurrentDomain.GetData("body"))();
+        }
+        catch (Exception e)
+        {
+            throw new Exception(e.ToString());
         }
     }
 

@@ -8,18 +8,11 @@ using Xunit;
 /// </summary>
 public class ServerMessageTests
 {
-    // The scene of TestScene.Build with what the hints use from the scene and the main panel's
-    // prefab (the energy bar's tweens, the digits' atlas), then the game with its lobby, played
+    // TestScene.Build, then the game with its lobby (table may set the lobby's table first), played
     // until the scene message arrived.
     static Lobby play(Action<Lobby> table = null)
     {
         TestScene.Build();
-        GameObject mainPanel = (GameObject)Resources.LoadAssetAtPath("Assets/RawAssets/Prefab/UI/pfMainPanel.prefab", typeof(GameObject));
-        mainPanel.GetComponent<Gres>().m_topAtlas = TestScene.atlas;
-        foreach (string sprite in new string[] { "FilledSprite (energy)", "Sprite (special energy)" })
-        {
-            GameObject.Find(sprite).AddComponent<TweenColor>().enabled = false;
-        }
         Lobby lobby = TestScene.Start();
         if (table != null)
         {
@@ -54,14 +47,6 @@ public class ServerMessageTests
         });
     }
 
-    // The player's pit, as the hidden-triggers prefab holds it.
-    static GameObject pit()
-    {
-        GameObject go = new GameObject("returnToPlayer");
-        go.layer = 27;
-        go.AddComponent<BoxCollider>().isTrigger = true;
-        return go;
-    }
 
     // Coins bought in the buy window: the server's result adds them and its score takes their
     // price in gold, a cell score each.
@@ -102,7 +87,7 @@ public class ServerMessageTests
             TabledDropItemBehaviour box = (TabledDropItemBehaviour)UnityEngine.Object.FindObjectsOfType(typeof(TabledDropItemBehaviour))[0];
             int boxGold = (int)box.targetItem.realCount;
             Assert.Equal(monster.configItem.id * (int)lobby.cellScore, boxGold);
-            Engine.Trigger(box.gameObject, pit());
+            Engine.Trigger(box.gameObject, TestScene.boundary(GameResourceDef.Layer_bullet_return));
             TestScene.StepUntil(() => local.userData.lGoldCoin == gold + boxGold);
 
             TestScene.StepUntil(() => roulette.GetMonsterBySlot(1) != null && roulette.GetMonsterBySlot(1).objectId != id, 1200);
@@ -129,7 +114,7 @@ public class ServerMessageTests
             TestScene.StepUntil(() => wheel.GetCurState() == PullparState.Idle);
 
             GameObject coin = BulletManager.instance.getBullet(GameServer.SPIN_COINS);
-            Engine.Trigger(coin, pit());
+            Engine.Trigger(coin, TestScene.boundary(GameResourceDef.Layer_bullet_return));
             TestScene.StepUntil(() => wheel.GetCurState() == PullparState.Rotating);
         }, Isolated.LobbyArgs());
     }

@@ -10,10 +10,15 @@ public static class TestScene
     public static UIAtlas atlas;
     public static Lobby lobby;
 
-    /// <summary>The cameras, the HUD of the GUI root and the table objects of the main scene.</summary>
+    /// <summary>
+    /// The cameras, the HUD of the GUI root, the table objects of the main scene, and what the
+    /// prefabs hold of them (the wheel's layers, the blood bar, the GUI root's atlases).
+    /// </summary>
     public static void Build()
     {
-        new GameObject("Main Camera").AddComponent<Camera>();
+        GameObject mainCamera = new GameObject("Main Camera");
+        mainCamera.AddComponent<Camera>();
+        mainCamera.AddComponent<Animation>();
         GameObject nguiCamera = new GameObject("NGUICamera");
         nguiCamera.layer = GameResourceDef.Layer_nGuiLayer;
         nguiCamera.AddComponent<Camera>();
@@ -43,8 +48,8 @@ public static class TestScene
             sprite<UISprite>(gameCoin, "gameCoin (" + i + ")", "gc(0)");
         }
         GameObject energy = child(nguiCamera, "specialEnergyPanel");
-        sprite<UIFilledSprite>(energy, "FilledSprite (energy)", "energy");
-        sprite<UISprite>(energy, "Sprite (special energy)", "specialEnergy");
+        sprite<UIFilledSprite>(energy, "FilledSprite (energy)", "energy").gameObject.AddComponent<TweenColor>().enabled = false;
+        sprite<UISprite>(energy, "Sprite (special energy)", "specialEnergy").gameObject.AddComponent<TweenColor>().enabled = false;
         foreach (string label in new string[] { "goldCoinTotal", "playerLevel", "playerName", "playerLottery" })
         {
             child(nguiCamera, label).AddComponent<UILabel>();
@@ -52,26 +57,49 @@ public static class TestScene
         sprite<UIFilledSprite>(nguiCamera, "playerExp", "exp");
         sprite<UISprite>(nguiCamera, "localHeader", "header");
         child(nguiCamera, "localPlayerInfo");
+        GameObject camEffects = child(nguiCamera, "camEffPanel");
+        camEffects.AddComponent<UIPanel>();
+        camEffects.AddComponent<CamEffectMgr>();
 
         GameObject scene = new GameObject("Scene");
         GameObject pusher = child(scene, "pfPusherStrike");
         child(pusher, "pfPusherStrike_collider").AddComponent<BoxCollider>();
         child(scene, "pfZombieRoulette").AddComponent<BoxCollider>();
+        child(scene, "Double_fire_a");
         new GameObject("logic");
 
         prefabChild("Scene/pfBloodBar", "bloodBuffer_bar");
         for (int i = 1; i <= 3; i++)
         {
-            prefabChild("Pusher/pfPullpar100", "Layer_" + i);
-            prefabChild("Pusher/pfPullpar100", "pullpar_indicator_layer_" + i);
+            // the wheels of the trial room (cell score 10) and of the lobby's room (100)
+            foreach (string wheel in new string[] { "Pusher/pfPullpar10", "Pusher/pfPullpar100" })
+            {
+                prefabChild(wheel, "Layer_" + i);
+                prefabChild(wheel, "pullpar_indicator_layer_" + i);
+            }
         }
+        Gres gres = prefab("UI/pfMainPanel").GetComponent<Gres>();
+        gres.m_topAtlas = gres.m_bottomAtlas = gres.m_leftAtlas = gres.m_rightAtlas = gres.m_loadingAtlas = atlas;
+    }
+
+    /// <summary>A trigger of a boundary the game sorts coins by, as the hidden-triggers prefab holds them (layer 27 is the player's pit).</summary>
+    public static GameObject boundary(int layer)
+    {
+        GameObject go = new GameObject("boundary " + layer);
+        go.layer = layer;
+        go.AddComponent<BoxCollider>().isTrigger = true;
+        return go;
+    }
+
+    public static GameObject prefab(string name)
+    {
+        return (GameObject)Resources.LoadAssetAtPath("Assets/RawAssets/Prefab/" + name + ".prefab", typeof(GameObject));
     }
 
     /// <summary>Adds a child with a Renderer to a prefab's placeholder, as the prefab holds it.</summary>
     public static GameObject prefabChild(string prefab, string name)
     {
-        GameObject template = (GameObject)Resources.LoadAssetAtPath("Assets/RawAssets/Prefab/" + prefab + ".prefab", typeof(GameObject));
-        GameObject go = child(template, name);
+        GameObject go = child(TestScene.prefab(prefab), name);
         go.AddComponent<Renderer>();
         return go;
     }

@@ -11,7 +11,7 @@ public class TestSceneScriptTests
     [Fact]
     public void FadingActionScriptSpinsOnItsButton()
     {
-        Isolated.Run(() => TableKit.Guard(() =>
+        Isolated.Run(() =>
         {
             Type type = typeof(StartupEntryBase_mono).Assembly.GetType("Test_btnFadingAction_mono");
             GameObject go = new GameObject(GameResourceDef.Name_startupGlobalObj);
@@ -28,6 +28,6 @@ public class TestSceneScriptTests
             Assert.Equal(540f - 360f, go.transform.localEulerAngles.z, 2);
             Engine.Step(80);
             Assert.Equal(1080f - 3 * 360f, go.transform.localEulerAngles.z, 2);
-        }));
+        });
     }
 }
