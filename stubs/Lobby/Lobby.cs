@@ -212,16 +212,7 @@ public class Lobby
 		{
 			throw new InvalidOperationException("the lobby is not running");
 		}
-		int length = payload == null ? 0 : payload.Length;
-		byte[] record = new byte[4 + length];
-		record[0] = (byte)main;
-		record[1] = (byte)(main >> 8);
-		record[2] = (byte)sub;
-		record[3] = (byte)(sub >> 8);
-		if (length > 0)
-		{
-			Buffer.BlockCopy(payload, 0, record, 4, length);
-		}
+		byte[] record = package(main, sub, payload);
 		if (!channel.Write(record) && channel.dropped % 100 == 1)
 		{
 			Console.WriteLine("[Lobby] block full: ({0},{1}) of {2} bytes dropped ({3} dropped so far)",
@@ -232,17 +223,23 @@ public class Lobby
 	/// <summary>Sends a game server message, wrapped as the lobby relays them: (1,2) + [u16 gameMain][u16 gameSub] + payload.</summary>
 	public void SendSocket(ushort gameMain, ushort gameSub, byte[] payload)
 	{
+		SendToGame(IPC_MAIN_SOCKET, IPC_SUB_SOCKET_RECV, package(gameMain, gameSub, payload));
+	}
+
+	/// <summary>[u16 main][u16 sub][payload], little-endian.</summary>
+	private static byte[] package(ushort main, ushort sub, byte[] payload)
+	{
 		int length = payload == null ? 0 : payload.Length;
-		byte[] wrapped = new byte[4 + length];
-		wrapped[0] = (byte)gameMain;
-		wrapped[1] = (byte)(gameMain >> 8);
-		wrapped[2] = (byte)gameSub;
-		wrapped[3] = (byte)(gameSub >> 8);
+		byte[] record = new byte[4 + length];
+		record[0] = (byte)main;
+		record[1] = (byte)(main >> 8);
+		record[2] = (byte)sub;
+		record[3] = (byte)(sub >> 8);
 		if (length > 0)
 		{
-			Buffer.BlockCopy(payload, 0, wrapped, 4, length);
+			Buffer.BlockCopy(payload, 0, record, 4, length);
 		}
-		SendToGame(IPC_MAIN_SOCKET, IPC_SUB_SOCKET_RECV, wrapped);
+		return record;
 	}
 
 	/// <summary>Sends the user's gold, crystal, K-coin and experience (3,3).</summary>
