@@ -1,9 +1,14 @@
 using System;
+using System.Runtime.InteropServices;
+using System.Text;
 using UnityEngine;
 using Xunit;
 
 public class StartupTests
 {
+    [DllImport("user32")]
+    static extern int GetWindowText(IntPtr hwnd, StringBuilder text, int max);
+
     // The start: StartupEntryImpl_mono loads the shipped configs and reaches batchComplete.
     [Fact]
     public void StartLoadsConfigsAndBuildsTheGui()
@@ -37,6 +42,9 @@ public class StartupTests
             Assert.Equal(lobby.localUser.name, local.userData.szName.TrimEnd('\0'));
             Assert.Equal(lobby.localUser.gold, local.userData.lGoldCoin);
             Assert.Equal(lobby.localUser.coins, local.bulletLeft);
+            StringBuilder title = new StringBuilder(256);
+            GetWindowText(DllWrapper.currentWindowHandle, title, title.Capacity);
+            Assert.Equal(string.Format(I18NReposite.instance.getResString(GameResourceDef.I18N_App_Title), lobby.cellScore), title.ToString());
             TestScene.StepUntil(() => lobby.HasReceived(GlobalFrame.MDM_GF_GAME, CMD_CoinPusher.SUB_C_RES_LOADED));
         }, Isolated.LobbyArgs());
     }
