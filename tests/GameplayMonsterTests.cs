@@ -6,21 +6,21 @@ using Xunit;
 /// <summary>Scene and server helpers of the gameplay tests.</summary>
 public static class ServerTable
 {
-    // TestScene.Build with the monster prefabs' models, then the game with its lobby (table may set
-    // the lobby's table first), played until the start state arrived.
+    // TestScene.Play with the monster prefabs' models (table may set the lobby's table first),
+    // played until the start state arrived.
     public static Lobby play(Action<Lobby> table = null)
     {
-        TestScene.Build();
-        foreach (string file in Directory.GetFiles("Assets/RawAssets/Prefab/Monster"))
+        Lobby lobby = TestScene.Play(l =>
         {
-            monsterPrefab(file);
-        }
-        Lobby lobby = TestScene.Start();
-        if (table != null)
-        {
-            table(lobby);
-        }
-        TestScene.StepUntil(() => GameStatics.instance.sceneRecieved);
+            foreach (string file in Directory.GetFiles("Assets/RawAssets/Prefab/Monster"))
+            {
+                monsterPrefab(file);
+            }
+            if (table != null)
+            {
+                table(l);
+            }
+        });
         TestScene.StepUntil(() => GameStatics.instance.CannonEnergyFactor > 0);
         return lobby;
     }

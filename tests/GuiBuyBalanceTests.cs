@@ -15,10 +15,7 @@ public class GuiBuyBalanceTests
     {
         Isolated.Run(() =>
         {
-            TestScene.Build();
-            Lobby lobby = TestScene.Start();
-            lobby.localUser.gold = 10000;
-            TestScene.StepUntil(() => GameStatics.instance.sceneRecieved);
+            Lobby lobby = TestScene.Play(table => table.localUser.gold = 10000);
             GameObject window = open();
             Assert.False(collider(window, "btnBuy300"));
             Assert.False(collider(window, "btnBuy500"));
@@ -49,10 +46,7 @@ public class GuiBuyBalanceTests
     {
         Isolated.Run(() =>
         {
-            TestScene.Build();
-            Lobby lobby = TestScene.Start();
-            lobby.cellScore = 10;
-            TestScene.StepUntil(() => GameStatics.instance.sceneRecieved);
+            Lobby lobby = TestScene.Play(table => table.cellScore = 10);
             TestScene.StepUntil(() => GameStatics.instance.NotiveBulletMax == lobby.server.noviceMax);
             PlayerInfo local = GameStatics.instance.getLocalPlayer();
             GameObject window = open();
@@ -90,9 +84,7 @@ public class GuiBuyBalanceTests
     {
         Isolated.Run(() =>
         {
-            TestScene.Build();
-            Lobby lobby = TestScene.Start();
-            TestScene.StepUntil(() => GameStatics.instance.sceneRecieved);
+            Lobby lobby = TestScene.Play();
             TestScene.StepUntil(() => GameStatics.instance.CannonEnergyFactor > 0);
             Rigidbody coin = BulletManager.instance.getBullet(1).GetComponent<Rigidbody>();
             GameObject button = GameObject.Find("Image Button (balance)");

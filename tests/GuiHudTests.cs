@@ -61,11 +61,11 @@ public class GuiHudTests
     {
         Isolated.Run(() =>
         {
-            TestScene.Build();
-            Lobby lobby = TestScene.Start();
-            lobby.GetUser(1).province = "Guangdong";
-            lobby.GetUser(1).city = "Shenzhen";
-            TestScene.StepUntil(() => GameStatics.instance.sceneRecieved);
+            Lobby lobby = TestScene.Play(table =>
+            {
+                table.GetUser(1).province = "Guangdong";
+                table.GetUser(1).city = "Shenzhen";
+            });
             Transform fundation = GameObject.Find("FundationUI").transform;
             Transform panel = fundation.Find("tablePlayerPanelWrapper_0/playerPanel");
             TestScene.StepUntil(() => panel.gameObject.activeInHierarchy);

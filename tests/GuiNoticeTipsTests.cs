@@ -183,17 +183,10 @@ public class GuiNoticeTipsTests
         lobby.SendSocket(100, 1069, payload.ToArray());
     }
 
-    // Builds the scene and plays in a room of that cell score until the server's start state has
-    // come in: it ends with the scratch card's config (1200, the grades' bonuses) and switch.
+    // Plays in a room of that cell score until the server's start state has come in.
     static Lobby play(uint cellScore)
     {
-        TestScene.Build();
-        Lobby lobby = TestScene.Start();
-        lobby.cellScore = cellScore;
-        TestScene.StepUntil(() => GameStatics.instance.sceneRecieved);
-        Transform config = LotteryTicketBehaviour_mono.instance.transform.Find("LotteryTicket(panel)/LotteryNextTop(panel)/LotteryMainPlane(plane)/LotterConfig(panel)/vScrollMainPlane(panel)/vScrollPlane(panel)");
-        TestScene.StepUntil(() => config.Find("Label500") != null);
-        return lobby;
+        return GuiQuickCollectLotteryTests.play(table => table.cellScore = cellScore);
     }
 
     // One press of the launch key.

@@ -109,15 +109,9 @@ public class GuiQuickCollectLotteryTests
 
     // Plays until the server's start state has come in: its last messages are the scratch card's
     // config (1200, which lists the grades' bonuses) and switch (1201).
-    static Lobby play(Action<Lobby> table)
+    internal static Lobby play(Action<Lobby> table)
     {
-        TestScene.Build();
-        Lobby lobby = TestScene.Start();
-        if (table != null)
-        {
-            table(lobby);
-        }
-        TestScene.StepUntil(() => GameStatics.instance.sceneRecieved);
+        Lobby lobby = TestScene.Play(table);
         TestScene.StepUntil(() => config().Find("Label500") != null);
         return lobby;
     }

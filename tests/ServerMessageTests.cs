@@ -8,20 +8,6 @@ using Xunit;
 /// </summary>
 public class ServerMessageTests
 {
-    // TestScene.Build, then the game with its lobby (table may set the lobby's table first), played
-    // until the scene message arrived.
-    static Lobby play(Action<Lobby> table = null)
-    {
-        TestScene.Build();
-        Lobby lobby = TestScene.Start();
-        if (table != null)
-        {
-            table(lobby);
-        }
-        TestScene.StepUntil(() => GameStatics.instance.sceneRecieved);
-        return lobby;
-    }
-
     // A roulette monster as its prefab holds it: on the monsters' layer, its clips clamped by
     // AniStateManager.Init (the placeholder's clips are made on first use, after Init).
     static MonsterBaseBehaviour_mono monsterInSlot(int slot)
@@ -55,7 +41,7 @@ public class ServerMessageTests
     {
         Isolated.Run(() =>
         {
-            Lobby lobby = play();
+            Lobby lobby = TestScene.Play();
             PlayerInfo local = GameStatics.instance.getLocalPlayer();
             int coins = local.bulletLeft;
             int gold = local.userData.lGoldCoin;
@@ -75,7 +61,7 @@ public class ServerMessageTests
     {
         Isolated.Run(() =>
         {
-            Lobby lobby = play();
+            Lobby lobby = TestScene.Play();
             PlayerInfo local = GameStatics.instance.getLocalPlayer();
             ZombieRoulette roulette = GameKernalObjects.s_zombieRoulette;
             MonsterBaseBehaviour_mono monster = monsterInSlot(1);
@@ -101,7 +87,7 @@ public class ServerMessageTests
     {
         Isolated.Run(() =>
         {
-            Lobby lobby = play();
+            Lobby lobby = TestScene.Play();
             PlayerInfo local = GameStatics.instance.getLocalPlayer();
             Pullpar wheel = GameKernalObjects.s_pullpar;
             TestScene.StepUntil(() => GameStatics.instance.CannonEnergyFactor > 0);
@@ -126,7 +112,7 @@ public class ServerMessageTests
     {
         Isolated.Run(() =>
         {
-            Lobby lobby = play(table => table.localUser.gameExp = 295);
+            Lobby lobby = TestScene.Play(table => table.localUser.gameExp = 295);
             PlayerInfo local = GameStatics.instance.getLocalPlayer();
             kill(monsterInSlot(1));
             TestScene.StepUntil(() => local.gameLevel == 2);
@@ -144,7 +130,7 @@ public class ServerMessageTests
     {
         Isolated.Run(() =>
         {
-            Lobby lobby = play();
+            Lobby lobby = TestScene.Play();
             PlayerInfo local = GameStatics.instance.getLocalPlayer();
             TestScene.StepUntil(() => GameStatics.instance.CannonEnergyFactor == lobby.server.cannonEnergyFactor);
             ulong handsel = GameStatics.instance.handsel;
@@ -164,7 +150,7 @@ public class ServerMessageTests
     {
         Isolated.Run(() =>
         {
-            Lobby lobby = play();
+            Lobby lobby = TestScene.Play();
             PlayerInfo local = GameStatics.instance.getLocalPlayer();
             MonsterBaseBehaviour_mono monster = monsterInSlot(1);
             kill(monster);
@@ -184,7 +170,7 @@ public class ServerMessageTests
     {
         Isolated.Run(() =>
         {
-            Lobby lobby = play(table => table.localUser.gameExp = 700);
+            Lobby lobby = TestScene.Play(table => table.localUser.gameExp = 700);
             PlayerInfo local = GameStatics.instance.getLocalPlayer();
             GameObject scrapeOne = GameObject.Find("oneButton(ibtn)");
             // clicked until the ticket is on sale (the server's start state opens it)
@@ -211,7 +197,7 @@ public class ServerMessageTests
     {
         Isolated.Run(() =>
         {
-            play();
+            TestScene.Play();
             SyntheElementsData elements = GameStatics.instance.getLocalPlayer().CurSyntheElementsData;
             TestScene.StepUntil(() => elements.CardChip10 > 0);
             UICamera.Click(GameObject.Find("Image Button (compose)"));
@@ -232,7 +218,7 @@ public class ServerMessageTests
     {
         Isolated.Run(() =>
         {
-            Lobby lobby = play();
+            Lobby lobby = TestScene.Play();
             UICamera.Click(GameObject.Find("Table"));
             GameObject.Find("chatInput").GetComponent<UIInput>().text = "hello table";
             UICamera.Click(GameObject.Find("btnSend"));

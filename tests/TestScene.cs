@@ -150,11 +150,18 @@ public static class TestScene
         throw new TimeoutException("condition not reached in " + maxFrames + " frames");
     }
 
-    /// <summary>Builds the scene, starts the game with its lobby and plays until the scene message arrived.</summary>
-    public static Lobby Play()
+    /// <summary>
+    /// Builds the scene, starts the game with its lobby (table may set the lobby's table before the
+    /// handshake) and plays until the scene message arrived.
+    /// </summary>
+    public static Lobby Play(Action<Lobby> table = null)
     {
         Build();
         Lobby lobby = Start();
+        if (table != null)
+        {
+            table(lobby);
+        }
         StepUntil(() => GameStatics.instance.sceneRecieved);
         return lobby;
     }
