@@ -8,20 +8,6 @@ using Xunit;
 /// </summary>
 public class ServerMessageTests
 {
-    // A roulette monster as its prefab holds it: on the monsters' layer, its clips clamped by
-    // AniStateManager.Init (the placeholder's clips are made on first use, after Init).
-    static MonsterBaseBehaviour_mono monsterInSlot(int slot)
-    {
-        TestScene.StepUntil(() => GameKernalObjects.s_zombieRoulette.GetMonsterBySlot(slot) != null);
-        MonsterBaseBehaviour_mono monster = GameKernalObjects.s_zombieRoulette.GetMonsterBySlot(slot);
-        monster.gameObject.layer = 8;
-        foreach (AnimationState clip in monster.GetComponent<Animation>())
-        {
-            clip.wrapMode = WrapMode.ClampForever;
-        }
-        return monster;
-    }
-
     // Hits the monster with coins until the server's death message has taken it off the roulette.
     static void kill(MonsterBaseBehaviour_mono monster)
     {
@@ -61,10 +47,10 @@ public class ServerMessageTests
     {
         Isolated.Run(() =>
         {
-            Lobby lobby = TestScene.Play();
+            Lobby lobby = ServerTable.play();
             PlayerInfo local = GameStatics.instance.getLocalPlayer();
             ZombieRoulette roulette = GameKernalObjects.s_zombieRoulette;
-            MonsterBaseBehaviour_mono monster = monsterInSlot(1);
+            MonsterBaseBehaviour_mono monster = ServerTable.monsterInSlot(1);
             uint id = monster.objectId;
             int gold = local.userData.lGoldCoin;
             kill(monster);
@@ -112,9 +98,9 @@ public class ServerMessageTests
     {
         Isolated.Run(() =>
         {
-            Lobby lobby = TestScene.Play(table => table.localUser.gameExp = 295);
+            Lobby lobby = ServerTable.play(table => table.localUser.gameExp = 295);
             PlayerInfo local = GameStatics.instance.getLocalPlayer();
-            kill(monsterInSlot(1));
+            kill(ServerTable.monsterInSlot(1));
             TestScene.StepUntil(() => local.gameLevel == 2);
             Assert.Equal(lobby.localUser.gameExp, local.gameExp);
             TestScene.StepUntil(() => GameObject.Find("LevelUpPanel") != null && GameObject.Find("LevelupPresentPanel") != null);
@@ -150,9 +136,9 @@ public class ServerMessageTests
     {
         Isolated.Run(() =>
         {
-            Lobby lobby = TestScene.Play();
+            Lobby lobby = ServerTable.play();
             PlayerInfo local = GameStatics.instance.getLocalPlayer();
-            MonsterBaseBehaviour_mono monster = monsterInSlot(1);
+            MonsterBaseBehaviour_mono monster = ServerTable.monsterInSlot(1);
             kill(monster);
             int gold = lobby.localUser.gold + local.bulletLeft * (int)lobby.cellScore;
             UICamera.Click(GameObject.Find("Image Button (balance)"));
