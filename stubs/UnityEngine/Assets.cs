@@ -309,7 +309,7 @@ namespace UnityEngine
     //                   line of the file names a component type to add (no Awake is run)
     //  .png .jpg .jpeg .tga  a Texture2D (pixels from a PNG when it can be decoded, else the PNG
     //                   header's size, else 2x2)
-    //  .wav .ogg .mp3   an AudioClip named after the file (length from a WAV header, else 0)
+    //  .wav .ogg .mp3   an empty AudioClip named after the file
     //  .txt .bytes .xml .json .csv  a TextAsset with the file's bytes
     //  anything else (bundles): judged by the content, as FromBytes does.
     // The same path gives the same object until it is destroyed or the engine is reset.
@@ -332,7 +332,7 @@ namespace UnityEngine
             {
                 case ".prefab": o = Prefab(name, WWW.Decode(data)); break;
                 case ".png": case ".jpg": case ".jpeg": case ".tga": o = Texture(name, data); break;
-                case ".wav": case ".ogg": case ".mp3": o = Sound(name, data); break;
+                case ".wav": case ".ogg": case ".mp3": o = Sound(name); break;
                 case ".txt": case ".bytes": case ".xml": case ".json": case ".csv": o = new TextAsset(name, data); break;
                 default: o = FromBytes(name, ext, data); break;
             }
@@ -345,7 +345,7 @@ namespace UnityEngine
         public static Object FromBytes(string name, string ext, byte[] data)
         {
             if (Png.IsPng(data) || (data.Length > 2 && data[0] == 0xFF && data[1] == 0xD8)) return Texture(name, data);
-            if (StartsWith(data, "RIFF") || StartsWith(data, "OggS") || StartsWith(data, "ID3")) return Sound(name, data);
+            if (StartsWith(data, "RIFF") || StartsWith(data, "OggS") || StartsWith(data, "ID3")) return Sound(name);
             if (data.Length == 0 && ext != "") return Prefab(name, "");
             if (data.Length > 0 && data.Length < 4096)
             {
@@ -378,24 +378,9 @@ namespace UnityEngine
             return t;
         }
 
-        static Object Sound(string name, byte[] data)
+        static Object Sound(string name)
         {
-            float length = 0f;
-            // WAV: byte rate at 28, the "data" chunk size follows its tag.
-            if (StartsWith(data, "RIFF") && data.Length >= 44)
-            {
-                int byteRate = BitConverter.ToInt32(data, 28);
-                for (int p = 12; p + 8 <= data.Length; p += 8 + BitConverter.ToInt32(data, p + 4))
-                {
-                    if (Encoding.ASCII.GetString(data, p, 4) == "data")
-                    {
-                        if (byteRate > 0) length = BitConverter.ToInt32(data, p + 4) / (float)byteRate;
-                        break;
-                    }
-                    if (BitConverter.ToInt32(data, p + 4) < 0) break;
-                }
-            }
-            return new AudioClip(name, length);
+            return new AudioClip(name, 0f);
         }
 
         static GameObject Prefab(string name, string text)
