@@ -26,7 +26,8 @@ public static class ServerTable
     }
 
     // A monster prefab as it holds its model: a child named after the prefab, on the monsters'
-    // layer, carries the Animation and the collider (the dying destroys the model's parent).
+    // layer, carries the Animation with the config's clips and the collider (the dying destroys
+    // the model's parent).
     public static void monsterPrefab(string file)
     {
         GameObject prefab = (GameObject)Resources.LoadAssetAtPath(file, typeof(GameObject));
@@ -34,21 +35,19 @@ public static class ServerTable
         UnityEngine.Object.DestroyImmediate(prefab.GetComponent<Collider>());
         GameObject model = TestScene.child(prefab, Path.GetFileNameWithoutExtension(file));
         model.layer = 8;
-        model.AddComponent<Animation>();
+        Animation animation = model.AddComponent<Animation>();
+        foreach (string clip in new string[] { "appear", "idle", "look", "taunt", "storyB", "hit", "die" })
+        {
+            animation[clip].speed = 1f;
+        }
         model.AddComponent<BoxCollider>();
     }
 
-    // A roulette monster as its prefab holds it: on the monsters' layer, with the config's clips,
-    // clamped as AniStateManager.Init clamps them (the placeholder makes a clip on first use).
+    // The roulette monster in the slot, once spawned.
     public static MonsterBaseBehaviour_mono monsterInSlot(int slot)
     {
         TestScene.StepUntil(() => GameKernalObjects.s_zombieRoulette.GetMonsterBySlot(slot) != null);
-        MonsterBaseBehaviour_mono monster = GameKernalObjects.s_zombieRoulette.GetMonsterBySlot(slot);
-        foreach (string clip in new string[] { "appear", "idle", "look", "taunt", "hit", "die" })
-        {
-            monster.GetComponent<Animation>()[clip].wrapMode = WrapMode.ClampForever;
-        }
-        return monster;
+        return GameKernalObjects.s_zombieRoulette.GetMonsterBySlot(slot);
     }
 
     // A game server message (main 100) with the payload its handler's comment lays out.
@@ -88,6 +87,8 @@ public class GameplayMonsterTests
         {
             Lobby lobby = ServerTable.play();
             MonsterBaseBehaviour_mono monster = ServerTable.monsterInSlot(1);
+            // Hit more than a second after it appeared, its appear clip played out.
+            Engine.Step(45);
             GameObject bar = GameObject.Find("bloodBuffer_1");
             Transform barShape = bar.transform.Find("bloodBuffer_bar");
             TestScene.StepUntil(() =>

@@ -450,6 +450,18 @@ namespace UnityEngine
             }
         }
 
+        // Instantiate: the copy gets the clips (name, length, speed, wrap mode), not their play state.
+        internal void CopyClips(Animation src)
+        {
+            foreach (AnimationState s in src.m_states)
+            {
+                AnimationState n = this[s.name];
+                n.length = s.length;
+                n.speed = s.speed;
+                n.wrapMode = s.wrapMode;
+            }
+        }
+
         public IEnumerator GetEnumerator() { return m_states.ToArray().GetEnumerator(); }
         public int GetClipCount() { return m_states.Count; }
 

@@ -580,10 +580,12 @@ namespace UnityEngine
 
         // Copies the fields memberwise; references into the copied tree point at the copies.
         // Not copied (the new instance keeps its constructor value): readonly, [NonSerialized],
-        // delegates, and collections other than arrays and List<T> (Unity does not serialize those).
+        // delegates, and collections other than arrays and List<T> (Unity does not serialize those);
+        // an Animation's clips are copied as Unity copies them.
         static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)
         {
             if (src is Behaviour) ((Behaviour)dst).m_enabled = ((Behaviour)src).m_enabled;
+            if (src is Animation) ((Animation)dst).CopyClips((Animation)src);
             for (Type t = src.GetType(); t != null && Array.IndexOf(s_engineTypes, t) < 0; t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {
