@@ -24,7 +24,7 @@ public class ResourcePathBuilder {
 		return string.Format( "{0}{1}", Application.streamingAssetsPath, rawPath ) ;
 	}
 
-	private static Dictionary<uint, uint> m_clientItemTextureMap;
+	private static Dictionary<uint, uint> m_clientItemTextureMap = new Dictionary<uint, uint>();
 
 	/*
 		获取路径（根目录为游戏可执行文件所在的目录）
@@ -97,8 +97,7 @@ public class ResourcePathBuilder {
 	public static string getInventoryItemFullName( uint clientItemId ){
 		uint purelyItemId = 0 ;
 		// An unknown id, or a map that was never filled, leaves purelyItemId at 0, giving
-		// "item0.png.lk". m_clientItemTextureMap is never assigned here, so this lookup throws
-		// until it is set.
+		// "item0.png.lk".
 		m_clientItemTextureMap.TryGetValue( clientItemId, out purelyItemId )  ;
 		return string.Format( "item{0}.png.lk", purelyItemId ) ;
 	}

@@ -199,7 +199,8 @@ public class GuiWindowTests
 
     // Job 17: with Com.GUI_VISUAL the overlay's buttons work: the debug window shows the log,
     // clears it and buys coins on its "local" tab; the lights and the coin chart toggle,
-    // "Clear Coins" fires every coin and "Other test" plays the AUI item-get box.
+    // "Clear Coins" fires every coin and "Other test" plays the AUI item-get box, of a crystal
+    // and then of a client item.
     [Fact]
     public void DebugWindowAndOverlayButtons()
     {
@@ -234,6 +235,14 @@ public class GuiWindowTests
             ItemGetAnimation box = (ItemGetAnimation)AUIStage.instance.getChildAt(0);
             Assert.Equal(580f, box.y);
             Assert.StartsWith("1000", ((AUILabel)box.getChildAt(box.numChildren - 1)).text);
+            Engine.Step(120);
+            Assert.Equal(0, AUIStage.instance.numChildren);
+
+            // The next, a client item, shows with the inventory's icon and goes too.
+            gui(925f, 322f);
+            Engine.Step(40);
+            box = (ItemGetAnimation)AUIStage.instance.getChildAt(0);
+            Assert.Same(PlatformInventoryIcon.getIcon("item0.png.lk").normalTexture, ((AUISimpleTexture)box.getChildAt(box.numChildren - 2)).texture);
             Engine.Step(120);
             Assert.Equal(0, AUIStage.instance.numChildren);
         }, Isolated.LobbyArgs());
