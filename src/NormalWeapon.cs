@@ -92,6 +92,7 @@ public class NormalWeapon : IWeapon {
     }
 
     updateMove();
+    updateBulletType();
     updateShoot();
     m_doubAttack.OnUpdate();
     gameExitTip();

@@ -11,9 +11,14 @@ public class GameplayCannonTests
 
     static void pressSpace()
     {
-        Engine.SetKey(KeyCode.Space, true);
+        press(KeyCode.Space);
+    }
+
+    static void press(KeyCode key)
+    {
+        Engine.SetKey(key, true);
         Engine.Step();
-        Engine.SetKey(KeyCode.Space, false);
+        Engine.SetKey(key, false);
     }
 
     // A shot that takes the heat past 1000 requests the super cannon (1070); the cannon holds its
@@ -54,8 +59,9 @@ public class GameplayCannonTests
         }, Isolated.LobbyArgs());
     }
 
-    // The server's exp fills the bar within the level; a coin type above the level's top launcher
-    // is turned away, and the server's level-up raises the limit so that coin is played.
+    // The server's exp fills the bar within the level; Up and Down change the coin type within
+    // the level's launchers, wrapping at both ends, and the server's level-up raises the limit so
+    // that a higher coin is reached and played.
     [Fact]
     public void LevelLimitsTheLauncher()
     {
@@ -69,14 +75,17 @@ public class GameplayCannonTests
             TestScene.StepUntil(() => local.gameExp == 250);
             Assert.Equal(0.75f, bar.fillAmount, 3);
             Assert.Equal("1", level.text);
-            local.bulletType = 5;
-            Assert.InRange(local.bulletType, 1, 3);
+            Assert.Equal(1, local.bulletType);
+            press(KeyCode.DownArrow);
+            Assert.Equal(3, local.bulletType);
+            press(KeyCode.UpArrow);
+            Assert.Equal(1, local.bulletType);
 
             ServerTable.send(CMD_CoinPusher.SUB_S_GAME_LEVEL_UP, w => { w.Write((ushort)lobby.localChair); w.Write(4u | 20u << 16); w.Write(1100); });
             TestScene.StepUntil(() => local.gameLevel == 4);
             Assert.Equal(0.2f, bar.fillAmount, 3);
             Assert.Equal("4", level.text);
-            local.bulletType = 5;
+            press(KeyCode.DownArrow);
             Assert.Equal(5, local.bulletType);
             int coins = local.bulletLeft;
             pressSpace();
