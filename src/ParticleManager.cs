@@ -224,7 +224,7 @@ public class ParticleManager
 			}
 			else
 			{
-				ResourceItem resItem = GameKernalObjects.getResourceItem(item.prefabID);
+				ResourceItem resItem = GameKernalObjects.getResourceItem(PrefabManager.instance.getResID(item.prefabID));
 
 				if (resItem != null)
 				{
@@ -272,7 +272,7 @@ public class ParticleManager
 			}
 			else
 			{
-				ResourceItem resItem = GameKernalObjects.getResourceItem(item.prefabID);
+				ResourceItem resItem = GameKernalObjects.getResourceItem(PrefabManager.instance.getResID(item.prefabID));
 				if (resItem != null)
 				{
 					// isSetPos is true, so the listener applies pos after the load.
@@ -317,7 +317,7 @@ public class ParticleManager
 			}
 			else
 			{
-				ResourceItem resItem = GameKernalObjects.getResourceItem(item.prefabID);
+				ResourceItem resItem = GameKernalObjects.getResourceItem(PrefabManager.instance.getResID(item.prefabID));
 				if (resItem != null)
 				{
                      GameKernalObjects.resourceManager.load(resItem, new ParticleLoadListener(particleID, false, Vector3.zero, false, parent, Vector3.zero, Vector3.zero, Vector3.zero, time));
@@ -373,7 +373,7 @@ public class ParticleManager
 			}
 			else
 			{
-				ResourceItem resItem = GameKernalObjects.getResourceItem(item.prefabID);
+				ResourceItem resItem = GameKernalObjects.getResourceItem(PrefabManager.instance.getResID(item.prefabID));
 				if (resItem != null)
 				{
                      // isSetLocal is true, so the listener applies the same local values after the

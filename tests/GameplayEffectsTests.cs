@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -7,13 +8,17 @@ public class GameplayEffectsTests
 {
     // Job 12: AudioManager plays the clip of the configured resource id on an AudioSource named after
     // the sound (loading it first when needed) and lets a one-shot go when the clip ends;
-    // ParticleManager instantiates the configured particle prefab (loading it by its id first), and
-    // it goes after the given time or when its ParticleSystem dies.
+    // ParticleManager instantiates the configured particle prefab (loading it by its resource id
+    // first, here one other than the prefab id), and it goes after the given time or when its
+    // ParticleSystem dies.
     [Fact]
     public void AudioAndParticlesPlayTheirConfiguredResources()
     {
         Isolated.Run(() =>
         {
+            string prefabs = "Assets/RawAssets/Config/prefabConfig.bytes", resources = "Assets/RawAssets/Config/resources.bytes";
+            File.WriteAllText(prefabs, File.ReadAllText(prefabs).Replace("resourceID=\"509\"", "resourceID=\"9509\""));
+            File.WriteAllText(resources, File.ReadAllText(resources).Replace("id=\"509\"", "id=\"9509\""));
             TableKit.Play();
             AudioSource bgm = GameObject.Find("gamebgm.ogg").GetComponent<AudioSource>();
             Assert.Same(GameKernalObjects.resourceManager.getResource(4001), bgm.clip);
