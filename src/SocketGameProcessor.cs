@@ -39,7 +39,7 @@ public class SocketGameProcessor : GameMessageProcessor
         m_processTable.Add(CMD_CoinPusher.SUB_GF_BAG_LUCKY_DRAW_SC, processLuckyDraw);
         m_processTable.Add(CMD_CoinPusher.SUB_GF_EXISTED_DROPPED_ITEMS, processExistedDrops);
         m_processTable.Add(CMD_CoinPusher.SUB_GF_SEND_BULLETS_SC, processTableCoins);
-        m_processTable.Add(CMD_CoinPusher.SUB_S_INIT_GAME_COIN, processTableCoins);
+        m_processTable.Add(CMD_CoinPusher.SUB_S_INIT_GAME_COIN, processInitGameCoin);
         m_processTable.Add(CMD_CoinPusher.SUB_S_INC_BULLET, processIncBullet);
         m_processTable.Add(CMD_CoinPusher.SUB_S_CANNON_READY, processCannonReady);
         m_processTable.Add(CMD_CoinPusher.SUB_S_CANNON_ENERGY, processCannonEnergy);
@@ -316,6 +316,17 @@ public class SocketGameProcessor : GameMessageProcessor
             SyncRestoredBullet.Instance.AddBulletInfoFromServer(info);
         }
         GameKernalObjects.s_pusherStrike.WaitToInitGameCoin();
+    }
+
+    //初始桌面代币: the table coins as above, then [f32 seconds]; for those seconds the desktop is
+    //initialised: the wheel holds its spins and the desktop-init sign shows.
+    private void processInitGameCoin(ushort mainCmd, ushort subCmd, IPCPackageReader reader)
+    {
+        processTableCoins(mainCmd, subCmd, reader);
+        float time = reader.reader.ReadSingle();
+        Com.IS_INIT_DESKTOP = true;
+        MiscGUITips.instance.ShowDesktopInit(time);
+        GameObject.Find(GameResourceDef.Name_startupGlobalObj).GetComponent<StartupEntryImpl_mono>().StartCoroutine("waitInitDesktopFinished", time);
     }
 
     //加代币: [i32 count]

@@ -128,16 +128,18 @@ public class GameplayCannonTests
         }, Isolated.LobbyArgs());
     }
 
-    // The server's table coins (gift coins on the grid, a coin at its place) wait for the pusher
-    // arm to come back, then lie solid on the table.
+    // The server's initial table coins (gift coins on the grid, a coin at its place) wait for the
+    // pusher arm to come back, then lie solid on the table; for the message's seconds the desktop
+    // init sign shows and the wheel holds a spin, which turns after them.
     [Fact]
     public void TableCoinsComeWhenTheArmIsBack()
     {
         Isolated.Run(() =>
         {
-            ServerTable.play();
+            Lobby lobby = ServerTable.play();
             Transform arm = GameKernalObjects.s_pusherStrike.transform;
             int restored = BulletBaseBehaviour_mono.RestoredBullets.Count;
+            float start = Time.time;
             ServerTable.send(CMD_CoinPusher.SUB_S_INIT_GAME_COIN, w =>
             {
                 w.Write(2);
@@ -145,11 +147,14 @@ public class GameplayCannonTests
                 w.Write(2);
                 w.Write(1);
                 w.Write(3);
-                foreach (float f in new float[] { 1f, 0.7f, -2f, 0f, 90f, 0f })
+                foreach (float f in new float[] { 1f, 0.7f, -2f, 0f, 90f, 0f, 10f })
                 {
                     w.Write(f);
                 }
             });
+            TestScene.StepUntil(() => GameObject.Find("desktopInit") != null);
+            Assert.Equal("desktopInitial", GameObject.Find("desktopInit").GetComponent<UISprite>().spriteName);
+            lobby.server.Spin(1, 1);
             TestScene.StepUntil(() => arm.position.z < 12f);
             Assert.Equal(restored, BulletBaseBehaviour_mono.RestoredBullets.Count);
             TestScene.StepUntil(() => BulletBaseBehaviour_mono.RestoredBullets.Count == restored + 3);
@@ -165,6 +170,10 @@ public class GameplayCannonTests
                 Assert.False(coins[i].collider.isTrigger);
                 Assert.Equal(types[i], coins[i].GetComponent<BulletBaseBehaviour_mono>().configItem.bulletID);
             }
+            Pullpar wheel = GameKernalObjects.s_pullpar;
+            Assert.Equal(PullparState.Idle, wheel.GetCurState());
+            TestScene.StepUntil(() => wheel.GetCurState() == PullparState.Rotating, (int)(4f / Engine.FrameStep));
+            Assert.True(Time.time - start >= 10f);
         }, Isolated.LobbyArgs());
     }
 }
