@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -28,6 +29,21 @@ public class TestSceneScriptTests
             Assert.Equal(540f - 360f, go.transform.localEulerAngles.z, 2);
             Engine.Step(80);
             Assert.Equal(1080f - 3 * 360f, go.transform.localEulerAngles.z, 2);
+        });
+    }
+
+    // --start Test_TestBehaviour: its start adds 10 and 1 in ClientDll and logs the sum, and each
+    // of the library's two callbacks logs the sum with its text.
+    [Fact]
+    public void AddScriptLogsTheLibrarysSum()
+    {
+        Isolated.Run(() =>
+        {
+            StringWriter log = new StringWriter();
+            Console.SetOut(log);
+            new GameObject(GameResourceDef.Name_startupGlobalObj).AddComponent(typeof(StartupEntryBase_mono).Assembly.GetType("Test_TestBehaviour"));
+            Engine.Step();
+            Assert.Equal("[Log] 11, 10 + 1\n[Log] 11, 10 + 1\n[Log] 11\n", log.ToString().Replace("\r", ""));
         });
     }
 }
