@@ -97,7 +97,7 @@ public class GameplayWheelTests
     // The bonus game's prefabs as they hold their parts: the scene (pointer, open ball, lights,
     // trunk, animal holder, camera), the gift platform's disk, animal 7's model, and the screen
     // flash's entry animation; the main scene's lights.
-    static void bonusGamePrefabs()
+    internal static void bonusGamePrefabs()
     {
         GameObject scene = prefab("Handsel/pfHandselScene");
         TestScene.child(scene, "monsterContainer");

@@ -6,8 +6,9 @@ using Xunit;
 /// from the lobby stand-in's pages (issue 8, job 7).</summary>
 public class WebRankingTests
 {
-    // The ranking window (1008) lists yesterday's handsel wins (the best one apart), today's and
-    // the player's own, five, eight and five rows to a page, and its arrows page through them.
+    // The ranking window (1008) lists yesterday's handsel wins (the best one apart), today's with
+    // the jackpot won in the session, and the player's own, five, eight and five rows to a page,
+    // and its arrows page through them.
     [Fact]
     public void RankingWindowListsAndPagesTheLobbysRecords()
     {
@@ -15,17 +16,23 @@ public class WebRankingTests
         {
             try
             {
-                Lobby lobby = TestScene.Play();
+                Lobby lobby = ServerTable.play();
                 Environment.SetEnvironmentVariable("UNITY_WWW_PROXY", lobby.web.proxyAddress);
+                GameplayWheelTests.bonusGamePrefabs();
+                int gold = lobby.localUser.gold;
+                lobby.server.Spin(3, 0);
+                TestScene.StepUntil(() => GameObject.Find("Image Button (startBtn)") != null, 900);
+                UICamera.Click(GameObject.Find("Image Button (startBtn)"));
+                TestScene.StepUntil(() => lobby.localUser.gold > gold, 3000);
                 DateTime yesterday = DateTime.Today.AddDays(-1).AddHours(8);
                 for (int i = 0; i < 11; i++)
                 {
                     lobby.web.handselWins.Add(new LobbyWeb.Record(lobby.users[i % 3].userId, yesterday.AddMinutes(i), "彩金", 1000 + i, 0));
                 }
                 lobby.web.handselWins.Add(new LobbyWeb.Record(lobby.users[1].userId, yesterday, "彩金", 999999, 0));
-                for (int i = 0; i < 9; i++)
+                for (int i = 0; i < 8; i++)
                 {
-                    lobby.web.handselWins.Add(new LobbyWeb.Record(lobby.localUser.userId, DateTime.Today.AddMinutes(i), "彩金", 500 + i, 0));
+                    lobby.web.handselWins.Add(new LobbyWeb.Record(lobby.localUser.userId, DateTime.Today.AddSeconds(i), "彩金", 500 + i, 0));
                 }
 
                 UICamera.Click(GameObject.Find("Image Button (Ranking)"));
@@ -58,6 +65,9 @@ public class WebRankingTests
                 Assert.Equal("1/2", label(today, "Pagination(Label)"));
                 Assert.Equal(8, today.Find("Page(1)").childCount);
                 Assert.Equal(lobby.localUser.nickName, label(today, "Page(1)/indexRow(0)/indexCel(1)"));
+                UICamera.Click(today.parent.Find("btnRight").gameObject);
+                Engine.Step();
+                Assert.Equal((lobby.localUser.gold - gold).ToString(), label(today, "Page(2)/indexRow(0)/indexCel(3)"));
 
                 UICamera.Click(today.parent.Find("btnMyRewardNote").gameObject);
                 Engine.Step();

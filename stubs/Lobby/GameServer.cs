@@ -80,6 +80,9 @@ public class GameServer
 	private readonly int[] m_scratchBonus = new int[7];
 	private readonly float[] m_scratchFactors = new float[] { 1f, 1.5f, 2f };
 	private int m_scratchWin;
+	private int m_scratchGrade;
+	/// <summary>The lottery history's prize names, fifth to first, by the scratch card's grade.</summary>
+	private static readonly string[] SCRATCH_PRIZES = { "五等奖", "四等奖", "三等奖", "二等奖", "一等奖" };
 	private int m_boughtToday;
 	private enum Boss { None, Ready, Fighting, Leaving }
 	private Boss m_bossState;
@@ -429,6 +432,7 @@ public class GameServer
 		local.gold += (int)bonus;
 		m_winGold += (int)bonus;
 		m_smallGames[JACKPOT] = get(m_smallGames, JACKPOT) + 1;
+		record(m_lobby.web.handselWins, "彩金", bonus, 0);
 		m_lobby.handsel -= Math.Min(bonus, m_lobby.handsel);
 		if (m_lobby.handsel < JACKPOT_FLOOR)
 		{
@@ -491,6 +495,7 @@ public class GameServer
 			}
 			local.gold += bonus;
 			m_winGold += bonus;
+			record(m_lobby.web.gemBonuses, "福星", bonus, 0);
 			BinaryWriter w = packet();
 			w.Write(bonus);
 			send(MIX_FOX_DIAMONDS_BONUS, w);
@@ -514,6 +519,7 @@ public class GameServer
 		float factor = m_scratchFactors[m_random.Next(m_scratchFactors.Length)];
 		int bonus = matched > 0 ? m_scratchBonus[matched - 1] : 0;
 		m_scratchWin += (int)(bonus * factor);
+		m_scratchGrade = Math.Max(m_scratchGrade, matched);
 		BinaryWriter w = packet();
 		w.Write(matched);
 		w.Write(factor);
@@ -532,8 +538,24 @@ public class GameServer
 	{
 		local.gold += m_scratchWin;
 		m_winGold += m_scratchWin;
-		m_scratchWin = 0;
+		if (m_scratchWin > 0)
+		{
+			// grade 1 (one animal matched) is the fifth prize; the lottery history colours the
+			// third to fifth prizes by the codes 6 to 8
+			int prize = Math.Min(m_scratchGrade, SCRATCH_PRIZES.Length);
+			record(m_lobby.web.scratchPrizes, SCRATCH_PRIZES[prize - 1], m_scratchWin, prize <= 3 ? 9 - prize : 0);
+		}
+		m_scratchWin = m_scratchGrade = 0;
 		m_lobby.SendUserScore(local);
+	}
+
+	/// <summary>A prize paid to the local user goes into the lobby's web records.</summary>
+	private void record(List<LobbyWeb.Record> records, string what, long amount, int code)
+	{
+		lock (records)
+		{
+			records.Add(new LobbyWeb.Record(local.userId, DateTime.Now, what, amount, code));
+		}
 	}
 
 	/// <summary>The smelter: the formula's materials ("id:count,...") make its item ("kind:id:count").</summary>

@@ -24,8 +24,8 @@ using System.Threading;
 /// The game asks other hosts for them: its WWW reaches this server through the engine's proxy
 /// setting (UNITY_WWW_PROXY = proxyAddress), so a request may name the page by a full URL; only
 /// the page's file name and query count. Each answer is built at the request from the records
-/// below (seeded with one of each for every seated user; the game server or a test adds more)
-/// and the lobby's users.
+/// below (seeded with one of each for every seated user; the game server adds each jackpot, gem
+/// mix bonus and scratch-card prize it pays, and a test may add more) and the lobby's users.
 /// </summary>
 public class LobbyWeb
 {
