@@ -32,11 +32,18 @@ public class GuiNoticeTipsTests
             Engine.Step(20 * 30);
             Assert.False(GameObject.Find("NGUICamera").transform.Find("noticePanel").gameObject.activeSelf);
 
-            // about 180 s since the start, a second a frame
+            // about 180 s since the start, a second a frame, the player pressing a key each
+            // minute (the idle player is quit after 150 s)
             Engine.FrameStep = 1f;
-            TestScene.StepUntil(() => message.gameObject.activeInHierarchy, 180);
+            int seconds = 0;
+            TestScene.StepUntil(() =>
+            {
+                Engine.SetKey(KeyCode.A, ++seconds % 60 == 0);
+                return message.gameObject.activeInHierarchy;
+            }, 180);
             Engine.FrameStep = 1f / 30f;
             Assert.Contains("最多为3000枚", message.text);
+            Assert.False(Engine.QuitRequested);
         }, Isolated.LobbyArgs());
     }
 
