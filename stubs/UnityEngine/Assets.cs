@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using System.Net;
 using System.Text;
 using System.Threading;
@@ -98,24 +97,17 @@ namespace UnityEngine
 
         public void Apply() { }
 
-        // Decodes a PNG (8-bit, not interlaced); for other data only the size from a PNG header is
-        // taken, or the size is kept.
+        // Every shipped image is a blank placeholder: the texture takes the size from a PNG header
+        // and blank pixels, or keeps its size.
         public bool LoadImage(byte[] data)
         {
             int w, h;
-            Color32[] pixels = Png.Decode(data, out w, out h);
-            if (pixels != null)
-            {
-                m_width = w;
-                m_height = h;
-                m_pixels = pixels;
-            }
-            else if (Png.ReadSize(data, out w, out h)) Allocate(w, h);
+            if (Png.ReadSize(data, out w, out h)) Allocate(w, h);
             return true;
         }
     }
 
-    // A small PNG reader for the placeholder images.
+    // Reads the size from the header of a placeholder PNG.
     internal static class Png
     {
         static readonly byte[] Signature = { 137, 80, 78, 71, 13, 10, 26, 10 };
@@ -136,98 +128,6 @@ namespace UnityEngine
             w = BE(d, 16);
             h = BE(d, 20);
             return w > 0 && h > 0;
-        }
-
-        internal static Color32[] Decode(byte[] d, out int w, out int h)
-        {
-            w = h = 0;
-            try
-            {
-                if (!ReadSize(d, out w, out h)) return null;
-                int depth = d[24], colorType = d[25], interlace = d[28];
-                if (depth != 8 || interlace != 0) return null;
-                int channels;
-                switch (colorType)
-                {
-                    case 0: channels = 1; break;
-                    case 2: channels = 3; break;
-                    case 3: channels = 1; break;
-                    case 4: channels = 2; break;
-                    case 6: channels = 4; break;
-                    default: return null;
-                }
-                MemoryStream idat = new MemoryStream();
-                byte[] palette = null, trns = null;
-                int pos = 8;
-                while (pos + 8 <= d.Length)
-                {
-                    int len = BE(d, pos);
-                    string type = Encoding.ASCII.GetString(d, pos + 4, 4);
-                    if (type == "IDAT") idat.Write(d, pos + 8, len);
-                    else if (type == "PLTE") { palette = new byte[len]; Array.Copy(d, pos + 8, palette, 0, len); }
-                    else if (type == "tRNS") { trns = new byte[len]; Array.Copy(d, pos + 8, trns, 0, len); }
-                    else if (type == "IEND") break;
-                    pos += 12 + len;
-                }
-                idat.Position = 2; // zlib header
-                int stride = w * channels;
-                byte[] raw = new byte[(stride + 1) * h];
-                using (DeflateStream z = new DeflateStream(idat, CompressionMode.Decompress))
-                {
-                    int read = 0, r;
-                    while (read < raw.Length && (r = z.Read(raw, read, raw.Length - read)) > 0) read += r;
-                    if (read < raw.Length) return null;
-                }
-                byte[] prev = new byte[stride], cur = new byte[stride];
-                Color32[] result = new Color32[w * h];
-                for (int y = 0; y < h; y++)
-                {
-                    int filter = raw[y * (stride + 1)];
-                    for (int i = 0; i < stride; i++)
-                    {
-                        int x = raw[y * (stride + 1) + 1 + i];
-                        int a = i >= channels ? cur[i - channels] : 0, b = prev[i], c = i >= channels ? prev[i - channels] : 0;
-                        switch (filter)
-                        {
-                            case 1: x += a; break;
-                            case 2: x += b; break;
-                            case 3: x += (a + b) / 2; break;
-                            case 4:
-                                int p = a + b - c, pa = Math.Abs(p - a), pb = Math.Abs(p - b), pc = Math.Abs(p - c);
-                                x += pa <= pb && pa <= pc ? a : (pb <= pc ? b : c);
-                                break;
-                        }
-                        cur[i] = (byte)x;
-                    }
-                    // PNG rows run top to bottom; Unity's rows run bottom to top.
-                    int row = (h - 1 - y) * w;
-                    for (int px = 0; px < w; px++)
-                    {
-                        int o = px * channels;
-                        Color32 col;
-                        switch (colorType)
-                        {
-                            case 0: col = new Color32(cur[o], cur[o], cur[o], 255); break;
-                            case 2: col = new Color32(cur[o], cur[o + 1], cur[o + 2], 255); break;
-                            case 3:
-                                int idx = cur[o];
-                                col = palette != null && idx * 3 + 2 < palette.Length
-                                    ? new Color32(palette[idx * 3], palette[idx * 3 + 1], palette[idx * 3 + 2], trns != null && idx < trns.Length ? trns[idx] : (byte)255)
-                                    : new Color32(0, 0, 0, 255);
-                                break;
-                            case 4: col = new Color32(cur[o], cur[o], cur[o], cur[o + 1]); break;
-                            default: col = new Color32(cur[o], cur[o + 1], cur[o + 2], cur[o + 3]); break;
-                        }
-                        result[row + px] = col;
-                    }
-                    byte[] t = prev; prev = cur; cur = t;
-                }
-                return result;
-            }
-            catch (Exception)
-            {
-                return null;
-            }
         }
     }
 
@@ -286,12 +186,6 @@ namespace UnityEngine
         }
 
         public Object Load(string name) { return mainAsset; }
-
-        public void Unload(bool unloadAllLoadedObjects)
-        {
-            if (unloadAllLoadedObjects) Object.DestroyImmediate(mainAsset);
-            m_destroyed = true;
-        }
     }
 
     public static class Resources
@@ -307,10 +201,9 @@ namespace UnityEngine
     // Turns files into blank placeholder assets. Paths are relative to the working directory.
     //  .prefab          a GameObject template named after the file, outside the scene; each non-empty
     //                   line of the file names a component type to add (no Awake is run)
-    //  .png .jpg .jpeg .tga  a Texture2D (pixels from a PNG when it can be decoded, else the PNG
-    //                   header's size, else 2x2)
-    //  .wav .ogg .mp3   an empty AudioClip named after the file
-    //  .txt .bytes .xml .json .csv  a TextAsset with the file's bytes
+    //  .png            a blank Texture2D of the PNG header's size (else 2x2)
+    //  .wav .ogg        an empty AudioClip named after the file
+    //  .bytes .xml      a TextAsset with the file's bytes
     //  anything else (bundles): judged by the content, as FromBytes does.
     // The same path gives the same object until it is destroyed or the engine is reset.
     public static class PlaceholderAssets
@@ -331,21 +224,20 @@ namespace UnityEngine
             switch (ext)
             {
                 case ".prefab": o = Prefab(name, WWW.Decode(data)); break;
-                case ".png": case ".jpg": case ".jpeg": case ".tga": o = Texture(name, data); break;
-                case ".wav": case ".ogg": case ".mp3": o = Sound(name); break;
-                case ".txt": case ".bytes": case ".xml": case ".json": case ".csv": o = new TextAsset(name, data); break;
+                case ".png": o = Texture(name, data); break;
+                case ".wav": case ".ogg": o = Sound(name); break;
+                case ".bytes": case ".xml": o = new TextAsset(name, data); break;
                 default: o = FromBytes(name, ext, data); break;
             }
             s_cache[full] = o;
             return o;
         }
 
-        // By content: a PNG or JPEG gives a Texture2D, RIFF/Ogg/ID3 an AudioClip, text whose lines all
-        // name component types a GameObject template (an empty file too, for bundle files), else a TextAsset.
+        // By content: a PNG gives a Texture2D, text whose lines all name component types a GameObject
+        // template (an empty file too, for bundle files), else a TextAsset.
         public static Object FromBytes(string name, string ext, byte[] data)
         {
-            if (Png.IsPng(data) || (data.Length > 2 && data[0] == 0xFF && data[1] == 0xD8)) return Texture(name, data);
-            if (StartsWith(data, "RIFF") || StartsWith(data, "OggS") || StartsWith(data, "ID3")) return Sound(name);
+            if (Png.IsPng(data)) return Texture(name, data);
             if (data.Length == 0 && ext != "") return Prefab(name, "");
             if (data.Length > 0 && data.Length < 4096)
             {
@@ -361,13 +253,6 @@ namespace UnityEngine
                 if (any && all) return Prefab(name, text);
             }
             return new TextAsset(name, data);
-        }
-
-        static bool StartsWith(byte[] d, string magic)
-        {
-            if (d.Length < magic.Length) return false;
-            for (int i = 0; i < magic.Length; i++) if (d[i] != magic[i]) return false;
-            return true;
         }
 
         static Object Texture(string name, byte[] data)
