@@ -187,7 +187,8 @@ public class ServerMessageTests
             SyntheElementsData elements = GameStatics.instance.getLocalPlayer().CurSyntheElementsData;
             TestScene.StepUntil(() => elements.CardChip10 > 0);
             UICamera.Click(GameObject.Find("Image Button (compose)"));
-            TestScene.StepUntil(() => GameObject.Find("tabBtnSynthe") != null);
+            // the window's colliders come on once it has faded in
+            TestScene.StepUntil(() => GameObject.Find("tabBtnSynthe") != null && GameObject.Find("tabBtnSynthe").GetComponent<Collider>().enabled);
             UICamera.Click(GameObject.Find("tabBtnSynthe"));
             Cornucopia_SyntheSmelter smelter = GameKernalObjects.s_guiImplMgr.m_cornucopiaView.m_synthePanel;
             TestScene.StepUntil(() => smelter.transform.Find("syntheBtn") != null);

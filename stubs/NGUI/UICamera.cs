@@ -2,21 +2,16 @@
 // OnClick, OnDrag, OnSelect) are sent by name to every component of the target object, through
 // GameObject.SendMessage, and only while the object is active.
 //
-// Two ways in, both on the same code:
-//  * static entry points the host or a test calls: Click, Press, Hover, Drag on a GameObject, and
-//    Raycast / ClickAt on a screen point;
-//  * a UICamera component (put on the "NGUICamera" object, as the scene had it) that each frame
-//    reads Input (mouse position, buttons 0 and 1) and raises hover, press, drag and click itself,
-//    so Engine.Click and the mouse state reach NGUI with no other call. Use one or the other for a
-//    given click, not both.
+// Events come in through the static entry points that the host or a test calls: Click, Press,
+// Hover, Drag on a GameObject, and Raycast / ClickAt on a screen point. A click reaches nothing when
+// the object's collider is disabled, as NGUI's raycast would not find it.
 // UI space follows NGUI's pixel-perfect convention: a screen pixel p sits at p - screen centre in
-// the local space of the UICamera component's object (world space when there is none). Hit tests
-// consider the enabled BoxColliders (center/size in their object's space) of active objects that
-// sit under a UIPanel (and under the UICamera's object when there is one); the nearest one (lowest
-// z) wins, and a clipping panel hides what lies outside its clip area.
+// world space. Hit tests consider the enabled BoxColliders (center/size in their object's space) of
+// active objects that sit under a UIPanel; the nearest one (lowest z) wins, and a clipping panel
+// hides what lies outside its clip area.
 using UnityEngine;
 
-public class UICamera : MonoBehaviour
+public static class UICamera
 {
 	/// <summary>Object under the mouse (last hovered).</summary>
 	public static GameObject hoveredObject;
@@ -28,7 +23,6 @@ public class UICamera : MonoBehaviour
 	public static Vector2 lastTouchPosition = Vector2.zero;
 
 	static GameObject mSelected;
-	static UICamera mCurrent;
 
 	/// <summary>Object with the input focus; changing it sends OnSelect(false) and OnSelect(true).</summary>
 	public static GameObject selectedObject
@@ -46,10 +40,12 @@ public class UICamera : MonoBehaviour
 
 	// ---- static entry points ----
 
-	/// <summary>A full click on go: OnPress(true), OnPress(false), OnClick(). touchID -1 is the left button, -2 the right.</summary>
+	/// <summary>A full click on go: OnPress(true), OnPress(false), OnClick(). touchID -1 is the left button, -2 the right. Nothing when go's collider is disabled.</summary>
 	public static void Click(GameObject go, int touchID = -1)
 	{
 		if (go == null) return;
+		Collider collider = go.GetComponent<Collider>();
+		if (collider != null && !collider.enabled) return;
 		Press(go, true, touchID);
 		Press(go, false, touchID);
 		Deliver(go, "OnClick", null, touchID, true);
@@ -117,7 +113,7 @@ public class UICamera : MonoBehaviour
 			if (System.Math.Abs(lp.y - c.y) > System.Math.Abs(s.y) * 0.5f) continue;
 			Vector3 hit = t.TransformPoint(new Vector3(lp.x, lp.y, c.z));
 			if (!Accepts(t, hit)) continue;
-			float z = Depth(hit);
+			float z = hit.z;
 			int depth = NGUITools.CalculateNextDepth(box.gameObject);
 			if (z < bestZ || (z == bestZ && depth > bestDepth))
 			{
@@ -143,110 +139,29 @@ public class UICamera : MonoBehaviour
 		return go;
 	}
 
-	// ---- the per-frame component ----
-
-	readonly bool[] mHeld = new bool[2];
-	readonly bool[] mDown = new bool[2];
-	readonly GameObject[] mPressed = new GameObject[2];
-	readonly Vector2[] mLastPos = new Vector2[2];
-
-	void OnEnable() { if (mCurrent == null || !mCurrent.enabled) mCurrent = this; }
-
-	void OnDestroy() { if (mCurrent == this) mCurrent = null; }
-
-	void Update()
-	{
-		if (mCurrent == null || !mCurrent.enabled || !mCurrent.gameObject.activeInHierarchy) mCurrent = this;
-		if (mCurrent != this) return;
-		Vector3 mp = Input.mousePosition;
-		Vector2 pos = new Vector2(mp.x, mp.y);
-
-		if (mPressed[0] == null && mPressed[1] == null)
-		{
-			GameObject over = Raycast(pos);
-			if (over != hoveredObject)
-			{
-				lastTouchPosition = pos;
-				if (over != null) Hover(over, true);
-				else Hover(hoveredObject, false);
-			}
-		}
-
-		for (int b = 0; b < 2; ++b)
-		{
-			int id = -1 - b;
-			bool held = Input.GetMouseButton(b);
-			bool down = Input.GetMouseButtonDown(b) || (held && !mHeld[b]);
-			bool up = Input.GetMouseButtonUp(b) || (!held && mHeld[b]);
-			mHeld[b] = held;
-
-			if (down && !mDown[b])
-			{
-				mDown[b] = true;
-				mLastPos[b] = pos;
-				mPressed[b] = Raycast(pos);
-				lastTouchPosition = pos;
-				if (mPressed[b] != null) Press(mPressed[b], true, id, false);
-				else selectedObject = null;
-			}
-			else if (mDown[b] && (pos.x != mLastPos[b].x || pos.y != mLastPos[b].y))
-			{
-				Vector2 delta = new Vector2(pos.x - mLastPos[b].x, pos.y - mLastPos[b].y);
-				mLastPos[b] = pos;
-				lastTouchPosition = pos;
-				if (mPressed[b] != null) Deliver(mPressed[b], "OnDrag", delta, id, false);
-			}
-
-			if (up && mDown[b])
-			{
-				mDown[b] = false;
-				GameObject go = mPressed[b];
-				mPressed[b] = null;
-				lastTouchPosition = pos;
-				if (go != null)
-				{
-					Deliver(go, "OnPress", false, id, false);
-					if (Raycast(pos) == go) Deliver(go, "OnClick", null, id, false);
-				}
-			}
-		}
-	}
-
 	// ---- helpers shared with the widgets ----
 
 	/// <summary>Screen pixel to UI world position (see the file comment).</summary>
 	internal static Vector3 ScreenToWorld(Vector2 screen)
 	{
-		Vector3 local = new Vector3(screen.x - Screen.width * 0.5f, screen.y - Screen.height * 0.5f, 0f);
-		return mCurrent != null ? mCurrent.transform.TransformPoint(local) : local;
+		return new Vector3(screen.x - Screen.width * 0.5f, screen.y - Screen.height * 0.5f, 0f);
 	}
 
 	/// <summary>UI world position to screen pixel.</summary>
 	internal static Vector2 WorldToScreen(Vector3 world)
 	{
-		Vector3 local = mCurrent != null ? mCurrent.transform.InverseTransformPoint(world) : world;
-		return new Vector2(local.x + Screen.width * 0.5f, local.y + Screen.height * 0.5f);
-	}
-
-	static float Depth(Vector3 world)
-	{
-		return mCurrent != null ? mCurrent.transform.InverseTransformPoint(world).z : world.z;
+		return new Vector2(world.x + Screen.width * 0.5f, world.y + Screen.height * 0.5f);
 	}
 
 	/// <summary>
-	/// Whether a hit on t counts: t must sit under a UIPanel (and under the UICamera component's
-	/// object when there is one), and the nearest panel must not clip the point away.
+	/// Whether a hit on t counts: t must sit under a UIPanel, and the nearest panel must not clip
+	/// the point away.
 	/// </summary>
 	static bool Accepts(Transform t, Vector3 world)
 	{
 		UIPanel panel = null;
-		bool underCamera = mCurrent == null;
-		for (; t != null; t = t.parent)
-		{
-			if (panel == null) panel = t.GetComponent<UIPanel>();
-			if (!underCamera && t == mCurrent.transform) underCamera = true;
-		}
-		return panel != null && underCamera && panel.IsVisible(world);
+		for (; t != null && panel == null; t = t.parent) panel = t.GetComponent<UIPanel>();
+		return panel != null && panel.IsVisible(world);
 	}
 
 	/// <summary>Sends an event with currentTouchID set; lastTouchPosition becomes go's position unless kept.</summary>

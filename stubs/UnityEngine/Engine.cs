@@ -43,7 +43,7 @@ namespace UnityEngine
         public static void SetMouseButton(int button, bool down) { SetKey(KeyCode.Mouse0 + button, down); }
 
         // Moves the mouse there and queues a press and release of button 0 for the next Step:
-        // GetMouseButtonDown(0)/GetMouseButtonUp(0) in that frame and a MouseDown and a MouseUp OnGUI pass.
+        // GetMouseButtonDown(0) in that frame and a MouseDown and a MouseUp OnGUI pass.
         public static void Click(Vector2 screenPos)
         {
             Input.s_mousePosition = new Vector3(screenPos.x, screenPos.y, 0f);
