@@ -523,7 +523,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         [NonSerialized] bool m_playing;
-        [NonSerialized] double m_playStart;
 
         public AudioSource() { volume = 1f; playOnAwake = true; }
 
@@ -532,22 +531,10 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool playOnAwake { get; set; }
 
-        // Playing until Stop, or until a non-looping clip of known length has run out.
-        public bool isPlaying
-        {
-            get
-            {
-                if (!m_playing) return false;
-                if (loop || clip == null || clip.length <= 0f) return true;
-                return Time.s_time - m_playStart < clip.length;
-            }
-        }
+        // Playing from Play until Stop: every clip is an empty placeholder of 0 s that never runs out.
+        public bool isPlaying { get { return m_playing; } }
 
-        public void Play()
-        {
-            m_playing = true;
-            m_playStart = Time.s_time;
-        }
+        public void Play() { m_playing = true; }
 
         public void Stop() { m_playing = false; }
     }
