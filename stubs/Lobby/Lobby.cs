@@ -69,9 +69,6 @@ public class Lobby
 	/// <summary>The rank and record pages the game fetches over http (LobbyWeb.proxyAddress).</summary>
 	public LobbyWeb web;
 
-	/// <summary>Raised on the lobby's thread once the answer to the ready package is written.</summary>
-	public event Action Ready;
-
 	private static readonly Encoding s_gbk = Encoding.GetEncoding("GBK");
 
 	private string[] m_args;
@@ -323,10 +320,6 @@ public class Lobby
 		{
 			sendTable();
 			m_readyReceived = true;
-			if (Ready != null)
-			{
-				Ready();
-			}
 		}
 		else if (main == MDM_GF_GAME)
 		{
