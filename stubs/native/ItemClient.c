@@ -2,8 +2,8 @@
  * through BagViewDllInterface. It keeps the callbacks given to ICDLLInit/ICInit and, when the game
  * shows its bag or present centre (ICSetItemClientVisible), drives them as the item client does:
  * it creates a window in the middle of the host area and draws it (a colour block, an image and
- * a text). The bag it keeps is empty: nothing feeds it goods (the game never calls
- * ICOnSocketRead), so ICGetItemCount answers 0. Structs follow DllWrapper's declarations as Mono
+ * a text). The bag it keeps is empty: nothing feeds it goods (the game forwards none to it), so
+ * ICGetItemCount answers 0. Structs follow DllWrapper's declarations as Mono
  * marshals them (bool as a 4-byte BOOL, strings as char*, callbacks as cdecl function pointers);
  * the game writes cbSize as 12 and 132, the sizes of the 32-bit Windows layout. */
 #include <stdint.h>
@@ -84,7 +84,7 @@ typedef struct {
 #define UI_PRESENT_CENTER 1
 #define UI_COUNT 2
 
-/* ICGetHitTest answers (the Win32 HT* codes) */
+/* hitTest answers (the Win32 HT* codes) */
 #define HT_NOWHERE 0
 #define HT_CLIENT 1
 #define HT_CAPTION 2
@@ -216,7 +216,7 @@ int32_t ICGetItemCount(int32_t itemID)
 }
 
 /* A window has a caption bar with a close box at its right end. */
-int32_t ICGetHitTest(int32_t wnd, int32_t localX, int32_t localY)
+static int32_t hitTest(int32_t wnd, int32_t localX, int32_t localY)
 {
 	if (uiOf(wnd) < 0 || localX < 0 || localY < 0 || localX >= WND_W || localY >= WND_H)
 		return HT_NOWHERE;
@@ -231,32 +231,10 @@ void ICOnMouseEvent(int32_t wnd, int32_t mouseEvent, int32_t localX, int32_t loc
 	int ui = uiOf(wnd);
 	if (ui < 0 || !s_hostReady)
 		return;
-	if (mouseEvent == EVENT_LBUTTON_UP && ICGetHitTest(wnd, localX, localY) == HT_CLOSE) {
+	if (mouseEvent == EVENT_LBUTTON_UP && hitTest(wnd, localX, localY) == HT_CLOSE) {
 		s_host.funcSetVisible(wnd, 0);
 		s_visible[ui] = 0;
 	}
-}
-
-/* The game server's goods messages would fill the bag here; the game never forwards any. */
-void ICOnSocketRead(uint16_t wMainCmdID, uint16_t wSubCmdID, const unsigned char *buffer,
-	uint16_t wDataSize)
-{
-	(void)wMainCmdID;
-	(void)wSubCmdID;
-	(void)buffer;
-	(void)wDataSize;
-}
-
-/* The host closed the window: the item client destroys it and makes a new one next time. */
-void ICOnWndClose(int32_t wnd)
-{
-	int ui = uiOf(wnd);
-	if (ui < 0)
-		return;
-	if (s_hostReady)
-		s_host.funcDestroyWnd(wnd);
-	s_wnd[ui] = 0;
-	s_visible[ui] = 0;
 }
 
 int ICFinalize(void)
