@@ -1,7 +1,11 @@
 // Stands in for the game server behind the lobby (not the real server): a plain table kept in
-// memory that answers the game's requests from its state and drives monsters, the prize wheel, the
-// boss and the jackpot on its own timers. Payloads follow the layouts that the game's
-// SocketGameProcessor documents for each sub command.
+// memory that answers the game's requests from its state. Its own timers (Tick) fill empty roulette
+// slots with monsters, bring and send off the boss and send the table's info. The game's per-frame
+// sync drives the rest: its hits kill monsters, every SPIN_COINS coins that reach the player's pit
+// spin the prize wheel's first layer, a next-layer item that the game shows spins the next layer,
+// and a spin that lands on the jackpot item starts the jackpot game, paid when the game ends it;
+// the coins played feed the jackpot's amount, which Tick sends when it has changed. Payloads
+// follow the layouts that the game's SocketGameProcessor documents for each sub command.
 
 using System;
 using System.Collections.Generic;
