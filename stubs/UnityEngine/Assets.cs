@@ -30,7 +30,6 @@ namespace UnityEngine
 
         public Texture2D(int width, int height, TextureFormat format, bool mipmap)
         {
-            this.format = format;
             Allocate(width, height);
         }
 
@@ -45,7 +44,6 @@ namespace UnityEngine
 
         public override int width { get { return m_width; } }
         public override int height { get { return m_height; } }
-        public TextureFormat format { get; private set; }
 
         internal override Object CloneObject()
         {
@@ -137,7 +135,6 @@ namespace UnityEngine
 
         internal TextAsset(string name, byte[] bytes) { this.name = name; m_bytes = bytes ?? new byte[0]; }
 
-        public byte[] bytes { get { return m_bytes; } }
         public string text { get { return WWW.Decode(m_bytes); } }
     }
 
@@ -205,7 +202,7 @@ namespace UnityEngine
     //  .wav .ogg        an empty AudioClip named after the file
     //  .bytes .xml      a TextAsset with the file's bytes
     //  anything else (bundles): judged by the content, as FromBytes does.
-    // The same path gives the same object until it is destroyed or the engine is reset.
+    // The same path gives the same object until it is destroyed.
     public static class PlaceholderAssets
     {
         static readonly Dictionary<string, Object> s_cache = new Dictionary<string, Object>();
@@ -303,12 +300,6 @@ namespace UnityEngine
             lock (s_types) s_types[typeName] = found;
             return found;
         }
-
-        internal static void Clear()
-        {
-            s_cache.Clear();
-            lock (s_types) s_types.Clear();
-        }
     }
 
     // file:// URLs and plain paths are read at once; http(s) URLs are fetched on a background thread,
@@ -404,7 +395,6 @@ namespace UnityEngine
         readonly string url;
         public bool isDone { get { return m_done; } }
         public string error { get { return m_done ? m_error : null; } }
-        public byte[] bytes { get { return m_done ? m_bytes : new byte[0]; } }
         public string text { get { return m_done ? Decode(m_bytes) : ""; } }
 
     }

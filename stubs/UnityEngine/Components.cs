@@ -109,8 +109,6 @@ namespace UnityEngine
             hitInfo = new RaycastHit();
             return false;
         }
-
-        internal static void Reset() { gravity = DefaultGravity; }
     }
 
     // ---- rendering shells ----
@@ -128,8 +126,6 @@ namespace UnityEngine
             if (!s_shaders.TryGetValue(name, out s) || s == null) s_shaders[name] = s = new Shader(name);
             return s;
         }
-
-        internal static void Reset() { s_shaders.Clear(); }
     }
 
     public class Material : Object
@@ -305,8 +301,6 @@ namespace UnityEngine
 
         public static Camera mainCamera { get { return main; } }
 
-        internal static void Reset() { s_cameras.Clear(); }
-
         // The camera's view over the whole screen: orthographic, or perspective with fieldOfView.
         float HalfHeightAt(float z) { return orthographic ? orthographicSize : z * (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); }
 
@@ -344,8 +338,6 @@ namespace UnityEngine
     public static class GL
     {
         public const int LINES = 1;
-        public const int TRIANGLES = 4;
-        public const int QUADS = 7;
 
         public static void Begin(int mode) { }
         public static void End() { }
@@ -375,8 +367,6 @@ namespace UnityEngine
 
         public static int GetQualityLevel() { return s_level; }
         public static void SetQualityLevel(int index) { s_level = index; }
-
-        internal static void Reset() { s_level = 3; }
     }
 
     public enum CursorMode { Auto, ForceSoftware }
@@ -514,8 +504,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        internal static void Reset() { s_all.Clear(); }
     }
 
     // ---- audio ----

@@ -184,40 +184,5 @@ namespace UnityEngine
             s_quitDone = !cancelled;
             return !cancelled;
         }
-
-        // Destroys every object (sending OnDisable/OnDestroy) and clears all engine state.
-        public static void Reset()
-        {
-            for (int pass = 0; pass < 3; pass++)
-                foreach (GameObject go in Scene.objects.ToArray())
-                    if (!go.m_destroyed && go.m_transform.m_parent == null) Life.DestroyNow(go);
-            foreach (GameObject go in Scene.objects)
-            {
-                go.m_destroyed = true;
-                foreach (Component c in go.m_components) c.m_destroyed = true;
-            }
-            Scene.objects.Clear();
-            Scene.behaviours.Clear();
-            Life.Clear();
-            Coroutines.Clear();
-            Invokes.Clear();
-            Messages.Clear();
-            s_frameStep = 1f / 30f;
-            s_quitDone = false;
-            LastOpenedUrl = null;
-            CursorTexture = null;
-            Time.Reset();
-            Input.Reset();
-            Screen.Reset();
-            Application.Reset();
-            GUI.Reset();
-            Camera.Reset();
-            Animation.Reset();
-            Physics.Reset();
-            RenderSettings.Reset();
-            QualitySettings.Reset();
-            Shader.Reset();
-            PlaceholderAssets.Clear();
-        }
     }
 }

@@ -53,7 +53,6 @@ namespace UnityEngine
 
     public class GUIContent
     {
-        public GUIContent() { text = ""; }
         public GUIContent(string text) { this.text = text; }
         public string text { get; set; }
     }
@@ -159,14 +158,6 @@ namespace UnityEngine
             s_offset = Vector2.zero;
         }
 
-        internal static void Reset()
-        {
-            BeginCall();
-            color = Color.white;
-            s_skin = null;
-            Event.current = null;
-        }
-
         static void Push(float x, float y)
         {
             s_offsets.Push(s_offset);
@@ -214,7 +205,6 @@ namespace UnityEngine
         }
 
         public static void DrawTexture(Rect position, Texture image) { }
-        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { }
         public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { }
         public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect) { }
         public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) { }

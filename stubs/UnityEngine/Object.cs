@@ -90,10 +90,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object", false) { }
         public GameObject(string name) : this(name, false) { }
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
 
         internal GameObject(string name, bool template)
         {
@@ -280,7 +276,6 @@ namespace UnityEngine
         GameObject Live { get { return m_destroyed ? null : m_gameObject; } }
 
         public T GetComponent<T>() { GameObject g = Live; return g != null ? g.GetComponent<T>() : default(T); }
-        public Component GetComponent(Type type) { GameObject g = Live; return g != null ? g.GetComponent(type) : null; }
         public T GetComponentInChildren<T>() { GameObject g = Live; return g != null ? g.GetComponentInChildren<T>() : default(T); }
         public T[] GetComponentsInChildren<T>() { GameObject g = Live; return g != null ? g.GetComponentsInChildren<T>() : new T[0]; }
 
@@ -419,13 +414,6 @@ namespace UnityEngine
 
         // The old form: about a world axis through the transform's own position.
         public void RotateAround(Vector3 axis, float angle) { rotation = Quaternion.AngleAxis(angle, axis) * rotation; }
-
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
     }
 
     public class Behaviour : Component
@@ -482,7 +470,6 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) { Invokes.Add(this, methodName, time, 0f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Invokes.Add(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Invokes.Cancel(this, null); }
         public void CancelInvoke(string methodName) { Invokes.Cancel(this, methodName); }
         public bool IsInvoking(string methodName) { return Invokes.IsInvoking(this, methodName); }
     }
@@ -632,8 +619,7 @@ namespace UnityEngine
 
     public sealed class AddComponentMenu : Attribute
     {
-        public AddComponentMenu(string menuName) { componentMenu = menuName; }
-        public string componentMenu { get; private set; }
+        public AddComponentMenu(string menuName) { }
     }
 
     public sealed class ExecuteInEditMode : Attribute { }

@@ -197,8 +197,6 @@ namespace UnityEngine
             if (c.m_gameObject != null) c.m_gameObject.m_components.Remove(c);
             c.m_destroyed = true;
         }
-
-        internal static void Clear() { s_pending.Clear(); }
     }
 
     // Calls messages and methods by name: private ones and those of base classes included.
@@ -275,8 +273,6 @@ namespace UnityEngine
             IEnumerator routine = result as IEnumerator;
             if (routine != null) Coroutines.Start(mb, routine, null);
         }
-
-        internal static void Clear() { lock (s_cache) s_cache.Clear(); }
     }
 
     public class YieldInstruction { }
@@ -407,8 +403,6 @@ namespace UnityEngine
             foreach (Coroutine c in s_running)
                 if (c.owner == (object)owner && (methodName == null || c.methodName == methodName)) c.done = true;
         }
-
-        internal static void Clear() { s_running.Clear(); }
     }
 
     internal static class Invokes
@@ -463,8 +457,6 @@ namespace UnityEngine
             }
             s_list.RemoveAll(e => e.cancelled);
         }
-
-        internal static void Clear() { s_list.Clear(); }
     }
 
     public static class Time
@@ -482,16 +474,6 @@ namespace UnityEngine
         internal static float fixedDeltaTime { get { return s_fixedDeltaTime; } }
         public static float realtimeSinceStartup { get { return (float)s_realtime; } }
         public static float timeScale { get { return s_timeScale; } set { s_timeScale = Math.Max(0f, value); } }
-
-        internal static void Reset()
-        {
-            s_time = s_realtime = s_fixedTime = 0;
-            s_timeScale = 1f;
-            s_frameCount = 0;
-            s_inFixed = false;
-            s_fixedDeltaTime = 0.02f;
-            s_deltaTime = Engine.FrameStep;
-        }
     }
 
     public enum KeyCode
@@ -552,17 +534,6 @@ namespace UnityEngine
                 if (s_up.Contains(KeyCode.Mouse0 + b)) mouse.Add(new KeyValuePair<int, bool>(b, false));
             return mouse;
         }
-
-        internal static void Reset()
-        {
-            s_wanted.Clear();
-            s_held.Clear();
-            s_down.Clear();
-            s_up.Clear();
-            s_clickQueued = false;
-            s_typed = s_inputString = "";
-            s_mousePosition = Vector3.zero;
-        }
     }
 
     public static class Screen
@@ -579,14 +550,6 @@ namespace UnityEngine
             s_width = width;
             s_height = height;
             s_fullScreen = fullscreen;
-        }
-
-        internal static void Reset()
-        {
-            s_width = 1024;
-            s_height = 768;
-            s_fullScreen = false;
-            s_showCursor = true;
         }
     }
 
@@ -623,13 +586,6 @@ namespace UnityEngine
                 if (!go.m_destroyed && go.m_transform.m_parent == null && !go.m_template && !go.m_dontDestroy)
                     Life.DestroyNow(go);
             s_levelName = s_pendingLevel;
-            s_pendingLevel = null;
-        }
-
-        internal static void Reset()
-        {
-            s_quitRequested = s_quitCancelled = false;
-            s_levelName = "";
             s_pendingLevel = null;
         }
     }
