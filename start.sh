@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # The start: builds if needed, then runs the game from the repository root under Mono, started by
 # the lobby stand-in with the lobby's arguments. Host options (see README.md) go first:
-#   ./start.sh [--start Type] [--frames N] [--scenario FILE]
+#   ./start.sh [--start Type[,Type...]] [--frames N] [--scenario FILE]
 set -e
 cd "$(dirname "$0")"
 HOST=host/bin/Debug/Host.exe
