@@ -109,8 +109,6 @@ namespace UnityEngine
             hitInfo = new RaycastHit();
             return false;
         }
-
-        internal static void Reset() { gravity = DefaultGravity; }
     }
 
     // ---- rendering shells ----
@@ -128,8 +126,6 @@ namespace UnityEngine
             if (!s_shaders.TryGetValue(name, out s) || s == null) s_shaders[name] = s = new Shader(name);
             return s;
         }
-
-        internal static void Reset() { s_shaders.Clear(); }
     }
 
     public class Material : Object
@@ -305,8 +301,6 @@ namespace UnityEngine
 
         public static Camera mainCamera { get { return main; } }
 
-        internal static void Reset() { s_cameras.Clear(); }
-
         // The camera's view over the whole screen: orthographic, or perspective with fieldOfView.
         float HalfHeightAt(float z) { return orthographic ? orthographicSize : z * (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); }
 
@@ -344,8 +338,6 @@ namespace UnityEngine
     public static class GL
     {
         public const int LINES = 1;
-        public const int TRIANGLES = 4;
-        public const int QUADS = 7;
 
         public static void Begin(int mode) { }
         public static void End() { }
@@ -375,8 +367,6 @@ namespace UnityEngine
 
         public static int GetQualityLevel() { return s_level; }
         public static void SetQualityLevel(int index) { s_level = index; }
-
-        internal static void Reset() { s_level = 3; }
     }
 
     public enum CursorMode { Auto, ForceSoftware }
@@ -526,8 +516,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        internal static void Reset() { s_all.Clear(); }
     }
 
     // ---- audio ----
@@ -535,7 +523,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         [NonSerialized] bool m_playing;
-        [NonSerialized] double m_playStart;
 
         public AudioSource() { volume = 1f; playOnAwake = true; }
 
@@ -544,22 +531,10 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool playOnAwake { get; set; }
 
-        // Playing until Stop, or until a non-looping clip of known length has run out.
-        public bool isPlaying
-        {
-            get
-            {
-                if (!m_playing) return false;
-                if (loop || clip == null || clip.length <= 0f) return true;
-                return Time.s_time - m_playStart < clip.length;
-            }
-        }
+        // Playing from Play until Stop: every clip is an empty placeholder of 0 s that never runs out.
+        public bool isPlaying { get { return m_playing; } }
 
-        public void Play()
-        {
-            m_playing = true;
-            m_playStart = Time.s_time;
-        }
+        public void Play() { m_playing = true; }
 
         public void Stop() { m_playing = false; }
     }
