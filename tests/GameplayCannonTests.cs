@@ -9,18 +9,6 @@ public class GameplayCannonTests
         return UnityEngine.Object.FindObjectsOfType(typeof(CannonBallBehaviour_mono)).Length;
     }
 
-    static void pressSpace()
-    {
-        press(KeyCode.Space);
-    }
-
-    static void press(KeyCode key)
-    {
-        Engine.SetKey(key, true);
-        Engine.Step();
-        Engine.SetKey(key, false);
-    }
-
     // A shot that takes the heat past 1000 requests the super cannon (1070); the cannon holds its
     // fire for its first 1.5 s, then fires on Space and goes; the server's cannon, queued
     // meanwhile, comes next and fires by itself after its 10 s.
@@ -33,11 +21,11 @@ public class GameplayCannonTests
             PlayerInfo local = GameStatics.instance.getLocalPlayer();
             ServerTable.send(CMD_CoinPusher.SUB_S_CANNON_ENERGY, w => w.Write(999));
             TestScene.StepUntil(() => local.gameHeat == 999);
-            pressSpace();
+            TableKit.Press(KeyCode.Space);
             Assert.Equal(Weapon_E.SUPER_CANNON, WeaponManager.GetCurWeapon());
             Assert.Equal(SpecialEnergy_E.BUSY, SpecialEnergyManager.instance.GetCurState());
             Engine.Step((int)(1f / Engine.FrameStep));
-            pressSpace();
+            TableKit.Press(KeyCode.Space);
             Assert.Equal(0, cannonBalls());
             TestScene.StepUntil(() => lobby.HasReceived(100, CMD_CoinPusher.SUB_C_CANNON_REQUEST));
             ServerTable.send(CMD_CoinPusher.SUB_S_CANNON_READY, w => { });
@@ -45,7 +33,7 @@ public class GameplayCannonTests
             Assert.NotNull(GameObject.Find("bullet1"));
 
             Engine.Step((int)(1.2f / Engine.FrameStep));
-            pressSpace();
+            TableKit.Press(KeyCode.Space);
             Assert.Equal(1, cannonBalls());
             GameObject ball = ((CannonBallBehaviour_mono)UnityEngine.Object.FindObjectsOfType(typeof(CannonBallBehaviour_mono))[0]).gameObject;
             Assert.Equal(new Vector3(0f, 4.5f, 25f), ball.rigidbody.velocity);
@@ -76,19 +64,19 @@ public class GameplayCannonTests
             Assert.Equal(0.75f, bar.fillAmount, 3);
             Assert.Equal("1", level.text);
             Assert.Equal(1, local.bulletType);
-            press(KeyCode.DownArrow);
+            TableKit.Press(KeyCode.DownArrow);
             Assert.Equal(3, local.bulletType);
-            press(KeyCode.UpArrow);
+            TableKit.Press(KeyCode.UpArrow);
             Assert.Equal(1, local.bulletType);
 
             ServerTable.send(CMD_CoinPusher.SUB_S_GAME_LEVEL_UP, w => { w.Write((ushort)lobby.localChair); w.Write(4u | 20u << 16); w.Write(1100); });
             TestScene.StepUntil(() => local.gameLevel == 4);
             Assert.Equal(0.2f, bar.fillAmount, 3);
             Assert.Equal("4", level.text);
-            press(KeyCode.DownArrow);
+            TableKit.Press(KeyCode.DownArrow);
             Assert.Equal(5, local.bulletType);
             int coins = local.bulletLeft;
-            pressSpace();
+            TableKit.Press(KeyCode.Space);
             Assert.Equal(coins - 5, local.bulletLeft);
         }, Isolated.LobbyArgs());
     }

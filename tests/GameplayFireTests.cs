@@ -21,6 +21,14 @@ public static class TableKit
         return lobby;
     }
 
+    /// <summary>One press of a key: down for a frame, then up.</summary>
+    public static void Press(KeyCode key)
+    {
+        Engine.SetKey(key, true);
+        Engine.Step();
+        Engine.SetKey(key, false);
+    }
+
     public static bool Shown(string path)
     {
         return GameObject.Find(path) != null;
@@ -182,9 +190,7 @@ public class GameplayFireTests
 
     static void pressSpace()
     {
-        Engine.SetKey(KeyCode.Space, true);
-        Engine.Step();
-        Engine.SetKey(KeyCode.Space, false);
+        TableKit.Press(KeyCode.Space);
         Engine.Step(8);
     }
 

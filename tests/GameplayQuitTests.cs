@@ -13,9 +13,7 @@ public class GameplayQuitTests
         Isolated.Run(() =>
         {
             TableKit.Play();
-            Engine.SetKey(KeyCode.Escape, true);
-            Engine.Step();
-            Engine.SetKey(KeyCode.Escape, false);
+            TableKit.Press(KeyCode.Escape);
             Engine.Step();
             Assert.True(TableKit.Shown("IsExitGamePanel"));
             Assert.False(Engine.QuitRequested);
@@ -25,9 +23,7 @@ public class GameplayQuitTests
             Assert.False(TableKit.Shown("IsExitGamePanel"));
             Assert.True(GameLogicUtil.IsMouseFree());
 
-            Engine.SetKey(KeyCode.Escape, true);
-            Engine.Step();
-            Engine.SetKey(KeyCode.Escape, false);
+            TableKit.Press(KeyCode.Escape);
             Engine.Step();
             UICamera.Click(GameObject.Find("IsExitGamePanel/btnQuit"));
             Engine.Step();
@@ -47,9 +43,7 @@ public class GameplayQuitTests
             Assert.False(TableKit.Shown("exitTipPlane(Plane)"));
             Engine.Step(40);
             Assert.Equal("29", GameObject.Find("exitTipPlane(Plane)/exitTimeTip(Lable)").GetComponent<UILabel>().text);
-            Engine.SetKey(KeyCode.A, true);
-            Engine.Step();
-            Engine.SetKey(KeyCode.A, false);
+            TableKit.Press(KeyCode.A);
             Assert.False(TableKit.Shown("exitTipPlane(Plane)"));
             Engine.Step(4500);
             Assert.False(Engine.QuitRequested);

@@ -44,9 +44,7 @@ public class GuiHudTests
             lobby.SendSocket(100, 1206, new byte[0]);
             TestScene.StepUntil(() => signal.clipRange.z == 1f);
             // A shot's sync is answered by the next read of the link (every 0.2 s): good or normal.
-            Engine.SetKey(KeyCode.Space, true);
-            Engine.Step();
-            Engine.SetKey(KeyCode.Space, false);
+            TableKit.Press(KeyCode.Space);
             TestScene.StepUntil(() => signal.clipRange.z != 1f);
             Assert.InRange(signal.clipRange.z, 38f, 50f);
         }, Isolated.LobbyArgs());

@@ -199,9 +199,7 @@ public class GuiNoticeTipsTests
     // One press of the launch key.
     static void shoot()
     {
-        Engine.SetKey(KeyCode.Space, true);
-        Engine.Step();
-        Engine.SetKey(KeyCode.Space, false);
+        TableKit.Press(KeyCode.Space);
         Engine.Step();
     }
 

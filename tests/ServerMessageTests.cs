@@ -120,9 +120,7 @@ public class ServerMessageTests
             PlayerInfo local = GameStatics.instance.getLocalPlayer();
             TestScene.StepUntil(() => GameStatics.instance.CannonEnergyFactor == lobby.server.cannonEnergyFactor);
             ulong handsel = GameStatics.instance.handsel;
-            Engine.SetKey(KeyCode.Space, true);
-            Engine.Step();
-            Engine.SetKey(KeyCode.Space, false);
+            TableKit.Press(KeyCode.Space);
             Assert.Equal((int)(local.bulletType * lobby.server.cannonEnergyFactor), local.gameHeat);
             TestScene.StepUntil(() => GameStatics.instance.handsel > handsel);
             Assert.Equal(lobby.handsel, GameStatics.instance.handsel);
