@@ -41,7 +41,7 @@ public class TestSceneScriptTests
         {
             StringWriter log = new StringWriter();
             Console.SetOut(log);
-            new GameObject(GameResourceDef.Name_startupGlobalObj).AddComponent(typeof(StartupEntryBase_mono).Assembly.GetType("Test_TestBehaviour"));
+            new GameObject(GameResourceDef.Name_startupGlobalObj).AddComponent<Test_TestBehaviour>();
             Engine.Step();
             Assert.Equal("[Log] 11, 10 + 1\n[Log] 11, 10 + 1\n[Log] 11\n", log.ToString().Replace("\r", ""));
         });
