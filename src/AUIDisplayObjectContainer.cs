@@ -119,6 +119,8 @@ public class AUIDisplayObjectContainer : AUIDisplayObject
     // protected functions
     protected override void _render()
     {
+        if (!visible) { return; }
+
         int count = numChildren;
         for (int i = 0; i < count; ++i)
         {
