@@ -11,16 +11,17 @@ public class AUITextArea : AUITextField
 
 
     /// <summary>
-    /// The return value of GUI.TextArea is discarded, so typing is not stored back into the text.
+    /// The return value of GUI.TextArea is stored back into the text, so typing is kept. Like the
+    /// field, the box is drawn even when its text is empty.
     /// </summary>
     protected override void _render()
     {
-        if (string.IsNullOrEmpty(m_content) || !visible)
+        if (!visible)
         {
             return;
         }
 
-        GUI.TextArea(new Rect(m_stageX, m_stageY, width, height),
-         m_content, maxLength, contentStyle);
+        m_content = GUI.TextArea(new Rect(m_stageX, m_stageY, width, height),
+         m_content ?? string.Empty, maxLength, contentStyle);
     }
 }
