@@ -20,17 +20,17 @@ public class AUITextField : AUILabel
 
 
     /// <summary>
-    /// Empty text hides the box entirely, so it cannot begin empty and be typed into.
+    /// The box is drawn even when its text is empty, so it can begin empty and be typed into.
     /// </summary>
     protected override void _render()
     {
-        if (string.IsNullOrEmpty(m_content) || !visible)
+        if (!visible)
         {
             return;
         }
 
-        // The edited string returned by GUI.TextField is not written back to m_content.
-        GUI.TextField(new Rect(m_stageX, m_stageY, width, height), m_content, m_maxLength
+        // The edited string returned by GUI.TextField is written back to m_content.
+        m_content = GUI.TextField(new Rect(m_stageX, m_stageY, width, height), m_content ?? string.Empty, m_maxLength
          , contentStyle);
     }
 }
