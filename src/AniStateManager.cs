@@ -228,9 +228,9 @@ public class AniStateManager
         }
         else
         {
-            // A missing idle clip re-enters IDLE to roll again; if every idle clip is missing this
-            // recurses without end.
-            ChangeState(ASM_E.IDLE);
+            // A missing idle clip clears the pick so Update re-enters IDLE and rolls again next
+            // frame.
+            m_curIdle = null;
         }          
     }
 
