@@ -192,8 +192,8 @@ public class BagViewDllInterface
 
 					Vector2 newPosLocal = m_previousMouseHost.getLocalMousePos(currentEvent.mousePosition);
 					DllWrapper.ICOnMouseEvent(m_previousMouseHost.wndId, DllWrapper.IC_LKEventMouseOut, (int)newPosLocal.x, (int)newPosLocal.y);
+					m_previousMouseHost = null;
 				}
-				m_previousMouseHost = null;
 			}
 
 			//detect wnd in
@@ -500,6 +500,10 @@ public class BagViewDllInterface
 			{
 				Vector2 localMousePos = wndItem.getLocalMousePos(mousePos);
 				wndItem.mouseEverIn = false;
+				if (m_previousMouseHost == wndItem)
+				{
+					m_previousMouseHost = null;
+				}
 				DllWrapper.ICOnMouseEvent(wndItem.wndId, DllWrapper.IC_LKEventMouseOut, (int)localMousePos.x, (int)localMousePos.y);
 			}
 		}
@@ -511,6 +515,12 @@ public class BagViewDllInterface
 		ICWND wndItem = null;
 		if (m_wndMap.TryGetValue(wnd, out wndItem))
 		{
+			if (wndItem.captured)
+			{
+				--m_captureWndCount;
+				wndItem.captured = false;
+			}
+
 			//delete from list
 			m_wndList.Remove(wndItem);
 			
