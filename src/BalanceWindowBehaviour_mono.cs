@@ -553,15 +553,15 @@ public class BalanceWindowBehaviour_mono :WindowBaseBehaviour_mono
             {
                 // Sorts each record into a coin-value bucket by multiples of cellScore, checking
                 // the highest bucket first. The extra .001 makes an exact multiple fall into the
-                // bucket below. Example: with cellScore 10, a box of 80 coins is under 80.01, so
+                // bucket below. Example: with cellScore 10, a box of 60 coins is under 60.01, so
                 // it goes to label 5 and not label 6.
-                if (m_monsterGiftBoxRec[i].m_goldCoinCount >= 100.001f * GameStatics.instance.cellScore)
+                if (m_monsterGiftBoxRec[i].m_goldCoinCount >= 8.001f * GameStatics.instance.cellScore)
                 {
                     // Overwrites the label instead of adding to it, so several records in one
                     // bucket show only the last count.
                     m_monsterGiftBoxLab[7].text = m_monsterGiftBoxRec[i].m_getCount.ToString();
                 }
-                else if (m_monsterGiftBoxRec[i].m_goldCoinCount >= 8.001f * GameStatics.instance.cellScore)
+                else if (m_monsterGiftBoxRec[i].m_goldCoinCount >= 6.001f * GameStatics.instance.cellScore)
                 {
                     m_monsterGiftBoxLab[6].text = m_monsterGiftBoxRec[i].m_getCount.ToString();
                 }
