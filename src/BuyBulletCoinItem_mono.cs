@@ -15,6 +15,7 @@ public class BuyBulletCoinItem_mono : GameBehaviour
 
         this.m_lbCoinNum = varLbCoinNum;
         this.m_lbCoinGift = varLbCoinGift;
+        this.m_lbCost = varLbCost;
     }
 
     public void setPriceType(GlobalDef.PriceType priceType)
