@@ -175,6 +175,7 @@ public class ChatAreaPanel : MonoBehaviour {
 		m_uiAnchor.panelContainer = gameObject.transform.parent.GetComponent<UIPanel>();
 		
 		m_uiLabel = NGUIComponentFactory.createLabel(gameObject, "lbChatArea", font, Vector3.zero, 0, UIWidget.Pivot.TopLeft, 12, 0xFFFFFF00u, UILabel.Effect.None, 0xFF484848u, true).GetComponent<UILabel>();
+		if (m_scrollBar != null) m_scrollBar.onChange += new UIScrollBar.OnScrollBarChange(scrollBarChanged);
 
 	}
 	
@@ -188,6 +189,11 @@ public class ChatAreaPanel : MonoBehaviour {
 		m_uiLabel.transform.localPosition = new Vector3(Mathf.CeilToInt(-panelWidth * 0.5f), Mathf.FloorToInt(panelHeight * 0.5f), -2);
 	}
 	
+
+	void OnDestroy ()
+	{
+		if (m_scrollBar != null) m_scrollBar.onChange -= new UIScrollBar.OnScrollBarChange(scrollBarChanged);
+	}
 
 	#endregion auxiliary functions end
 
