@@ -35,7 +35,10 @@ public class CornucopiaView : WindowBaseBehaviour_mono, IGameInfoSubscriber
 	{
 		// m_luckyDrawPanel is set only by createLuckyDrawPanel, which nothing in this class calls,
 		// so it stays null unless assigned elsewhere.
-		m_luckyDrawPanel.onLuckyDrawResult(formulaId, retType, retCount);
+		if(m_luckyDrawPanel != null)
+		{
+			m_luckyDrawPanel.onLuckyDrawResult(formulaId, retType, retCount);
+		}
 	}
 	
 	protected override void onWindowShowBefore(ObjectFading fading)
