@@ -55,12 +55,16 @@ public class DllWrapper
 	[DllImport("kernel32.dll", CharSet = CharSet.Auto, SetLastError = true)]
 	public static extern bool CloseHandle(IntPtr handle);
     
+	[DllImport("kernel32.dll", EntryPoint = "GetCommandLine", CharSet = CharSet.Auto, SetLastError = true)]
+	private static extern IntPtr GetCommandLinePtr();
 	/// <summary>
-	/// The marshaller frees the returned native string after copying it, so this call must not be
-	/// used to hold the process command line buffer.
+	/// Returns a managed copy of the process command line; the native buffer stays owned by the
+	/// process and is never freed here.
 	/// </summary>
-	[DllImport("kernel32.dll", CharSet = CharSet.Auto, SetLastError = true)]
-	public static extern string GetCommandLine();
+	public static string GetCommandLine()
+	{
+		return Marshal.PtrToStringAuto(GetCommandLinePtr());
+	}
 	
 	//user32
 	[DllImport("user32.dll", CharSet = CharSet.Auto, SetLastError = true)]

@@ -142,13 +142,17 @@ int CloseHandle(void *handle)
 }
 
 /* The process command line from /proc/self/cmdline, arguments joined by spaces (quoted when they
- * hold a space). The string is malloc'ed: the marshaller frees the returned string. */
+ * hold a space). It is built once and stays owned here, as the process's buffer is on Windows: the
+ * caller copies it and frees nothing. */
 char *GetCommandLine(void)
 {
 	char buf[65536];
 	size_t len = 0, i, outLen = 0;
-	char *out;
-	FILE *f = fopen("/proc/self/cmdline", "rb");
+	static char *out;
+	FILE *f;
+	if (out != NULL)
+		return out;
+	f = fopen("/proc/self/cmdline", "rb");
 	if (f != NULL) {
 		len = fread(buf, 1, sizeof(buf) - 1, f);
 		fclose(f);
