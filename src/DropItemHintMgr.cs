@@ -103,9 +103,10 @@ public class DropItemHintMgr : MonoBehaviour
                     AudioManager.instance.PlayAudio("baoxiangdiaoluoB.ogg", 0f, false, 0f, false);
                     break;
                 case DropItemHint_E.GoldBox:
-                    // GoldBox builds no hint, so OnEnter below goes to whatever m_hint the last
-                    // pop-up left.
-                    break;
+                    // GoldBox builds no hint, so it skips OnEnter below and moves straight on
+                    // to the next queued request.
+                    DoNext();
+                    return;
 
                 case DropItemHint_E.NewYearKCoin:
                     createNewYearKCoinTips();
