@@ -110,7 +110,7 @@ public class GetItemAniBehaviour : GameBehaviour, IResourceLoadSubscriber
 			return;
 		}
         // A load that finishes after another item has started is not shown, only cached.
-        if(m_state == State.Showing && item.id == m_currentDropItem.itemGetTextureId)
+        if(m_state == State.Showing && m_currentDropItem != null && item.id == m_currentDropItem.itemGetTextureId)
         {
             m_itemIcon.SetActive(true);
             m_itemIcon.renderer.material.mainTexture= texture;
