@@ -176,11 +176,23 @@ public class HandselAnimalGUI
     /// </summary>
     public void SetLightAniFpsZeroByCellScore10()
     {
-        // Needs at least three loaded light animations. Lights load asynchronously, so the last
-        // three in the list may not belong to the last three plates.
-        m_lightAnisList[m_lightAnisList.Count - 1].framesPerSecond = 0;
-        m_lightAnisList[m_lightAnisList.Count - 2].framesPerSecond = 0;
-        m_lightAnisList[m_lightAnisList.Count - 3].framesPerSecond = 0;
+        // Lights load asynchronously, so each loaded light is matched to its plate by panel
+        // (animalPanel9 to animalPanel11).
+        for (int i = MAX_ANIMAL - 3; i < MAX_ANIMAL; i++)
+        {
+            GameObject panel = GameObject.Find("animalPanel" + i);
+            if (panel == null)
+            {
+                continue;
+            }
+            foreach (UISpriteAnimation ani in m_lightAnisList)
+            {
+                if (ani.transform.parent == panel.transform)
+                {
+                    ani.framesPerSecond = 0;
+                }
+            }
+        }
 
     }
     #region 私有方法
