@@ -69,6 +69,12 @@ public class InventoryIconWidget : MonoBehaviour
 		}
 	}
 	
+	private void OnDestroy()
+	{
+		if (m_inventoryIcon != null)
+			m_inventoryIcon.inventoryLoaded -= new PlatformInventoryIcon.InventoryLoaded(inventoryTextureLoaded);
+	}
+	
 	private void inventoryTextureLoaded(PlatformInventoryIcon targetIcon)
 	{
 		setTexture(targetIcon.normalTexture);
