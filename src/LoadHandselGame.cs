@@ -94,7 +94,12 @@ public class LoadHandselGame : IBatchResourceLoadSubscriber
 	
 	public void batchError(string error)
 	{
-		
+		Debug.LogError(error);
+		if(m_assetBatchLoader != null){
+			Object.Destroy(m_assetBatchLoader);
+			m_assetBatchLoader = null;
+		}
+		s_IsEnable = false;
 	}
 
 	static LoadHandselGame s_instance = null;
