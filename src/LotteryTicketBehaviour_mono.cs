@@ -2005,7 +2005,7 @@ public class LotteryTicketBehaviour_mono : MonoBehaviour, IGameInfoSubscriber
         switch (m_toggle)
         {
             case LotteyToggleState.WAITCLOSE:
-                if (m_isShowWillCloseTip)
+                if (m_isShowWillCloseTip && !m_isTheSameTips)
                 {
                     m_isShowWillCloseTip = false;
                     m_tip = TipType.TIPWILLCLOSE;
