@@ -284,7 +284,7 @@ public class LotteryTicketHistory_mono : WindowBaseBehaviour_mono
 
                 itemList.Clear();
 
-                // Entries with no fields are skipped and leave a gap in the keys.
+                // Entries with no fields are skipped and leave no gap in the keys.
                 if (m_jsonData["ScratchCardDetail"][i].Count > 0)
                 {
                     LotteryHistoryData lhd = new LotteryHistoryData();
@@ -311,9 +311,9 @@ public class LotteryTicketHistory_mono : WindowBaseBehaviour_mono
                         lhd.Bonus += "[ffff00]金币"; //获奖金币
                     }
 
-                    // The key is the JSON array index, not a running count. createDetailLabel
+                    // The key is a running count, not the JSON array index. createDetailLabel
                     // relies on keys being contiguous from 0.
-                    m_LotteryHistoryBookDic.Add(i, lhd);
+                    m_LotteryHistoryBookDic.Add(m_LotteryHistoryBookDic.Count, lhd);
                 }
             }
         }
@@ -376,9 +376,8 @@ public class LotteryTicketHistory_mono : WindowBaseBehaviour_mono
                                                                   new Vector3(xValue[indexRow], yValue - 32.1f * indexColumn, -0.2f), 0, UIWidget.Pivot.Center,
                                                                   17, textColor, UILabel.Effect.None, 0xff4c2838, true).GetComponent<UILabel>();
                 // Records are looked up by the key i*10+j, which assumes keys run 0..Count-1
-                // without gaps. ExplainJson skips empty entries but keeps the JSON index as the
-                // key, so a skipped entry leaves a gap and this lookup throws
-                // KeyNotFoundException.
+                // without gaps. ExplainJson skips empty entries and keys the rest by a running
+                // count, so a skipped entry leaves no gap.
                 label.text = m_LotteryHistoryBookDic[i * CountinPage + j].PlayerName;
 
                 indexRow++;
