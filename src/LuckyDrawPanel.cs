@@ -66,8 +66,10 @@ public class LuckyDrawPanel : GameBehaviour {
 	/// slot, so no spin starts for them.
 	/// </summary>
 	public void onLuckyDrawResult(int formulaId, uint retType, int retCount) {
-		if (m_currentData == null || formulaId != m_currentData.id)
+		if (m_currentData == null || formulaId != m_currentData.id) {
+			m_btnLuckyDraw.GetComponent<UIImageButton>().enabled = true;
 			return;
+		}
 
 		m_targetResult = null;
 		foreach (var pair in m_results) {
@@ -80,7 +82,10 @@ public class LuckyDrawPanel : GameBehaviour {
 			}
 		}
 
-		if (m_targetResult == null) return;
+		if (m_targetResult == null) {
+			m_btnLuckyDraw.GetComponent<UIImageButton>().enabled = true;
+			return;
+		}
 
 		changeState(AWARD_STATE.ACC);
 	}
@@ -136,6 +141,7 @@ public class LuckyDrawPanel : GameBehaviour {
 		                                              new Vector3(83F, 37F, 1F), new Vector3(100.5F, -184.5F, -1F), null);
 		// Cycles to the next entry and wraps to the first after the last.
 		m_btnRefresh.AddComponent<ButtonBaseBehaviour_mono>().clickHander += delegate(GameObject go) {
+			if (m_awardState != AWARD_STATE.STOPPED) return;
 			int index = m_dataSource.IndexOf(m_currentData);
 			setCurrentData(m_dataSource[++index % m_dataSource.Count]);
 		};
