@@ -22,10 +22,10 @@ public class MemoryUtil
     /// <returns></returns>
     public static string readString(BinaryReader reader, int count)
     {
-        // This decodes every byte read, so zero padding written by writeString ends up as '\0'
-        // characters in the string.
+        // This decodes every byte read, then drops the trailing '\0' characters left by the zero
+        // padding that writeString adds.
         byte[] bytesToRead = reader.ReadBytes(count);
-        return gb2312encoding.GetString(bytesToRead);
+        return gb2312encoding.GetString(bytesToRead).TrimEnd('\0');
     }
 
     /// <summary>

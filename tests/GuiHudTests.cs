@@ -17,7 +17,7 @@ public class GuiHudTests
         {
             Lobby lobby = TestScene.Play();
             PlayerInfo local = GameStatics.instance.getLocalPlayer();
-            Assert.Equal(lobby.localUser.nickName, label("playerName").TrimEnd('\0'));
+            Assert.Equal(lobby.localUser.nickName, label("playerName"));
             Assert.Equal("1000000", label("goldCoinTotal"));
             Assert.Equal("0000000500", digits("gameCoin"));
             Assert.Equal(new float[] { 1f, 0.1f }, new float[] { alpha("gameCoin", 2), alpha("gameCoin", 3) });
@@ -67,8 +67,8 @@ public class GuiHudTests
             Transform fundation = GameObject.Find("FundationUI").transform;
             Transform panel = fundation.Find("tablePlayerPanelWrapper_0/playerPanel");
             TestScene.StepUntil(() => panel.gameObject.activeInHierarchy);
-            Assert.Equal("玩家1", panel.Find("lbName").GetComponent<UILabel>().text.TrimEnd('\0'));
-            Assert.Equal("玩家2", fundation.Find("tablePlayerPanelWrapper_1/playerPanel/lbName").GetComponent<UILabel>().text.TrimEnd('\0'));
+            Assert.Equal("玩家1", panel.Find("lbName").GetComponent<UILabel>().text);
+            Assert.Equal("玩家2", fundation.Find("tablePlayerPanelWrapper_1/playerPanel/lbName").GetComponent<UILabel>().text);
             Assert.False(fundation.Find("tablePlayerPanelWrapper_2").gameObject.activeSelf);
 
             lobby.SendSocket(100, 1011, payload(w => { w.Write((ushort)1); w.Write(250); w.Write(7); }));
@@ -82,7 +82,7 @@ public class GuiHudTests
             Engine.Step(20);
             Assert.True(tip.gameObject.activeSelf);
             Assert.Equal("Level 3", tip.Find("lbGameLevel").GetComponent<UILabel>().text);
-            Assert.Equal("Guangdong Shenzhen", tip.Find("lbZone").GetComponent<UILabel>().text.Replace("\0", ""));
+            Assert.Equal("Guangdong Shenzhen", tip.Find("lbZone").GetComponent<UILabel>().text);
             UICamera.Hover(tip.Find("background").gameObject, true);
             UICamera.Hover(tip.Find("btnAddFriend").gameObject, true);
             Engine.Step(20);

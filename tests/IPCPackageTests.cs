@@ -22,7 +22,7 @@ public class IPCPackageTests
 
         Assert.Equal(3, reader.ipcMainCmd);
         Assert.Equal(1, reader.ipcSubCmd);
-        Assert.Equal("tester", data.szName.TrimEnd('\0'));
+        Assert.Equal("tester", data.szName);
         Assert.Equal(2, data.wChairID);
         Assert.Equal(123456, data.lGoldCoin);
         Assert.Equal(block.Length, (int)reader.reader.BaseStream.Position);

@@ -39,7 +39,7 @@ public class StartupTests
             Assert.True(lobby.readyReceived);
             Assert.Equal(lobby.localChair, (int)GameStatics.instance.mechairID);
             PlayerInfo local = GameStatics.instance.getLocalPlayer();
-            Assert.Equal(lobby.localUser.name, local.userData.szName.TrimEnd('\0'));
+            Assert.Equal(lobby.localUser.name, local.userData.szName);
             Assert.Equal(lobby.localUser.gold, local.userData.lGoldCoin);
             Assert.Equal(lobby.localUser.coins, local.bulletLeft);
             StringBuilder title = new StringBuilder(256);
