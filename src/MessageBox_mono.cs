@@ -60,8 +60,8 @@ public class MessageBox_mono : MonoBehaviour {
 			m_contentStyle.alignment = TextAnchor.MiddleCenter;
 		}
 
-		// Every box shares window id 1.
-		m_windowRect = GUI.Window(1, m_windowRect, windowFunc, m_title);
+		// Each box uses its own instance id as the window id.
+		m_windowRect = GUI.Window(GetInstanceID(), m_windowRect, windowFunc, m_title);
 	}
 	
 	public void show(string title, 

@@ -39,6 +39,7 @@ namespace UnityEngine
             return this == (Object)other;
         }
         public override int GetHashCode() { return RuntimeHelpers.GetHashCode(this); }
+        public int GetInstanceID() { return RuntimeHelpers.GetHashCode(this); }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         public static void Destroy(Object obj) { Life.ScheduleDestroy(obj, 0f); }
