@@ -94,7 +94,8 @@ public class MiscGUITips : MonoBehaviour, IResourceLoadSubscriber
 	{
         WeaponManager.StopFire = true;
 
-		if(m_stopFire.activeSelf)
+		StopCoroutine("waitToStop");
+		if(m_stopFire.activeSelf && m_stopFireTween.to == 1)
 			return;
 		
 		m_stopFire.SetActive(true);
@@ -104,7 +105,7 @@ public class MiscGUITips : MonoBehaviour, IResourceLoadSubscriber
 		m_stopFireTween.Play(true);
 		
 		if(time > 1)
-			StartCoroutine(hideStopFire(time));
+			StartCoroutine("hideStopFire", time);
 	}
 
 	IEnumerator hideStopFire(float t)
@@ -120,6 +121,7 @@ public class MiscGUITips : MonoBehaviour, IResourceLoadSubscriber
 	public void HideStopFire()
 	{
         WeaponManager.StopFire = false;
+		StopCoroutine("hideStopFire");
 
 		if(!m_stopFire.activeSelf)
 			return;
