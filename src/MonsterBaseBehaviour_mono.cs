@@ -668,9 +668,9 @@ public class MonsterBaseBehaviour_mono : GameBehaviour
             }
         }
 
-        // Reached only when the position test failed, so a monster that leaves the box is removed
+        // A registered monster that is no longer inside the box is removed
         // from the idle audio list.
-        if ( m_isCanPlayIdleSound )
+        if ( m_isCanPlayIdleSound && !( m_parentTrans.position.x > -4 && m_parentTrans.position.x < 4 && m_parentTrans.position.z > 3f && m_parentTrans.position.z < 5 ) )
         {
             m_isCanPlayIdleSound = false;
             IdleAudioManager.instance.RemoveMonster( gameObject );
