@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 
@@ -65,12 +66,11 @@ public class MonsterManager
             foreach (XmlNode subSubNode in subNode.SelectNodes("ani"))
             {
                 string name = subSubNode.Attributes["name"].Value;
-                // float.Parse uses the current culture, unlike the XmlConvert calls above. On a
-                // system that uses a decimal comma, values like "1.5" then read differently or
-                // fail.
-                float speed = float.Parse(subSubNode.Attributes["speed"].Value);
+                // float.Parse uses the invariant culture, like the XmlConvert calls above, so
+                // values like "1.5" read the same on every system.
+                float speed = float.Parse(subSubNode.Attributes["speed"].Value, CultureInfo.InvariantCulture);
                 string sound = subSubNode.Attributes["sound"].Value;
-                float delayTime = float.Parse(subSubNode.Attributes["delayTime"].Value);
+                float delayTime = float.Parse(subSubNode.Attributes["delayTime"].Value, CultureInfo.InvariantCulture);
 
                 MonsterConfigItem.AniCfg aniCfg = new MonsterConfigItem.AniCfg(name, speed, sound, delayTime);
                 monsterCfg.m_appearList.Add(aniCfg);
@@ -80,9 +80,9 @@ public class MonsterManager
             foreach (XmlNode subSubNode in subNode.SelectNodes("ani"))
             {
                 string name = subSubNode.Attributes["name"].Value;
-                float speed = float.Parse(subSubNode.Attributes["speed"].Value);
+                float speed = float.Parse(subSubNode.Attributes["speed"].Value, CultureInfo.InvariantCulture);
                 string sound = subSubNode.Attributes["sound"].Value;
-                float delayTime = float.Parse(subSubNode.Attributes["delayTime"].Value);
+                float delayTime = float.Parse(subSubNode.Attributes["delayTime"].Value, CultureInfo.InvariantCulture);
 
                 MonsterConfigItem.AniCfg aniCfg = new MonsterConfigItem.AniCfg(name, speed, sound, delayTime);
                 monsterCfg.m_idleList.Add(aniCfg);
@@ -92,9 +92,9 @@ public class MonsterManager
             foreach (XmlNode subSubNode in subNode.SelectNodes("ani"))
             {
                 string name = subSubNode.Attributes["name"].Value;
-                float speed = float.Parse(subSubNode.Attributes["speed"].Value);
+                float speed = float.Parse(subSubNode.Attributes["speed"].Value, CultureInfo.InvariantCulture);
                 string sound = subSubNode.Attributes["sound"].Value;
-                float delayTime = float.Parse(subSubNode.Attributes["delayTime"].Value);
+                float delayTime = float.Parse(subSubNode.Attributes["delayTime"].Value, CultureInfo.InvariantCulture);
 
                 MonsterConfigItem.AniCfg aniCfg = new MonsterConfigItem.AniCfg(name, speed, sound, delayTime);
                 monsterCfg.m_hitedList.Add(aniCfg);
@@ -104,9 +104,9 @@ public class MonsterManager
             foreach (XmlNode subSubNode in subNode.SelectNodes("ani"))
             {
                 string name = subSubNode.Attributes["name"].Value;
-                float speed = float.Parse(subSubNode.Attributes["speed"].Value);
+                float speed = float.Parse(subSubNode.Attributes["speed"].Value, CultureInfo.InvariantCulture);
                 string sound = subSubNode.Attributes["sound"].Value;
-                float delayTime = float.Parse(subSubNode.Attributes["delayTime"].Value);
+                float delayTime = float.Parse(subSubNode.Attributes["delayTime"].Value, CultureInfo.InvariantCulture);
 
                 MonsterConfigItem.AniCfg aniCfg = new MonsterConfigItem.AniCfg(name, speed, sound, delayTime);
                 monsterCfg.m_deadList.Add(aniCfg);
