@@ -174,8 +174,13 @@ public class NoticeManager
             {
                 SetNoticeActive(true);
             }
-            // If createNoticeBoard returned early because an atlas was missing, m_tweenPos is
-            // still null here.
+            // If createNoticeBoard returned early because an atlas was missing, the message waits
+            // in the queue and is tried again when the timer ends.
+            if (m_tweenPos == null)
+            {
+                m_msgQueue.addRequest(new NoticeManager.MessageCmd(msg));
+                return;
+            }
             m_tweenPos.Reset();
             m_tweenPos.Play(true);
             m_msgLabel.text = msg;
