@@ -132,6 +132,7 @@ public class OtherSmallGameDropHint:Ihint
         // The sprites set by SetSprite are released here.
         Destroy(m_bg);
         Destroy(m_fore);
+        Destroy(m_insideLab);
         m_mgr.CurHintFinished();
     }
 }
