@@ -86,7 +86,13 @@ public class PrefabedScene
     // Built only once; later rebuilds keep the existing object.
     if (m_hiddenTriggers == null)
     {
-      m_hiddenTriggers = Object.Instantiate(PrefabManager.instance.getPrefab(101)) as GameObject;
+      GameObject prefab = PrefabManager.instance.getPrefab(101);
+      if (prefab == null)
+      {
+        Debug.LogError("error");
+        return;
+      }
+      m_hiddenTriggers = Object.Instantiate(prefab) as GameObject;
       m_hiddenTriggers.name = "hiddenTriggers";
       if(GameKernalObjects.s_mainScene != null)
         m_hiddenTriggers.transform.parent = GameKernalObjects.s_mainScene.transform;
@@ -107,6 +113,11 @@ public class PrefabedScene
       Object.Destroy((Object)m_pusherBarrierDynamic);
     }
     m_pusherBarrierDynamic = _buildGameObject(100, "pusherSideBarrierDynamic");
+    if (m_pusherBarrierDynamic == null)
+    {
+      Debug.LogError("error");
+      return;
+    }
     if (GameKernalObjects.s_mainScene != null)
       m_pusherBarrierDynamic.transform.parent = GameKernalObjects.s_mainScene.transform;
     m_pusherBarrierDynamic.AddComponent<SideBarrierBehaviour_mono>();
