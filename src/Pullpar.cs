@@ -425,6 +425,12 @@ public class Pullpar : GameBehaviour
 	
 	private void _OnRotateEnd(AUITweener tweener)
 	{
+		if (m_currentDropItem == null)
+		{
+			AudioManager.instance.StopAudio("dazhuangpan2.ogg", 0.0f);
+			return;
+		}
+
 		m_state = PullparState.Stay_Showing;
 		AudioManager.instance.StopAudio("dazhuangpan2.ogg", 0.0f);
 
