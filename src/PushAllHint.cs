@@ -150,6 +150,7 @@ public class PushAllHint:Ihint
     IEnumerator wait()
     {
         //stop bg. fore to finish after 1 second
+        StopCoroutine("appear");
         StopCoroutine("stay");
         m_bgScale.enabled = false;
         m_bgFading.enabled = false;
