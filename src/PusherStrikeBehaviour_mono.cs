@@ -100,7 +100,7 @@ public class PusherStrikeBehaviour_mono : MonoBehaviour {
 		// jump.
 		float factor = Mathf.Asin((m_backPosZ - m_currentPos.z) * 2 / m_exceedDistance - 1);
 		// Offset so the tracker reaches PI at the front and 2*PI when the sweep is done.
-		m_exceedTimeSpot = factor + 2.1991148f; 
+		m_exceedTimeSpot = factor + Mathf.PI / 2; 
 		m_moveDuration = factor;
 		AudioManager.instance.PlayAudio("yituidaodishenchu.ogg", 0.0f, false, 0.0f, false);
 	}

@@ -35,9 +35,12 @@ public class GameplayTableTests
             Assert.NotNull(GameObject.Find("pushAllPanel"));
             Engine.Step();
             Assert.NotNull(GameObject.Find("ps23_pushAll(Clone)"));
-            Assert.Equal(4f, sweep(450), 1);
+            // the lay-coin tip shows as the arm reaches the front, and goes as it is back
+            TestScene.StepUntil(() => GameObject.Find("layCoinTips") != null, 400);
+            Assert.Equal(4f, arm.position.z, 1);
+            TestScene.StepUntil(() => GameObject.Find("layCoinTips") == null, 400);
+            Assert.Equal(17f, arm.position.z, 1);
             Assert.Null(GameObject.Find("pushAllPanel"));
-            Assert.Null(GameObject.Find("layCoinTips"));
             Assert.Equal(PullparState.Idle, GameKernalObjects.s_pullpar.GetCurState());
             Assert.Equal(10.5f, sweep(240), 1);
         }, Isolated.LobbyArgs());
