@@ -480,9 +480,12 @@ public class QuickCollectingBehaviour_mono : MonoBehaviour, IGameInfoSubscriber
     {
         // The enum values are both the set size and the byte sent, so a set of 9 needs at least 9
         // of each color. When the check fails nothing is sent, and m_isOpen, already set by the
-        // click handler, stays true.
+        // click handler, is cleared again.
         if (m_curRedDid < (int)type || m_curGreenDid < (int)type || m_curBlueDid < (int)type)
+        {
+            m_isOpen = false;
             return;
+        }
 
         // The order of steps matters here: the packet must be fully written before it is sent. It
         // carries a single byte, the set size (3, 9 or 18).
