@@ -183,10 +183,10 @@ public class ResourceManagerBase : MonoBehaviour {
                     fs.Read(fileBytes, 0, (int)fs.Length);
                     fs.Close();
                 }
-                catch (FileNotFoundException e)
+                catch (System.Exception e)
                 {
-                    // A missing file is reported to the subscriber; fileBytes stays null, so the
-                    // steps below are skipped and the queue still advances.
+                    // A missing or unreadable file is reported to the subscriber; fileBytes stays
+                    // null, so the steps below are skipped and the queue still advances.
                     StartCoroutine(notifyLoadError(wrapper, e.Message));
                 }
                 //检查加载完成
