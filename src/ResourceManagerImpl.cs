@@ -14,7 +14,9 @@ public class ResourceManagerImpl : ResourceManagerBase
         if(Com.USE_PACK) {
             // Packed mode loads the bundle synchronously on every call; raw mode loads the
             // prefab asset itself.
-            m_pullarPrefab = (GameObject)AssetBundle.CreateFromFile(path).mainAsset;
+            AssetBundle bundle = AssetBundle.CreateFromFile(path);
+            m_pullarPrefab = (GameObject)bundle.mainAsset;
+            bundle.Unload(false);
         } else {
             m_pullarPrefab = (GameObject)Resources.LoadAssetAtPath(path, typeof(GameObject));
         }

@@ -183,6 +183,7 @@ namespace UnityEngine
         }
 
         public Object Load(string name) { return mainAsset; }
+        public void Unload(bool unloadAllLoadedObjects) { }
     }
 
     public static class Resources
