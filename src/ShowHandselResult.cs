@@ -72,7 +72,7 @@ public class ShowHandselResult
         GameObject prefab = PrefabManager.instance.getPrefab(401);
         // Three copies of prefab 401: one in the centre and a half-size one at each side.
         Vector3[] posArr = { new Vector3(0, 0, 0), new Vector3(-300f, 0, 0), new Vector3(300f, 0, 0) };
-        float[] scaleArr = { 1f, 0.5f, 1f };
+        float[] scaleArr = { 1f, 0.5f, 0.5f };
         for (int i = 0; i < posArr.Length; ++i)
         {
             GameObject ani = (GameObject)GameObject.Instantiate(prefab);
