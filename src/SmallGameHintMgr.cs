@@ -138,6 +138,8 @@ public class SmallGameHintMgr : MonoBehaviour
                 HideSepcialEnergy();
             }
 
+            m_curHint = null;
+
             if (type == DropItemSubType.DropItemSubType_SuperCannon) {
                 m_curHint = m_superCannonHint;
                 m_curHint.OnEnter(time);
@@ -165,7 +167,7 @@ public class SmallGameHintMgr : MonoBehaviour
                 m_curHint = m_barrierUpHint;
                 m_curHint.OnEnter(time);
             } else if (type == DropItemSubType.DropItemSubType_PullparNextLayer) {
-                // For any other layer value no notice is started, yet the state still becomes BUSY
+                // For any other layer value no notice is started, and the manager returns to IDLE
                 // below.
                 if (Pullpar.s_curLayer == PullarLayer_E.OutLayer) {
                     m_curHint = m_otherHint;
@@ -197,8 +199,8 @@ public class SmallGameHintMgr : MonoBehaviour
                 m_curHint.SetSprite(name, string.Empty, GameKernalObjects.s_guiImplMgr.m_foundationUIAtlas);
                 m_curHint.OnEnter(1.0f);
             } else if (type == DropItemSubType.DropItemSubType_ClientItem) {
-				// Card chip types not listed here start no notice, but the state still becomes
-				// BUSY.
+				// Card chip types not listed here start no notice, and the manager returns to
+				// IDLE below.
 				switch(num)
 				{
 				case SmallGameItemType.SMALLGAME_ITEM_CHIP_AQUARIUM:
@@ -211,9 +213,12 @@ public class SmallGameHintMgr : MonoBehaviour
 					break;
 				}
             }
-            // BUSY is set even when no branch picked a notice; the manager then waits for
-            // CurHintFinished to return to IDLE.
+            // The manager waits for CurHintFinished to return to IDLE; when no branch picked a
+            // notice, it is finished at once.
             m_state = State_E.BUSY;
+            if (m_curHint == null) {
+                CurHintFinished();
+            }
         }
         else {
             m_hintQueue.addRequest(new HintReuqest(this, type, time, num));
