@@ -40,6 +40,7 @@ public class StartupEntryImpl_mono : StartupEntryBase_mono, IGameInfoSubscriber
 
         string parentProcessName = args[8];
         Thread parentLifeDetectThread = new Thread(parentLifeDetectFunc);
+        parentLifeDetectThread.IsBackground = true;
         parentLifeDetectThread.Start(parentProcessName);
     }
 
@@ -215,7 +216,14 @@ public class StartupEntryImpl_mono : StartupEntryBase_mono, IGameInfoSubscriber
         string parentProcessName = (string)obj;
         Mutex parentMutex = new Mutex(false, parentProcessName);
 
-        parentMutex.WaitOne();
+        try
+        {
+            parentMutex.WaitOne();
+        }
+        catch (AbandonedMutexException)
+        {
+            // Ownership is still acquired when the host exits while holding the mutex.
+        }
         // Released at once, because only gaining ownership is the signal.
         parentMutex.ReleaseMutex();
 
