@@ -65,8 +65,8 @@ public class StartupParam
 			textureConfigXmlName = "Assets/RawAssets/Config/textureConfig.bytes";
 			materialConfigXmlName = "Assets/RawAssets/Config/materialConfig.bytes";
 			prefabConfigXmlName = "Assets/RawAssets/Config/prefabConfig.bytes";
-			// Unlike its neighbours, this path has no Assets/RawAssets/Config prefix.
-			styledObjectConfigXmlName = "vobjectStyleConfig.bytes";
+			// Like its neighbours, this path has the Assets/RawAssets/Config prefix.
+			styledObjectConfigXmlName = "Assets/RawAssets/Config/objectStyleConfig.bytes";
 			i18nResourceXmlName = "Assets/RawAssets/Config/i18nAppStrings.bytes";
 			particleConfigXmlName = "Assets/RawAssets/Config/particleConfig.bytes";
 			spriteAtlasXmlName = "Assets/RawAssets/Config/spriteAtlas.bytes";
