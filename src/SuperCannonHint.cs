@@ -232,6 +232,7 @@ public class SuperCannonHint : Ihint
         // Ends the notice early once the active weapon is no longer the super cannon.
         if (WeaponManager.GetCurWeapon() != Weapon_E.SUPER_CANNON) { //game super cannon end needlessly
             OnForceStop();
+            return;
         }
 
         m_bgScale.enabled = true;
