@@ -325,10 +325,12 @@ public class TablePlayerPanel : GameBehaviour
                 case CachedOperation.Hide:
                     Debug.Log(string.Format("TablePlayerPanel[{0}]: error hide after hide", gameObject.name));
                     break;
-                // A move queued behind a hide is dropped; the target position is lost and the
-                // queue is not drained further here.
+                // A move queued behind a hide is applied at once while hidden, then the rest of
+                // the queue is drained.
                 case CachedOperation.Move:
                     Debug.Log(string.Format("TablePlayerPanel[{0}]: move after hide", gameObject.name));
+                    gameObject.transform.localPosition = (Vector3)param;
+                    onPanelHideAfter(fading);
                     break;
                 case CachedOperation.None:
                     Debug.Log(string.Format("TablePlayerPanel[{0}]: error none after hide", gameObject.name));
