@@ -39,5 +39,6 @@ public class Test_BulletBehaviour : MonoBehaviour {
 		GameObject particleObject = Instantiate (particleInstance) as GameObject;
 		particleObject.transform.position = m_transform.position;
 		particleObject.AddComponent<ParticleLifeDetector_mono> ();
+		Destroy (gameObject);
 	}
 }
