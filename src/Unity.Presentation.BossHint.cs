@@ -106,6 +106,7 @@ public class BossAppearAndDisAppaer : Ihint
         // The countdown starts at 4, matching the "4" sprite set in OnInit, and OnFinishScale
         // counts down to 0.
         m_index = 4;
+        SetSpriteByIndex();
         m_foreScaleTweener.to = new Vector3(35, 43, 1);
         m_foreScaleTweener.from = m_foreScaleTweener.to * 1.5f;
         m_foreScaleTweener.duration = 1.0f;
