@@ -79,8 +79,8 @@ public class CamEffectMgr : MonoBehaviour
         UIAtlas atlas = SpriteAtlasManager.instance.getAtlas((int)UI_ATLAS.PigProduction);
 
         // Each hit creates a new overlay that shows for 4s, fades, and is destroyed after one more
-        // second. Overlapping hits overwrite m_background, so earlier coroutines act on the newest
-        // overlay.
+        // second. Each coroutine keeps its own overlay, so overlapping hits do not affect each
+        // other.
         m_background = NGUIComponentFactory.createSprite<UISprite>(m_panel, "Sprite (break_camera)", atlas, "break_camera", new Vector3(512, 512), new Vector3(0, 80, 0),
                                           UIWidget.Pivot.Center, true);
 
@@ -93,9 +93,11 @@ public class CamEffectMgr : MonoBehaviour
 
     private IEnumerator waitToPlay()
     {
+        GameObject background = m_background;
+
         yield return new WaitForSeconds(4.0f);
 
-        m_fading = m_background.AddComponent<TweenAlpha>();
+        m_fading = background.AddComponent<TweenAlpha>();
 
         m_fading.from = 1;
         m_fading.to = 0;
@@ -111,7 +113,7 @@ public class CamEffectMgr : MonoBehaviour
 
         yield return new WaitForSeconds(1.0f);
 
-        Destroy(m_background);
+        Destroy(background);
     }
 
     private void shake()
@@ -122,7 +124,7 @@ public class CamEffectMgr : MonoBehaviour
 
     private void onFadingFinish(UITweener tween)
     {
-        m_background.SetActive(false);
+        tween.gameObject.SetActive(false);
     }
 
 
