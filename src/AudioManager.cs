@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 using System.Collections;
 using System.Collections.Generic;
@@ -130,7 +131,7 @@ public class AudioManager
             string name = node.Attributes["name"].Value;
             int id = XmlConvert.ToInt32(node.Attributes["id"].Value);
             bool is3d = int.Parse(node.Attributes["is3D"].Value) == 0 ? false : true;
-            float volume = float.Parse(node.Attributes["volume"].Value);
+            float volume = float.Parse(node.Attributes["volume"].Value, CultureInfo.InvariantCulture);
 
             if (!s_audioCfgMap.ContainsKey(name))
             {

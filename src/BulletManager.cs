@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 using System.Xml;
 using System.Collections.Generic;
 
@@ -30,7 +31,7 @@ public class BulletManager
 
     /// <summary>
     /// Each "item" needs every attribute and a scale written as "x,y,z"; fewer than three parts
-    /// throws, and float.Parse follows the current culture.
+    /// throws. float.Parse reads them in the invariant culture.
     /// </summary>
     public void initialize(XmlDocument xmlDoc)
     {
@@ -40,7 +41,7 @@ public class BulletManager
             int bulletId = XmlConvert.ToInt32(nd.Attributes["bulletID"].Value);
             int expense = XmlConvert.ToInt32(nd.Attributes["expense"].Value);
             string[] splitter = nd.Attributes["scale"].Value.Split(new char[] { ',' });
-            Vector3 figure = new Vector3(float.Parse(splitter[0]), float.Parse(splitter[1]), float.Parse(splitter[2]));
+            Vector3 figure = new Vector3(float.Parse(splitter[0], CultureInfo.InvariantCulture), float.Parse(splitter[1], CultureInfo.InvariantCulture), float.Parse(splitter[2], CultureInfo.InvariantCulture));
             int prefabId = XmlConvert.ToInt32(nd.Attributes["prefabID"].Value);
             int firstCollisonPsID = XmlConvert.ToInt32(nd.Attributes["firstCollisonPsID"].Value);
             int flyingPsID = XmlConvert.ToInt32(nd.Attributes["flyingPsID"].Value);

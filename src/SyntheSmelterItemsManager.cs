@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Xml;
@@ -148,17 +149,17 @@ public class SyntheSmelterCategory {
 		m_id = id;
 		m_name = name;
 		
-		if (!float.TryParse (xoffset, out m_xoffset)) {
+		if (!float.TryParse (xoffset, NumberStyles.Float, CultureInfo.InvariantCulture, out m_xoffset)) {
 			Debug.LogError("TryParse error");	
 		}
 		
 		
-		if (!float.TryParse (yoffset, out m_yoffset)) {
+		if (!float.TryParse (yoffset, NumberStyles.Float, CultureInfo.InvariantCulture, out m_yoffset)) {
 			Debug.LogError("TryParse error");	
 		}
 		
 		
-		if (!float.TryParse (scaleFactor, out m_scaleFactor)) {
+		if (!float.TryParse (scaleFactor, NumberStyles.Float, CultureInfo.InvariantCulture, out m_scaleFactor)) {
 			Debug.LogError("TryParse error");	
 		}
 		

@@ -15,12 +15,15 @@ public class StartupTests
     {
         Isolated.Run(() =>
         {
+            // a system that writes decimals with a comma reads the configs' decimal points alike
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
             TestScene.Build();
             TestScene.Start();
             TestScene.StepUntil(() => GameKernalObjects.s_guiImplMgr != null);
 
             Assert.NotNull(BulletManager.instance.getBullet(1));
-            Assert.NotNull(MonsterManager.instance.getMonsterConfig(1));
+            Assert.Equal(1.05f, BulletManager.instance.getBullet(2).GetComponent<BulletBaseBehaviour_mono>().configItem.scale.x);
+            Assert.Equal(1.5f, MonsterManager.instance.getMonsterConfig(1).m_hitedList[0].m_speed);
             Assert.NotNull(LevelConstraint.instance.getConstaint(1));
             Assert.NotEqual(string.Empty, I18NReposite.instance.getResString(GameResourceDef.I18N_App_Title));
             Assert.NotNull(GameObject.Find("pfMainPanel(Clone)"));
