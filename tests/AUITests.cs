@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The AUI immediate-mode framework (issue 8, job 18) and the AUI demo (issue 4).</summary>
+/// <summary>The AUI immediate-mode framework and the AUI demo.</summary>
 public class AUITests
 {
     static List<string> s_events = new List<string>();

@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Backpack and present centre through the native item client (issue 8, job 5).</summary>
+/// <summary>Backpack and present centre through the native item client.</summary>
 public class BagViewTests
 {
     // The present centre (the debug overlay's button) and the bag open item client windows that

@@ -3,10 +3,10 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 7, job 12: audio, particles, hints, camera effects and fading through their managers.</summary>
+/// <summary>Audio, particles, hints, camera effects and fading through their managers.</summary>
 public class GameplayEffectsTests
 {
-    // Job 12: AudioManager plays the clip of the configured resource id on an AudioSource named after
+    // AudioManager plays the clip of the configured resource id on an AudioSource named after
     // the sound (loading it first when needed) and lets a one-shot go when the clip ends;
     // ParticleManager instantiates the configured particle prefab (loading it by its resource id
     // first, here one other than the prefab id), and it goes after the given time or when its
@@ -59,7 +59,7 @@ public class GameplayEffectsTests
         }, Isolated.LobbyArgs());
     }
 
-    // Job 12: SmallGameHintMgr shows one hint at a time (a gold-coin count, then the queued crystal
+    // SmallGameHintMgr shows one hint at a time (a gold-coin count, then the queued crystal
     // one) with the energy bar dimmed until the queue is empty; DropCoinHintManager tallies returned
     // coins and puts the tally away; DropItemHintMgr's gift-box pop-up and a GameTips tip time out.
     [Fact]
@@ -103,7 +103,7 @@ public class GameplayEffectsTests
         }, Isolated.LobbyArgs());
     }
 
-    // Job 12: CamEffectMgr's hit screen shows the broken-glass sprite for 4 s, fades it and removes
+    // CamEffectMgr's hit screen shows the broken-glass sprite for 4 s, fades it and removes
     // it; its shake plays the main camera's "pig_camera"; its fade-in fades the black sprite in over
     // 1 s, calls the one-shot listener, holds for its time, fades out and goes. GameObjectFading_mono
     // (as the blood bar uses it) fades a bar's renderers out, hides them and gives back their shader.

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>What the gameplay tests of issue 7 share (jobs 1, 2, 6, 12, 13).</summary>
+/// <summary>What the gameplay tests share.</summary>
 public static class TableKit
 {
     /// <summary>
@@ -63,10 +63,10 @@ public static class TableKit
     }
 }
 
-/// <summary>Issue 7, jobs 1 and 2: aim and fire coins; coin accounting and the per-frame sync.</summary>
+/// <summary>Aim and fire coins; coin accounting and the per-frame sync.</summary>
 public class GameplayFireTests
 {
-    // Job 1: mouse 0 held inside the firing rect fires coins of the player's type at the launcher's
+    // Mouse 0 held inside the firing rect fires coins of the player's type at the launcher's
     // rate, each taking its value from bulletLeft and adding heat; outside the rect nothing; Space fires
     // once per press; StopFire holds fire.
     [Fact]
@@ -116,7 +116,7 @@ public class GameplayFireTests
         }, Isolated.LobbyArgs());
     }
 
-    // Job 1: the wheel's auto attack fires by itself every AUTO_RUN_TIME without costing coins and
+    // The wheel's auto attack fires by itself every AUTO_RUN_TIME without costing coins and
     // stops after its count; its double attack pulses the launcher red for its time.
     [Fact]
     public void WheelAutoAttackAndDoubleAttackChangeTheShots()
@@ -194,7 +194,7 @@ public class GameplayFireTests
         Engine.Step(8);
     }
 
-    // Job 2: the wall turns a trigger coin solid; a coin on the return layer comes back to bulletLeft,
+    // The wall turns a trigger coin solid; a coin on the return layer comes back to bulletLeft,
     // one on the lost layer or fallen off the table is gone; the frame's sync (100,1006) carries what
     // was played, returned, lost and collected, once, and nothing while nothing happened. Coin-on-coin
     // contact scales the x speed of slow coins by the returned/lost ratio.

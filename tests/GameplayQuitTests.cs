@@ -2,10 +2,10 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 7, job 13: the idle auto-quit, Escape's exit dialog and the lobby's exit.</summary>
+/// <summary>The idle auto-quit, Escape's exit dialog and the lobby's exit.</summary>
 public class GameplayQuitTests
 {
-    // Job 13: Escape asks to quit, but the quit is cancelled and the exit dialog opens (holding the
+    // Escape asks to quit, but the quit is cancelled and the exit dialog opens (holding the
     // mouse); its cancel closes it; its quit button ends the game.
     [Fact]
     public void EscapeOpensTheExitDialogWhoseQuitEndsTheGame()
@@ -31,7 +31,7 @@ public class GameplayQuitTests
         }, Isolated.LobbyArgs());
     }
 
-    // Job 13: after 120 s without input a 30 s countdown shows and then the game quits; any key
+    // After 120 s without input a 30 s countdown shows and then the game quits; any key
     // starts the idle time again and hides the countdown.
     [Fact]
     public void IdleCountsDownAndQuits()
@@ -52,7 +52,7 @@ public class GameplayQuitTests
         }, Isolated.LobbyArgs());
     }
 
-    // Job 13: the lobby going away (its parent mutex released) ends the game.
+    // The lobby going away (its parent mutex released) ends the game.
     [Fact]
     public void LobbyExitEndsTheGame()
     {

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 7, job 6: the pusher arm, its clear push, and the side barrier.</summary>
+/// <summary>The pusher arm, its clear push, and the side barrier.</summary>
 public class GameplayTableTests
 {
     /// <summary>The nearest (lowest z) the arm comes in the given frames.</summary>
@@ -17,7 +17,7 @@ public class GameplayTableTests
         return front;
     }
 
-    // Job 6: the arm sweeps between z 17 and 10.5 on its timer; the wheel's clear push sends it on
+    // The arm sweeps between z 17 and 10.5 on its timer; the wheel's clear push sends it on
     // one deep sweep to z 4 with the push-all hint and particle, then it goes back to sweeping.
     [Fact]
     public void ArmSweepsAndClearPushGoesToTheFront()
@@ -46,7 +46,7 @@ public class GameplayTableTests
         }, Isolated.LobbyArgs());
     }
 
-    // Job 6: the wheel's barrier up raises the side barrier in 2 s with its hint and fire, holds it
+    // The wheel's barrier up raises the side barrier in 2 s with its hint and fire, holds it
     // for its 10 s, then lowers it in 2 s and puts the fire out.
     [Fact]
     public void BarrierUpRaisesTheSideBarrierForItsTime()

@@ -3,10 +3,10 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The buy-coins window (1000) and the cash-out (1007) (issue 8, jobs 3 and 6).</summary>
+/// <summary>The buy-coins window (1000) and the cash-out (1007).</summary>
 public class GuiBuyBalanceTests
 {
-    // Job 3: without the gold for a pack, the 300 and 500 buttons are greyed and shut, and choosing
+    // Without the gold for a pack, the 300 and 500 buttons are greyed and shut, and choosing
     // the 100 pack shows the lack-of-gold prompt with its price (100 × cell score + 2 %) instead of
     // a request; its recharge button opens the shop and closes it. With gold again, the next show
     // opens the buttons.
@@ -37,7 +37,7 @@ public class GuiBuyBalanceTests
         }, Isolated.LobbyArgs());
     }
 
-    // Job 3, the trial room (cell score 10): the server's limit message sets the day's allowance,
+    // The trial room (cell score 10): the server's limit message sets the day's allowance,
     // which the window tells; a pack within it is bought and counted. A pack beyond what is left of
     // it shows the daily-limit prompt, one that would hold more coins than the limit the holding
     // prompt, whose cash-out button asks the server for the balance; neither sends a purchase.
@@ -75,7 +75,7 @@ public class GuiBuyBalanceTests
         }, Isolated.LobbyArgs());
     }
 
-    // Job 6: the balance button sends 1067 once and freezes the table (coins kinematic, the pusher
+    // The balance button sends 1067 once and freezes the table (coins kinematic, the pusher
     // stopped) while the request is out; the reply opens the window, which cannot be closed while
     // the coins turn into gold (the HUD's gold follows); then the table runs again and the button
     // closes the window. During a special attack (a super cannon) the balance is refused.

@@ -4,10 +4,10 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The chat panel (issue 8, job 8).</summary>
+/// <summary>The chat panel.</summary>
 public class GuiChatTests
 {
-    // Job 8: the chat button slides the panel in and gives its input the focus; typed text sent
+    // The chat button slides the panel in and gives its input the focus; typed text sent
     // with Enter goes to the server on the current channel (Room) and comes back there with the
     // sender's name; a second line within 2.5 s only gets the slow-down notice. The System channel
     // takes no input (a local notice, nothing sent); a frame system message with the chat bit

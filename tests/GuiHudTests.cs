@@ -3,10 +3,10 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The HUD and the table's side panels (issue 8, jobs 1 and 2).</summary>
+/// <summary>The HUD and the table's side panels.</summary>
 public class GuiHudTests
 {
-    // Job 1: the lobby's user messages fill the name and the gold; the coin and jackpot digits
+    // The lobby's user messages fill the name and the gold; the coin and jackpot digits
     // (one sprite per digit, leading zeros dimmed, all ten lit for a jackpot past int's range)
     // follow the coins and the server's jackpot, the experience bar and level its experience, the
     // energy bar its heat, and the network signal the time the server takes to answer a sync.
@@ -50,7 +50,7 @@ public class GuiHudTests
         }, Isolated.LobbyArgs());
     }
 
-    // Job 2: the other players fill the side panels (name; coins as "last sync/left" from the
+    // The other players fill the side panels (name; coins as "last sync/left" from the
     // server); a player's level-up marks his panel. Hovering a panel's head shows the detail tip
     // with his level and zone; the tip stays while the pointer moves onto it and its add-friend
     // button, which asks the lobby to befriend him; leaving the head elsewhere hides the tip.

@@ -5,7 +5,7 @@ using System.Xml;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Notices, misc tips and the pullpar prize info window (issue 8, jobs 14 and 16).</summary>
+/// <summary>Notices, misc tips and the pullpar prize info window.</summary>
 public class GuiNoticeTipsTests
 {
     // In a trial room (cell score 10): a broadcast (448) scrolls in on the notice board and stays

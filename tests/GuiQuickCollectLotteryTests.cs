@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The gem mixer and the scratch card (issue 8, jobs 12 and 13).</summary>
+/// <summary>The gem mixer and the scratch card.</summary>
 public class GuiQuickCollectLotteryTests
 {
     // The gem counts of 1071 fill the labels and the bar and turn the mix buttons a set can pay

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The synthesis furnace, window 1002 (issue 8, job 9).</summary>
+/// <summary>The synthesis furnace, window 1002.</summary>
 public class GuiSyntheTests
 {
     // The first-time tip opens the furnace; the material counts come from the server's elements

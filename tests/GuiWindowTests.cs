@@ -3,10 +3,10 @@ using System.Xml;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Windows and links of the GUI manager (issue 8, jobs 4, 10, 11, 15, 17).</summary>
+/// <summary>Windows and links of the GUI manager.</summary>
 public class GuiWindowTests
 {
-    // Job 4: the recharge and rankings buttons, the help window's two links and the activity
+    // The recharge and rankings buttons, the help window's two links and the activity
     // window's check button open their web addresses.
     [Fact]
     public void WebLinksOpenTheirAddresses()
@@ -31,7 +31,7 @@ public class GuiWindowTests
         });
     }
 
-    // Job 11: the help window's tabs select their pages, the arrows page through a tab's pictures
+    // The help window's tabs select their pages, the arrows page through a tab's pictures
     // and show only where there are two or more, the special-game buttons show their text on
     // hover; the activity button shows a hover animation and opens and closes its window.
     [Fact]
@@ -89,7 +89,7 @@ public class GuiWindowTests
         return help.Find("basePlayPanel/" + sprite).gameObject.activeSelf;
     }
 
-    // Job 10: the saved options apply at start; muting the music, moving the sound slider and
+    // The saved options apply at start; muting the music, moving the sound slider and
     // choosing full screen and normal quality apply at once and are written to Options.xml, which
     // OptionCfg reads back as the next start does.
     [Fact]
@@ -142,7 +142,7 @@ public class GuiWindowTests
         UICamera.Click(list.Find("Drop-down List/" + item).gameObject);
     }
 
-    // Job 15: the NGUI message box shows its title, text and button titles and calls the handler
+    // The NGUI message box shows its title, text and button titles and calls the handler
     // of the button clicked, then goes; the IMGUI box calls its button's handler and goes.
     [Fact]
     public void MessageBoxesShowTextAndCallHandlers()
@@ -197,7 +197,7 @@ public class GuiWindowTests
         return parent.transform.Find(name).GetComponent<UILabel>().text;
     }
 
-    // Job 17: with Com.GUI_VISUAL the overlay's buttons work: the debug window shows the log,
+    // With Com.GUI_VISUAL the overlay's buttons work: the debug window shows the log,
     // clears it and buys coins on its "local" tab; the lights and the coin chart toggle,
     // "Clear Coins" fires every coin and "Other test" plays the AUI item-get box, of a crystal
     // and then of a client item.

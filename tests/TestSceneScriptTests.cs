@@ -3,10 +3,10 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 7, job 14: a test scene's script started as host/'s --start starts it.</summary>
+/// <summary>A test scene's script started as host/'s --start starts it.</summary>
 public class TestSceneScriptTests
 {
-    // Job 14: host/ --start Test_btnFadingAction_mono puts the script on "StartupGlobalObject"; a
+    // host/ --start Test_btnFadingAction_mono puts the script on "StartupGlobalObject"; a
     // click on its IMGUI button "Rotation" starts its 5 s tween, which it pumps itself, turning the
     // object to 1080 degrees of roll (three turns) with yaw held at 180.
     [Fact]

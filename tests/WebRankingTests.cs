@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The ranking window, the quick-collecting rank and the lottery history, read with WWW
-/// from the lobby stand-in's pages (issue 8, job 7).</summary>
+/// from the lobby stand-in's pages.</summary>
 public class WebRankingTests
 {
     // The ranking window (1008) lists yesterday's handsel wins (the best one apart), today's with
