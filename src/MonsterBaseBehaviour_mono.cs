@@ -30,7 +30,7 @@ public class MonsterBaseBehaviour_mono : GameBehaviour
     public int m_slot = 0;
 
     private GameObject m_horseCoin = null;
-    private bool m_isHide = true;
+    private bool m_isShown = true;
 
     private AniStateManager m_asm = null;
 
@@ -53,7 +53,7 @@ public class MonsterBaseBehaviour_mono : GameBehaviour
 
         m_stateListeners = new ArrayList();
 
-        m_isHide = true;
+        m_isShown = true;
 
         m_isCanPlayIdleSound = false;
 
@@ -86,23 +86,23 @@ public class MonsterBaseBehaviour_mono : GameBehaviour
 
         if ( !LoadHandselGame.s_IsEnable )
         {
-            if ( !m_isHide )
+            if ( !m_isShown )
             {
 
-                // Below HIDE_DIS_Z the monster counts as off screen; the flag flip and the
-                // visibility, physics and shadow toggles all follow m_isHide.
+                // Below HIDE_DIS_Z the monster is shown and can be hit, beyond it it is hidden; the
+                // visibility, physics and shadow toggles all follow m_isShown.
                 if ( gameObject.transform.position.z < HIDE_DIS_Z ) /// 离开摄影机显示范围
                 {
-                    m_isHide = true;
+                    m_isShown = true;
 
-                    UnityUtils.setVisibility( gameObject, m_isHide );
+                    UnityUtils.setVisibility( gameObject, m_isShown );
 
-                    UnityUtils.SetRigidBody( gameObject, m_isHide );
-                    UnityUtils.SetCollider( gameObject, m_isHide );
+                    UnityUtils.SetRigidBody( gameObject, m_isShown );
+                    UnityUtils.SetCollider( gameObject, m_isShown );
 
                     if ( m_ShadowProj != null )
                     {
-                        m_ShadowProj.SetActive( m_isHide );
+                        m_ShadowProj.SetActive( m_isShown );
                     }
                 }
             }
@@ -110,16 +110,16 @@ public class MonsterBaseBehaviour_mono : GameBehaviour
             {
                 if ( gameObject.transform.position.z > HIDE_DIS_Z ) /// 进入摄影机显示范围
                 {
-                    m_isHide = false;
+                    m_isShown = false;
 
-                    UnityUtils.setVisibility( gameObject, m_isHide );
+                    UnityUtils.setVisibility( gameObject, m_isShown );
 
-                    UnityUtils.SetRigidBody( gameObject, m_isHide );
-                    UnityUtils.SetCollider( gameObject, m_isHide );
+                    UnityUtils.SetRigidBody( gameObject, m_isShown );
+                    UnityUtils.SetCollider( gameObject, m_isShown );
 
                     if ( m_ShadowProj != null )
                     {
-                        m_ShadowProj.SetActive( m_isHide );
+                        m_ShadowProj.SetActive( m_isShown );
                     }
                 }
             }
