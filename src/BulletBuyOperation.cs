@@ -23,7 +23,7 @@ public class BulletBuyOperation
     /// <param name="bulletCount">子弹数量。</param>
     public void buyBullet(GlobalDef.PriceType priceType, int bulletCount)
     {
-        IPCPackageWritter pkg = new IPCPackageWritter(100, 1000);
+        IPCPackageWritter pkg = new IPCPackageWritter(GlobalFrame.MDM_GF_GAME, CMD_CoinPusher.SUB_GF_BUY_BULLET_CS);
         pkg.writer.Write(bulletCount);
         pkg.writer.Write((int)priceType);
         m_connection.sendRemotePackage(pkg);

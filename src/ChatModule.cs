@@ -167,7 +167,7 @@ public class ChatModule : GameBehaviour, IGameInfoSubscriber
         {
             m_nextChatTime = Time.time + 2.5f;
             m_input.text = string.Empty;
-            var pack = new IPCPackageWritter(100, 0x3f4);
+            var pack = new IPCPackageWritter(GlobalFrame.MDM_GF_GAME, CMD_CoinPusher.SUB_GF_CHAT_MESSAGE_CS);
             // The channel is sent as its array index, so the order of channelNames must match the
             // channelType values used in incoming messages.
             pack.writer.Write(System.Array.IndexOf(_mScrollableTexts, _mCurrentScrollableText));

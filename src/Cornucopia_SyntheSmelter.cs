@@ -480,7 +480,7 @@ public class Cornucopia_SyntheSmelter : GameBehaviour
                 m_syntheBtn.gameObject.collider.enabled = false;
                 syntheElementsData.Pay(iSyntheSmelterItem);
                 //发送协议
-                IPCPackageWritter package = new IPCPackageWritter(100, 1208);
+                IPCPackageWritter package = new IPCPackageWritter(GlobalFrame.MDM_GF_GAME, CMD_CoinPusher.SUB_C_SYNTHE_REQUEST);
                 Debug.LogWarning("formula id: "+iSyntheSmelterItem.FormulaId);
                 package.write(iSyntheSmelterItem.FormulaId);
                 GameKernalObjects.remoteConnection.sendRemotePackage(package);
