@@ -20,7 +20,7 @@ public class AUIMouseEvent : AUIEvent
     {
         // Type 1 is the move event; the deltas are screen pixels taken from the stage's last
         // recorded mouse position.
-        return new AUIMouseEvent(1, target) {mouseDx = mouseDx, mouseDy = mouseDy};
+        return new AUIMouseEvent(AUIEvent.AUIType.MOUSE_MOVE, target) {mouseDx = mouseDx, mouseDy = mouseDy};
     }
 
 

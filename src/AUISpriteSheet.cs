@@ -58,7 +58,7 @@ public abstract class AUISpriteSheet : AUIImage
     {
         m_durationSinceLastFrame = 0;
         m_playing = false;
-        dispatchEvent(new AUIEvent(104, this));
+        dispatchEvent(new AUIEvent(AUIEventType.AnimationEnd, this));
     }
 
 

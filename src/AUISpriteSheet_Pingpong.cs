@@ -33,7 +33,7 @@ public class AUISpriteSheet_Pingpong : AUISpriteSheet
                 // far it overshot; a sheet with one frame would get -1 here.
                 m_currentFrame = m_frames - 2;
 
-                dispatchEvent(new AUIEvent(105, this));
+                dispatchEvent(new AUIEvent(AUIEventType.AnimationPing, this));
             }
         }
         else if (m_direction == Direction.Backward)
@@ -45,7 +45,7 @@ public class AUISpriteSheet_Pingpong : AUISpriteSheet
                 // Restarts at frame 1 so the first frame is not shown twice at the turn.
                 m_currentFrame = 1;
 
-                dispatchEvent(new AUIEvent(106, this));
+                dispatchEvent(new AUIEvent(AUIEventType.AnimationPong, this));
             }
         }
 

@@ -160,7 +160,7 @@ public class AUIStage : AUIDisplayObjectContainer
             // 发送鼠标离开屏幕的事件
             m_previousMouseHost._mouseEverIn = false;
             // Event type 3 is sent when the pointer is over no object at all.
-            m_previousMouseHost.dispatchEvent(new AUIMouseEvent(3, previousMouseHost));
+            m_previousMouseHost.dispatchEvent(new AUIMouseEvent(AUIEvent.AUIType.MOUSE_OUT, previousMouseHost));
             m_previousMouseHost = null;
         }
 
@@ -175,7 +175,7 @@ public class AUIStage : AUIDisplayObjectContainer
         {
             m_screenW = Screen.width;
             m_screenH = Screen.height;
-            dispatchEvent(new AUIEvent(101, this));
+            dispatchEvent(new AUIEvent(AUIEventType.ScreenSizeChanged, this));
         }
     }
 
