@@ -16,8 +16,8 @@ public class ActivityWindowBehaviour_mono : WindowBaseBehaviour_mono
 		base.Awake ();
 		// A negative depth offset moves the anchored window forward along the anchor's depth.
 		gameObject.GetComponent<UIAnchor> ().depthOffset = -0.25f;
-		m_btnAniAtlas = SpriteAtlasManager.instance.getAtlas (210);
-		m_activityAtlas = SpriteAtlasManager.instance.getAtlas (211);
+		m_btnAniAtlas = SpriteAtlasManager.instance.getAtlas (GameResourceDef.ID_Atlas_Activity_BtnAni);
+		m_activityAtlas = SpriteAtlasManager.instance.getAtlas (GameResourceDef.ID_Atlas_Activity_Wnd);
 		m_activityBtn = NGUIComponentFactory.createImageButton (NGUIPanelObjects.s_rightPanel, "activityBtn", m_activityAtlas, "activityBtn1", "activityBtn2", "activityBtn3", new Vector3 (63, 64, 1), new Vector3 (476.9577f, 56 + 114.9241f, 20), null, null).AddComponent<ButtonBaseBehaviour_mono> ();
 		m_activityBtn.clickHander = delegate(GameObject target) {
 			toggle();
@@ -60,7 +60,7 @@ public class ActivityWindowBehaviour_mono : WindowBaseBehaviour_mono
 	protected override int windowID 
 	{
 		get {
-			return 1009;
+			return GameResourceDef.ID_WND_ACTIVITY;
 		}
 	}
 	

@@ -15,7 +15,7 @@ public class AutoAttackHint : Ihint
         m_mgr = (SmallGameHintMgr)mgr;
         m_hintPanel = NGUIPanelObjects.s_hintPanel;
         m_autoAttackHint = NGUIComponentFactory.createPanel(m_hintPanel, "autoAttackPanel", new Vector3(0, 30f, 11f), false);
-        m_fundationAtlas = SpriteAtlasManager.instance.getAtlas(200);
+        m_fundationAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_FundationUI);
         // X positions are computed from the screen width when OnInit runs, so a later resolution
         // change leaves them in place. Integer division: width 1000 gives -(910)/2 = -455.
         m_bg = NGUIComponentFactory.createSprite<UISprite>(m_autoAttackHint, "autoAttack",

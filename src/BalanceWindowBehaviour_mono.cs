@@ -115,15 +115,15 @@ public class BalanceWindowBehaviour_mono :WindowBaseBehaviour_mono
     {
         get
         {
-            return 1007;
+            return GameResourceDef.ID_WND_BALANCE;
         }
     }
 
     protected override void windowResLoadComplete()
     {
         base.windowResLoadComplete();
-        m_commonAtlas = SpriteAtlasManager.instance.getAtlas(100);
-        m_balanceAtlas = SpriteAtlasManager.instance.getAtlas(201);
+        m_commonAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_Common);
+        m_balanceAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_BalanceUI);
         _CreateBackground();
         // The scroll bar is created first because the draggable panel built next keeps a reference
         // to it.

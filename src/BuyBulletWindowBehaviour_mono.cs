@@ -11,7 +11,7 @@ public class BuyBulletWindowBehaviour_mono : WindowBaseBehaviour_mono
     protected override int windowID
     {
         // Fixed window identifier used by the window base class.
-        get { return 1000; }
+        get { return GameResourceDef.ID_WND_BUY_BULLET; }
     }
 
     // Methods
@@ -25,7 +25,7 @@ public class BuyBulletWindowBehaviour_mono : WindowBaseBehaviour_mono
     protected override void windowResLoadComplete()
     {
         base.windowResLoadComplete();
-        var atlas = SpriteAtlasManager.instance.getAtlas(101);
+        var atlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_Buy_Bullet);
         createBackground(atlas);
         createCoinItem(atlas);
         createButtonGroup(atlas);
@@ -126,7 +126,7 @@ public class BuyBulletWindowBehaviour_mono : WindowBaseBehaviour_mono
         {
             return;
         }
-        var atlas = SpriteAtlasManager.instance.getAtlas(0xc8);
+        var atlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_FundationUI);
         m_notiveBulletLimitPanel = NGUIComponentFactory.createPanel(gameObject, "notiveBulletLimit",
             new Vector3(0.0f, 93.13988f, 0f));
         NGUIComponentFactory.createSprite<UISprite>(m_notiveBulletLimitPanel, "background", atlas, "updateWin",
@@ -154,7 +154,7 @@ public class BuyBulletWindowBehaviour_mono : WindowBaseBehaviour_mono
         {
             return;
         }
-        var atlas = SpriteAtlasManager.instance.getAtlas(0xc8);
+        var atlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_FundationUI);
         m_muchBulletTipsPanel = NGUIComponentFactory.createPanel(gameObject, "tooMuchBulletLimit",
             new Vector3(0.0f, 93.13988f, 0f));
         NGUIComponentFactory.createSprite<UISprite>(m_muchBulletTipsPanel, "background", atlas, "updateWin",
@@ -174,7 +174,7 @@ public class BuyBulletWindowBehaviour_mono : WindowBaseBehaviour_mono
                 Destroy(m_muchBulletTipsPanel);
             }
         };
-        var cell = SpriteAtlasManager.instance.getAtlas(0x69);
+        var cell = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_Misc);
 
         go = NGUIComponentFactory.createButton(m_muchBulletTipsPanel, "balanceBtn", cell, "balanceBtn",
             new Vector3(93f, 41f, 1f), new Vector3(-70f, -57.82019f, -2.05f), true);
@@ -200,7 +200,7 @@ public class BuyBulletWindowBehaviour_mono : WindowBaseBehaviour_mono
         {
             return;
         }
-        var atlas = SpriteAtlasManager.instance.getAtlas(0x65);
+        var atlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_Buy_Bullet);
         m_notEnoughtGcPanel = NGUIComponentFactory.createPanel(gameObject, "NEbuyPanel",
             new Vector3(0.0f, 0.0f, -2f));
         NGUIComponentFactory.createSprite<UISprite>(m_notEnoughtGcPanel, "NEBg", atlas, "noEnoughGoldCoinBg",

@@ -77,7 +77,7 @@ public class ChatModule : GameBehaviour, IGameInfoSubscriber
         objectHideTween.to = new Vector3(0.605f, -0.235f, 0f);
         objectHideTween.method = UITweener.Method.EaseOut;
         m_fading.addHideTweener(objectHideTween);
-        var atlas = m_atlasManager.getAtlas(200);
+        var atlas = m_atlasManager.getAtlas(GameResourceDef.ID_Atlas_FundationUI);
         NGUIComponentFactory.createSprite<UISlicedSprite>(gameObject, "chatAreaBg", atlas, "playerDetailsBg",
             new Vector3(290f, 210f, 1f), new Vector3(38f, 14f, 0f), UIWidget.Pivot.Center);
         m_scrollBar = NGUIComponentFactory.createScrollBar(gameObject, "scrollBar", atlas, UIScrollBar.Direction.Vertical, "scrollBarBg",

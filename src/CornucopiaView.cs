@@ -15,7 +15,7 @@ public class CornucopiaView : WindowBaseBehaviour_mono, IGameInfoSubscriber
 	{
 		get
 		{
-			return 1002;
+			return GameResourceDef.ID_WND_Cornucopia;
 		}
 	}
 	
@@ -71,7 +71,7 @@ public class CornucopiaView : WindowBaseBehaviour_mono, IGameInfoSubscriber
 	protected override void windowResLoadComplete()
 	{
 		base.windowResLoadComplete();
-		UIAtlas atlas = m_atlasManager.getAtlas(102);
+		UIAtlas atlas = m_atlasManager.getAtlas(GameResourceDef.ID_Atlas_Cornucopia);
 		createFrame(atlas);
 		createTabContainer(atlas);
 		

@@ -31,7 +31,7 @@ public class Cornucopia_LuckyDrawPanel : GameBehaviour
 		string desc="here is a short brief for luckyDraw aa.";
 		NGUIComponentFactory.createLabel(gameObject, "lbDescription", 
 			GlobalFont.font,  new Vector3(-241,126,0), 480, UIWidget.Pivot.TopLeft, 12, 4294967040u, UILabel.Effect.None, 4282927176u).GetComponent<UILabel>().text = desc;
-		UIAtlas atlas = m_atlasManager.getAtlas(102);
+		UIAtlas atlas = m_atlasManager.getAtlas(GameResourceDef.ID_Atlas_Cornucopia);
 		createLuckyDrawPanel(atlas);
 		createTypeButtonGroup(atlas);
 	}

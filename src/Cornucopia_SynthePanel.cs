@@ -39,7 +39,7 @@ public class Cornucopia_SynthePanel : GameBehaviour
 		NGUIComponentFactory.createLabel(gameObject, "lbDescription", 
 			GlobalFont.font,  new Vector3(-241,126,0), 480, UIWidget.Pivot.TopLeft, 12, 4294967040u, UILabel.Effect.None, 4282927176u).GetComponent<UILabel>().text = desc;
 		
-		UIAtlas atlas = m_atlasManager.getAtlas(102);
+		UIAtlas atlas = m_atlasManager.getAtlas(GameResourceDef.ID_Atlas_Cornucopia);
 		
 		NGUIComponentFactory.createSprite<UISprite>(gameObject, "background", atlas, 
 			"syntheBg", new Vector3(375,273,1), new Vector3(55.5f,-52.5f,0), UIWidget.Pivot.Center, true);

@@ -195,14 +195,14 @@ public class Cornucopia_SyntheSmelter : GameBehaviour
     {
         if (m_gotItem != null)
         {
-            UIAtlas atlas = SpriteAtlasManager.instance.getAtlas(225);
+            UIAtlas atlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_RewardAni1);
             int frames = 18;
             Vector3 aniPosition = new Vector3(0f, 0f, -17f);
             Vector3 aniSize = new Vector3(300f, 320f, 1f);
             //道具
             if (m_gotItem.SyntheticIsProp == 17)
             {
-                atlas = SpriteAtlasManager.instance.getAtlas(226);
+                atlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_RewardAni2);
                 frames = 10;
                 aniPosition = new Vector3(0, 14f, -17f);
                 aniSize = new Vector3(256f, 233f, 1f);
@@ -228,7 +228,7 @@ public class Cornucopia_SyntheSmelter : GameBehaviour
         m_syntheMatsLabs = new List<UILabel>();
         m_syntheBtnGroup = new List<GameObject>();
         m_ssItemShow = new SyntheSmelterItemsShow(gameObject);
-        m_syntheAtlas = SpriteAtlasManager.instance.getAtlas(102);
+        m_syntheAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_Cornucopia);
 
         createHelp();
         createFormulaField();
@@ -256,7 +256,7 @@ public class Cornucopia_SyntheSmelter : GameBehaviour
         };
 
         //创建打开帮助按钮
-        UIAtlas atlas = SpriteAtlasManager.instance.getAtlas(105);
+        UIAtlas atlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_Misc);
         GameObject btn_HelpOpen = NGUIComponentFactory.createButton(gameObject, "helpBtn", atlas,
             "questionMark2", new Vector3(35f, 36f, 1f), new Vector3(220.0561f, 243.5841f, -1f), false);
         ButtonBaseBehaviour_mono jbbm = btn_HelpOpen.AddComponent<ButtonBaseBehaviour_mono>();
@@ -281,7 +281,7 @@ public class Cornucopia_SyntheSmelter : GameBehaviour
         m_scrollPanel.clipRange = new Vector4(35.2f, 148.9f, 360f, 75.3f);
         m_scrollPanel.clipSoftness = Vector2.one;
 
-        UIAtlas atlas = SpriteAtlasManager.instance.getAtlas(105);
+        UIAtlas atlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_Misc);
         GameObject draggableContent = NGUIComponentFactory.createSprite<UISprite>(gameObject, "dropContent", atlas,
             "alphaMask", new Vector3(359.6f, 70f, 1f), new Vector3(35.06495f, 146.92f, 0f), UIWidget.Pivot.Center, false);
         // Invisible collider covering the strip, so drags that start between icons still scroll
@@ -337,7 +337,7 @@ public class Cornucopia_SyntheSmelter : GameBehaviour
     private void createTurnPageBtn()
     {
         //创建左按钮与右按钮
-        UIAtlas atlas = SpriteAtlasManager.instance.getAtlas(100);
+        UIAtlas atlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_Common);
         m_turnLeftBtn = NGUIComponentFactory.createButton(gameObject, "leftBtn", atlas, "leftBtn02",
                                                new Vector3(31f, 37f, 1f), new Vector3(-167.1242f, 148.464f, -10f), true);
         ButtonBaseBehaviour_mono leftBbm = m_turnLeftBtn.AddComponent<ButtonBaseBehaviour_mono>();
@@ -541,7 +541,7 @@ public class Cornucopia_SyntheSmelter : GameBehaviour
         {
             GameObject panel = NGUIComponentFactory.createPanel(gameObject, sprite.name + "tips", Vector3.zero, false);
             panel.transform.position = sprite.transform.position;
-            UIAtlas atlas = SpriteAtlasManager.instance.getAtlas(105);
+            UIAtlas atlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_Misc);
             NGUIComponentFactory.createSprite<UISprite>(panel, sprite.name, atlas, "introBg",new Vector3(0f, 50f, -30f),
                 UIWidget.Pivot.Center, true);
             m_tipCacheMap.Add(sprite.name, panel);

@@ -38,7 +38,7 @@ public class DoubleAttackHint : Ihint
         // The panel starts inactive; OnEnter shows it and OnForeFinished hides it when the
         // countdown runs out.
         m_doubleAttackHint = NGUIComponentFactory.createPanel(m_hintPanel, "doubleAttack", new Vector3(0f, 30f, 11f), false);
-        m_fundationAtlas = SpriteAtlasManager.instance.getAtlas(200);
+        m_fundationAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_FundationUI);
         m_bg = NGUIComponentFactory.createSprite<UISprite>(m_doubleAttackHint, "powerX2", m_fundationAtlas, "powerX2", new Vector3(-(Screen.width-90) / 2, -35, 0), UIWidget.Pivot.Center, true);
         m_leftRot = NGUIComponentFactory.createSprite<UISprite>(m_doubleAttackHint, "circle ani", m_fundationAtlas, "circle ani", new Vector3(-(Screen.width-90) / 2, -20, 0), UIWidget.Pivot.Center, true);
         m_rightRot = NGUIComponentFactory.createSprite<UISprite>(m_doubleAttackHint, "circle ani", m_fundationAtlas, "circle ani", new Vector3(-(Screen.width - 90) / 2, -20, 0), UIWidget.Pivot.Center, true);

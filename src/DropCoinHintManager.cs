@@ -46,7 +46,7 @@ public class DropCoinHintManager : MonoBehaviour {
     }
     void Start()
     {
-        UIAtlas atlas = SpriteAtlasManager.instance.getAtlas(200);
+        UIAtlas atlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_FundationUI);
         // The panel starts active; the rise tween sets its real position once it runs.
         m_coinPanel = NGUIComponentFactory.createPanel(GameKernalObjects.s_mainGamePanel, "dropCoinHintPanel",
             new Vector3(-Screen.width/4,-Screen.height/1.5f,0), true);
