@@ -24,7 +24,7 @@ public class BuildForestPartyScene : IResUser {
 	
 	// Build the scene logic
 	public void Build() {
-		m_prefabScene = PrefabManager.instance.getPrefab(107);
+		m_prefabScene = PrefabManager.instance.getPrefab(GameResourceDef.ID_Prefab_HandselScene);
 
 		if (m_prefabScene != null) {
 			instanceScene();
@@ -80,7 +80,7 @@ public class BuildForestPartyScene : IResUser {
 
 		for (int i = 0; i < ForestPartyDef.Animal_Max; ++i) {
 			// Instance under-animal models
-			GameObject prefabUnderAlmos = PrefabManager.instance.getPrefab(114);
+			GameObject prefabUnderAlmos = PrefabManager.instance.getPrefab(GameResourceDef.ID_Prefab_HandselAniUnderModel);
 			Com.Assert(prefabUnderAlmos != null, "animalUnderModel == null");
 			GameObject goUnderAlmos = GameObject.Instantiate(prefabUnderAlmos) as GameObject;
 			goUnderAlmos.transform.parent = containerAnimal.transform;
@@ -89,7 +89,7 @@ public class BuildForestPartyScene : IResUser {
 			setTransByRadius(goUnderAlmos, ForestPartyDef.Animal_Generator_Radius, i);
 			
 			// Instance color-indicator models
-			GameObject prefabColorIndicator = PrefabManager.instance.getPrefab(115);
+			GameObject prefabColorIndicator = PrefabManager.instance.getPrefab(GameResourceDef.ID_Prefab_HandselColorModel);
 			Com.Assert(prefabColorIndicator != null, "handselColorModel == null");
 			m_colorIndicatorsArray[i] = GameObject.Instantiate(prefabColorIndicator) as GameObject;
 			m_colorIndicatorsArray[i].transform.parent = containerIndicator.transform;

@@ -55,7 +55,7 @@ public class BulletBaseBehaviour_mono : GameBehaviour
 		if (m_firstCollision) {
 			m_firstCollision = false;
 
-			if (layer == 8) {
+			if (layer == GameResourceDef.Layer_monster) {
 				IdleAudioManager.instance.Reset();
 
                 GameObject monster = collision.transform.gameObject;
@@ -108,7 +108,7 @@ public class BulletBaseBehaviour_mono : GameBehaviour
 		}
 
         // trigger from coin
-        if (layer == 11) {
+        if (layer == GameResourceDef.Layer_coins) {
             // With nothing destroyed yet, the ratio is just the returned count, so any return
             // above 1.01 is clamped to 1.45.
             float returnedCoinRatio = m_gameStatistic.DEBUG_coinReturned;
@@ -142,7 +142,7 @@ public class BulletBaseBehaviour_mono : GameBehaviour
 		
 		// Any contact other than another coin turns the trigger into a solid collider, so later
 		// hits go through OnCollisionEnter.
-		if (layer != 11) {
+		if (layer != GameResourceDef.Layer_coins) {
 			if (collider.isTrigger) {
 				collider.isTrigger = false;
 			}
@@ -150,7 +150,7 @@ public class BulletBaseBehaviour_mono : GameBehaviour
 
         switch (targetCollider.gameObject.layer)
         {
-            case 29: // BOUNDARY_WALL												
+            case GameResourceDef.Layer_restoreCoinFriction: // BOUNDARY_WALL												
                 rigidbody.constraints = RigidbodyConstraints.None;
      
                 changeCoinFriction(false);
@@ -162,10 +162,10 @@ public class BulletBaseBehaviour_mono : GameBehaviour
 				
 				AudioManager.instance.PlayAudio("coinhitwall.wav");
                 break;
-            case 30: // BOUNDARY_COIN_POOL
+            case GameResourceDef.Layer_destroyCoin: // BOUNDARY_COIN_POOL
                 this.destroyBullet(BulletDestroyReason.goto_coin_pool);
                 break;
-            case 27: // BOUNDARY_RETURN_TO_IOPLAYER
+            case GameResourceDef.Layer_bullet_return: // BOUNDARY_RETURN_TO_IOPLAYER
                 this.destroyBullet(BulletDestroyReason.recyle_as_bullet);
                 break;            
         }
@@ -249,14 +249,14 @@ public class BulletBaseBehaviour_mono : GameBehaviour
     }
 
     private void generateReturnCoinParticle() {
-        ParticleManager.instance.PlayParticle(4, new Vector3(this.gameObject.transform.position.x, 4.683271f, -7.149326f), -1.0f);
+        ParticleManager.instance.PlayParticle(GameResourceDef.ID_PARTICLE_COIN_RETURN, new Vector3(this.gameObject.transform.position.x, 4.683271f, -7.149326f), -1.0f);
 	}
 
     private void generateCDParticle(Transform trans) {
         if (GameKernalObjects.s_pullpar.GetCurDropItem() == DropItemSubType.DropItemSubType_DoubleAttack_5 ||
             GameKernalObjects.s_pullpar.GetCurDropItem() == DropItemSubType.DropItemSubType_DoubleAttack_10)
         {
-            ParticleManager.instance.PlayParticle(14, trans, new Vector3(0.0f, 1.0f, 0.5f), Vector3.one, Vector3.zero, -1.0f);
+            ParticleManager.instance.PlayParticle(GameResourceDef.ID_PARTICLE_DOUBLE_ATTACK, trans, new Vector3(0.0f, 1.0f, 0.5f), Vector3.one, Vector3.zero, -1.0f);
         }
         else if (m_configItem != null)
         {

@@ -42,7 +42,7 @@ public class CannonBallBehaviour_mono : GameBehaviour {
       // then reset to none below.
       Com.smallGameType = DropItemSubType.DropItemSubType_SuperCannon;
       m_isFirstTrigger = false;
-      if (obj.layer == 8) {
+      if (obj.layer == GameResourceDef.Layer_monster) {
         shareHited(obj);
       }
       // 删除自身
@@ -50,7 +50,7 @@ public class CannonBallBehaviour_mono : GameBehaviour {
       // 爆炸粒子
       Vector3 pos = gameObject.transform.position;
       pos.z -= 1;
-      ParticleManager.instance.PlayParticle(9, pos);
+      ParticleManager.instance.PlayParticle(GameResourceDef.ID_PARTICLE_SUPER_CANNON, pos);
       AudioManager.instance.PlayAudio("hitbomb.wav");
       Com.smallGameType = DropItemSubType.DropItemSubType_None;
     }
