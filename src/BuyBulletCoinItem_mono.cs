@@ -26,14 +26,14 @@ public class BuyBulletCoinItem_mono : GameBehaviour
             case GlobalDef.PriceType.GoldCoin:
                 // The gold coin bonus rate is the current cellScore, so the bonus shown changes
                 // with the room's stake.
-                _calcInfo(m_gameStatistic.cellScore,m_coinNumNoGift, getResString(1));
+                _calcInfo(m_gameStatistic.cellScore,m_coinNumNoGift, getResString(GameResourceDef.I18N_PriceType_GoldCoin));
                 break;
             case GlobalDef.PriceType.Crystal:
-                _calcInfo(0.01f, m_coinNumNoGift, getResString(2));
+                _calcInfo(0.01f, m_coinNumNoGift, getResString(GameResourceDef.I18N_PriceType_Crystal));
                 break;
             case GlobalDef.PriceType.KCoin:
                 // The currency rate here is 0.05, and the cost argument is scaled by 0.0001.
-                _calcInfo(0.05f, m_coinNumNoGift*0.0001f, getResString(3));
+                _calcInfo(0.05f, m_coinNumNoGift*0.0001f, getResString(GameResourceDef.I18N_PriceType_KCoin));
                 break;
             default:
                 break;
@@ -44,7 +44,7 @@ public class BuyBulletCoinItem_mono : GameBehaviour
     {
         // A rate of 0 shows the no-bonus text. Otherwise the bonus is the base coin count times
         // the rate. Example: 1000 coins at 0.01 gives 10.
-        m_lbCoinGift.text = varGiftCoinRate == 0 ? getResString(5) : getResString(6, m_coinNumNoGift * varGiftCoinRate);
+        m_lbCoinGift.text = varGiftCoinRate == 0 ? getResString(GameResourceDef.I18N_No_Gift) : getResString(GameResourceDef.I18N_Coin_Gift, m_coinNumNoGift * varGiftCoinRate);
     }
 
     public int coinNumWithoutGift
@@ -54,7 +54,7 @@ public class BuyBulletCoinItem_mono : GameBehaviour
             // The setter also refreshes the coin label, unlike setProperties, which stores the
             // value without redrawing.
             m_coinNumNoGift = value;
-            m_lbCoinNum.text = getResString(4, m_coinNumNoGift);
+            m_lbCoinNum.text = getResString(GameResourceDef.I18N_Coin_Count, m_coinNumNoGift);
         }
 
         get

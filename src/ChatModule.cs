@@ -44,7 +44,7 @@ public class ChatModule : GameBehaviour, IGameInfoSubscriber
                 {
                     // channelType indexes the panel array directly: 0 is Room, 1 is Table, 2 is
                     // System. A value outside 0..3 throws, and 3 hits the null slot.
-                    _mScrollableTexts[ucm.channelType].append(getResString(19u, ucm.senderName, ucm.content));
+                    _mScrollableTexts[ucm.channelType].append(getResString(GameResourceDef.I18N_Chat_Talk, ucm.senderName, ucm.content));
                 } 
                 break;
         }
@@ -155,13 +155,13 @@ public class ChatModule : GameBehaviour, IGameInfoSubscriber
         }
         // Index 2 is the System channel. It is read-only, so sending there only appends a notice
         // locally.
-        if (_mCurrentScrollableText == _mScrollableTexts[2])
+        if (_mCurrentScrollableText == _mScrollableTexts[CMD_CoinPusher.ChatChannel_System])
         {
-            _mCurrentScrollableText.append(getResString(21u));
+            _mCurrentScrollableText.append(getResString(GameResourceDef.I18N_Chat_System_Forbidden));
         }
         else if (Time.time < m_nextChatTime)
         {
-            _mCurrentScrollableText.append(getResString(20u));
+            _mCurrentScrollableText.append(getResString(GameResourceDef.I18N_Chat_SlowDown));
         }
         else
         {
@@ -173,7 +173,7 @@ public class ChatModule : GameBehaviour, IGameInfoSubscriber
             pack.writer.Write(System.Array.IndexOf(_mScrollableTexts, _mCurrentScrollableText));
             // The text is written with a 0x200 limit. The input field itself is created with a
             // 50-character limit.
-            MemoryUtil.writeString(pack.writer, inputText, 0x200);
+            MemoryUtil.writeString(pack.writer, inputText, GlobalDef.MAX_CHAT_LEN);
             m_remoteConnection.sendRemotePackage(pack);
         }
     }

@@ -293,7 +293,7 @@ public class Cornucopia_SyntheSmelter : GameBehaviour
 
         // Material ids by slot, used only for the name labels; the order must match
         // m_syntheMatNames.
-        Int32[] ItemById = new Int32[] { 101,102,103,201,202,203};//合成列表中显示的合成材料id//正表中reward_id
+        Int32[] ItemById = new Int32[] { (int)ClientItem_E.GreenStone,(int)ClientItem_E.YellowStone,(int)ClientItem_E.RedStone,(int)ClientItem_E.CardChip10,(int)ClientItem_E.CardChip50,(int)ClientItem_E.CardChip100};//合成列表中显示的合成材料id//正表中reward_id
         for (int i = 0; i < ItemById.Length; ++i)
         {
             //创建遮罩

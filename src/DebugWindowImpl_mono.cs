@@ -236,7 +236,7 @@ public class DebugWindowImpl_mono : DebugWindow_mono {
 		Rect headRect = new Rect(10, 60, 100, 25);
 		// Lists chairs 0 to 3 except the local chair, 95 pixels apart. That gives three rows,
 		// starting at y = 60, 155 and 250.
-		for (int i = 0 ; i < 4 ; ++i) {
+		for (int i = 0 ; i < CMD_CoinPusher.COIN_PUSHER_PLAYERS ; ++i) {
 			if (i == mechairid) continue;
 			_showPlayerInfo(i, headRect);
 			headRect.y += 95;
