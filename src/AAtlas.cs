@@ -45,8 +45,7 @@ public class AUIAtlas : MonoBehaviour
     /// </summary>
     public bool isSpriteExist(string assetPath)
     {
-        List<AUIAtlasInnerSprite> inner = this.sprites;
-        foreach (AUIAtlasInnerSprite item in inner)
+        foreach (AUIAtlasInnerSprite item in this.sprites)
         {
             if (item.assetPath == assetPath)
             {

@@ -274,9 +274,7 @@ public class BalanceWindowBehaviour_mono :WindowBaseBehaviour_mono
 			        }
 			    }
 
-                UIAtlas ia = GameKernalObjects.s_guiImplMgr.m_foundationUIAtlas;
-
-                GameObject gb = NGUIComponentFactory.createSprite<UISprite>(m_scrollPanel.gameObject, spriteName, ia, spriteName,
+                GameObject gb = NGUIComponentFactory.createSprite<UISprite>(m_scrollPanel.gameObject, spriteName, GameKernalObjects.s_guiImplMgr.m_foundationUIAtlas, spriteName,
                                   new Vector3(oriX + j * interX, oriY - i * interY, -2.5f), UIWidget.Pivot.Center, true);
                 gb.transform.localScale = new Vector3(40, 40, 1);
                 m_monsterTas.Add(gb.AddComponent<TweenAlpha>());

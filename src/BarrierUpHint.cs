@@ -50,16 +50,16 @@ public class BarrierUpHint: Ihint
         // X is -(Screen.width-90)/2, so on a 1024-wide screen the sprites sit at -467, near the
         // left edge.
         m_bg = NGUIComponentFactory.createSprite<UISprite>(m_barrierUpHint, "tailgateUp", m_fundationAtlas, "tailgateUp",
-		                                       new Vector3(-(int)((Screen.width-90)/2)
+		                                       new Vector3(-((Screen.width-90)/2)
 		    , -35, 0), UIWidget.Pivot.Center, true);
 
         m_leftRot = NGUIComponentFactory.createSprite<UISprite>(m_barrierUpHint, "circle ani", m_fundationAtlas, "circle ani", 
-		                                            new Vector3(-(int)((Screen.width-90)/2), -20, 0), UIWidget.Pivot.Center, true);
+		                                            new Vector3(-((Screen.width-90)/2), -20, 0), UIWidget.Pivot.Center, true);
         m_rightRot = NGUIComponentFactory.createSprite<UISprite>(m_barrierUpHint, "circle ani", m_fundationAtlas, "circle ani", 
-		                                             new Vector3(-(int)((Screen.width-90)/2), -20, 0), UIWidget.Pivot.Center, true);
+		                                             new Vector3(-((Screen.width-90)/2), -20, 0), UIWidget.Pivot.Center, true);
 
         m_fore = NGUIComponentFactory.createSprite<UISprite>(m_barrierUpHint, "prepare", m_fundationAtlas, "prepare", 
-		                                             new Vector3(-(int)((Screen.width-90)/2), -20, 0)
+		                                             new Vector3(-((Screen.width-90)/2), -20, 0)
 		    , UIWidget.Pivot.Center, true);
 
         m_bgScaleTween = m_bg.AddComponent<TweenScale>();

@@ -213,9 +213,8 @@ public class BulletLauncherBehaviour_mono : GameBehaviour
         }
 
         GameObject bullet = this.m_bulletManager.getBullet(bulletType);
-        Vector3 orig = this.gameObject.transform.position;
 
-        bullet.transform.position = orig;
+        bullet.transform.position = this.gameObject.transform.position;
         bullet.GetComponent<Rigidbody>().velocity = highSpeed ? m_accSpeed : m_normalSpeed;
     }
     #endregion

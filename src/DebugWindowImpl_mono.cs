@@ -174,7 +174,7 @@ public class DebugWindowImpl_mono : DebugWindow_mono {
 			if (m_bulletBuyOperation == null) {
 				m_bulletBuyOperation = new BulletBuyOperation(GameStatics.instance, GameKernalObjects.remoteConnection);
 			}
-			m_bulletBuyOperation.buyBullet((GlobalDef.PriceType)type, numOfbullet);
+			m_bulletBuyOperation.buyBullet(type, numOfbullet);
 		}
 	}
 	
