@@ -148,13 +148,13 @@ public abstract class AUISpriteSheet : AUIImage
     protected override void _render()
     {
         m_renderRect = m_atlasSprite.uvRect;
-        // The names are swapped: cols holds the number of frame rows (sprite height over frame
-        // height), and rows holds frames per row.
-        float cols = m_atlasSprite.height/m_height;
-        float rows = m_atlasSprite.width/m_width;
+        // rows holds the number of frame rows (sprite height over frame height), and cols holds
+        // frames per row.
+        float rows = m_atlasSprite.height/m_height;
+        float cols = m_atlasSprite.width/m_width;
 
-        float cur_row = (int) (m_currentFrame/rows);
-        float cur_col = m_currentFrame%rows;
+        float cur_row = (int) (m_currentFrame/cols);
+        float cur_col = m_currentFrame%cols;
 
         float uv_x = cur_col*m_width;
         // Frames are numbered from the top row, while UV y rises upward, so each row is counted
@@ -164,7 +164,7 @@ public abstract class AUISpriteSheet : AUIImage
 
         m_renderRect.Set(m_renderRect.x + (m_renderRect.width*uv_x)/m_atlasSprite.width
          , m_renderRect.y + (m_renderRect.height*uv_y)/m_atlasSprite.height
-         , m_renderRect.width/rows, m_renderRect.height/cols);
+         , m_renderRect.width/cols, m_renderRect.height/rows);
 
         GUI.DrawTextureWithTexCoords(new Rect(m_stageX, m_stageY, m_width, m_height), m_atlas.atlasTexture, m_renderRect);
     }

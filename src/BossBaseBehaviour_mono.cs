@@ -102,7 +102,7 @@ public class BossBaseBehaviour_mono : GameBehaviour
 
         changeState(State_E.Hited);
         // The coin type is used directly as damage, and blood is clamped at 0.
-        _incBloodBuffer(coinType);
+        _decBloodBuffer(coinType);
 
         PlayerInfo player = m_gameStatistic.getLocalPlayer();
         if (player != null)
@@ -135,9 +135,9 @@ public class BossBaseBehaviour_mono : GameBehaviour
     }
 
     /// <summary>
-    /// Despite its name, this lowers blood by coinType and never lets it drop below 0.
+    /// Lowers blood by coinType and never lets it drop below 0.
     /// </summary>
-    private void _incBloodBuffer(int coinType)
+    private void _decBloodBuffer(int coinType)
     {
         int ret = m_currentBloodBuffer - coinType;
         if (ret <= 0)
