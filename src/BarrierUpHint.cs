@@ -23,7 +23,7 @@ public class BarrierUpHint: Ihint
 
     private int m_index;
 
-    private int m_itemp;
+    private int m_startIndex;
 
     private UIAtlas m_fundationAtlas;
 
@@ -131,7 +131,7 @@ public class BarrierUpHint: Ihint
         // passes. The default time of 1.0 gives index 2.
         m_index = (int)(time+1);
         // Keeps the starting index so setforeSprite can tell the six-step run apart from others.
-        m_itemp = m_index;
+        m_startIndex = m_index;
 
         StartCoroutine("appear");
     }
@@ -188,13 +188,13 @@ public class BarrierUpHint: Ihint
         UISprite sp = m_fore.GetComponent<UISprite>();
         // Index 11 (or 6 when the run started at 6) shows "prepare". The next step shows "start",
         // and every later step shows its number as the sprite name.
-        if (m_index == 11 || (m_itemp == 6 && m_index == 6))
+        if (m_index == 11 || (m_startIndex == 6 && m_index == 6))
         {
             sp.sprite = m_fundationAtlas.GetSprite("prepare");
             m_foreScaleTween.to = new Vector3(54, 27, 1);
             m_foreScaleTween.from = m_foreScaleTween.to * 1.5f;
         }
-        else if (m_index == 10 || (m_itemp == 6 && m_index == 5))
+        else if (m_index == 10 || (m_startIndex == 6 && m_index == 5))
         {
             sp.sprite = m_fundationAtlas.GetSprite("start");
         }

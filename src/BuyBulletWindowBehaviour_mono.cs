@@ -174,9 +174,9 @@ public class BuyBulletWindowBehaviour_mono : WindowBaseBehaviour_mono
                 Destroy(m_muchBulletTipsPanel);
             }
         };
-        var cell = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_Misc);
+        var miscAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_Misc);
 
-        go = NGUIComponentFactory.createButton(m_muchBulletTipsPanel, "balanceBtn", cell, "balanceBtn",
+        go = NGUIComponentFactory.createButton(m_muchBulletTipsPanel, "balanceBtn", miscAtlas, "balanceBtn",
             new Vector3(93f, 41f, 1f), new Vector3(-70f, -57.82019f, -2.05f), true);
         go.AddComponent<ButtonBaseBehaviour_mono>().clickHander = delegate(GameObject target)
         {

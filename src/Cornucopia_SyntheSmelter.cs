@@ -439,7 +439,7 @@ public class Cornucopia_SyntheSmelter : GameBehaviour
     {
         SyntheSmelterItem iSyntheSmelterItem = m_ssItemShow.GetCurSyntheSmelterItem();
         SyntheElementsData syntheElementsData = m_gameStatistic.getLocalPlayer().CurSyntheElementsData;
-        bool flag = true;
+        bool hasAllMaterials = true;
         if (iSyntheSmelterItem != null)
         {
             List<SyntheSmelterElement> iList = iSyntheSmelterItem.GetElements();
@@ -447,14 +447,14 @@ public class Cornucopia_SyntheSmelter : GameBehaviour
             // success.
             if (iList == null)
             {
-                flag = false;
+                hasAllMaterials = false;
                 showNotEnoughMat("[c0a166]合成出错.");
                 return;
             }
 
             if (iList.Count == 0)
             {
-                flag = false;
+                hasAllMaterials = false;
                 showNotEnoughMat("[c0a166]合成出错.");
                 return;
             }
@@ -467,12 +467,12 @@ public class Cornucopia_SyntheSmelter : GameBehaviour
                 // material still missing.
                 if (!syntheElementsData.IsEnough(iList[i].Id, iList[i].Count, out result))
                 {
-                    flag = false;
+                    hasAllMaterials = false;
                     str += "\n[c0a166]" + ClientItemsManager.GetClientItemName(iList[i].Id) + " * [ff0000]" + result.ToString();
                 }
             }
 
-            if (flag)
+            if (hasAllMaterials)
             {
                 // Disabling the collider as well as the look stops repeat clicks from sending a
                 // second request or charging twice.

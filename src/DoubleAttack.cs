@@ -13,7 +13,7 @@ public class DoubleAttack {
   private float m_startTime;
   private bool m_isFinish;
   private const float m_cycTime = 0.3f;
-  private bool m_flag;
+  private bool m_fadingToEndColor;
 
   public void Init(GameObject obj) {
     m_bulletLancher = obj;
@@ -28,7 +28,7 @@ public class DoubleAttack {
     m_startTime = Time.time;
     m_runTime = 0;
     m_isFinish = false;
-    m_flag = true;
+    m_fadingToEndColor = true;
   }
 
   public void OnUpdate() {
@@ -43,18 +43,18 @@ public class DoubleAttack {
     } else {
       m_runTime += Time.deltaTime;
       // Each half-cycle lasts 0.3 s: fades to red, then back, then repeats.
-      if (m_flag) {
+      if (m_fadingToEndColor) {
         if (m_runTime <= m_cycTime) {
           m_curColor = Color.Lerp(m_beginColor, m_endColor, m_runTime / m_cycTime);
         } else {
-          m_flag = false;
+          m_fadingToEndColor = false;
           m_runTime = 0;
         }
       } else {
         if (m_runTime < m_cycTime) {
           m_curColor = Color.Lerp(m_endColor, m_beginColor, m_runTime / m_cycTime);
         } else {
-          m_flag = true;
+          m_fadingToEndColor = true;
           m_runTime = 0;
         }
       }

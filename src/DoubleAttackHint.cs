@@ -20,7 +20,7 @@ public class DoubleAttackHint : Ihint
     TweenEulerAngles m_leftRotTween;
     TweenEulerAngles m_rightRotTween;
 
-    int m_index, m_itemp;
+    int m_index, m_startIndex;
     UIAtlas m_fundationAtlas;
     SmallGameHintMgr m_mgr;
     GameObject m_midHint;
@@ -95,9 +95,9 @@ public class DoubleAttackHint : Ihint
         // m_index counts down to -1, so a time of 5 gives m_index 6 and seven fore passes: 6, 5,
         // 4, 3, 2, 1, 0.
         m_index = (int)(time + 1f);
-        // m_itemp keeps the starting count so setforeSprite can tell a short countdown (6) from
+        // m_startIndex keeps the starting count so setforeSprite can tell a short countdown (6) from
         // the long one (11).
-        m_itemp = m_index;
+        m_startIndex = m_index;
         StartCoroutine("appear");
 
 		if ( TipsConfig.instance.mFtSgCountdown )
@@ -152,13 +152,13 @@ public class DoubleAttackHint : Ihint
         UISprite sprite = m_fore.GetComponent<UISprite>();
         // Index 11 on a long count, or 6 on a short one, is the "prepare" frame; the next index
         // down is "start".
-        if (m_index == 11||(m_itemp==6&&m_index==6))
+        if (m_index == 11||(m_startIndex==6&&m_index==6))
         {
             sprite.sprite = m_fundationAtlas.GetSprite("prepare");
             m_foreScaleTween.to = new Vector3(54, 27, 1);
             m_foreScaleTween.from = m_foreScaleTween.to * 1.5f;
         }
-        else if (m_index == 10 || (m_itemp == 6 && m_index == 5))
+        else if (m_index == 10 || (m_startIndex == 6 && m_index == 5))
         {
             sprite.sprite = m_fundationAtlas.GetSprite("start");
         }

@@ -39,7 +39,7 @@ public class DropCoinHintManager : MonoBehaviour {
     /// Count already shown by the last ring pulse; a difference from m_curCoins starts another
     /// pulse.
     /// </summary>
-    int m_temCoins;
+    int m_pulsedCoins;
     void Awake()
     {
         GameKernalObjects.s_dropCoinHintMgr = this;
@@ -115,7 +115,7 @@ public class DropCoinHintManager : MonoBehaviour {
         if (m_state == State_E.NONE&& m_curCoins > 0)
         {
             m_state = State_E.APPEAR;
-            m_temCoins = m_curCoins;
+            m_pulsedCoins = m_curCoins;
             StartCoroutine("appear");
         }
         int singleNum = m_curCoins % 10;
@@ -144,16 +144,16 @@ public class DropCoinHintManager : MonoBehaviour {
 
         // Starts a new pulse at once unless one is running; a running pulse picks up the change
         // when it ends.
-        if(m_temCoins!=m_curCoins && !m_bgFadingAlpha.enabled)
+        if(m_pulsedCoins!=m_curCoins && !m_bgFadingAlpha.enabled)
             onBgFadingFinish(null);
     }
 
     private void onBgFadingFinish(UITweener tweener)
     {
-        if (m_temCoins!=m_curCoins)
+        if (m_pulsedCoins!=m_curCoins)
         {
             AudioManager.instance.PlayAudio("jiangliUIguangquanxiaoguo.ogg", 0f, false, 0f, false);
-            m_temCoins = m_curCoins;
+            m_pulsedCoins = m_curCoins;
             m_bgFadingAlpha.Reset();
             m_bgFadingAlpha.Play(true);
             m_bgFadingScale.Reset();
