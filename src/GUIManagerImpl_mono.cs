@@ -444,7 +444,7 @@ public class GUIManagerImpl_mono : GUIManagerBase_mono
             // so the board cannot change while settlement is pending.
             UnityUtils.SetRigidBodyIsKinematic(bulletContainer, true);
             Com.PAUSE_STRIKE = true;
-            IPCPackageWritter request_balance = new IPCPackageWritter(100, 1067);
+            IPCPackageWritter request_balance = new IPCPackageWritter(GlobalFrame.MDM_GF_GAME, CMD_CoinPusher.SUB_C_GAME_END_REQUEST);
             GameKernalObjects.remoteConnection.sendRemotePackage(request_balance);
             GameKernalObjects.s_pullpar.PausePullpar();
             BalanceWindowBehaviour_mono.BalanceState = Balance_E.BalRequest;

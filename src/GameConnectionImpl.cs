@@ -6,9 +6,9 @@ public class GameConnectionImpl : GameConnectionBase {
 	/// </summary>
 	protected override void initProcessorTable () {
 		GameStatics gs = GameStatics.instance;
-		m_msgProcessorTable.Add(2, new IPCConfigProcessor(gs));
-		m_msgProcessorTable.Add(1, new IPCSocketProcessor(gs));
-		m_msgProcessorTable.Add(3, new IPCUserProcessor(gs));
+		m_msgProcessorTable.Add(GlobalFrame.IPC_MAIN_CONFIG, new IPCConfigProcessor(gs));
+		m_msgProcessorTable.Add(GlobalFrame.IPC_MAIN_SOCKET, new IPCSocketProcessor(gs));
+		m_msgProcessorTable.Add(GlobalFrame.IPC_MAIN_USER, new IPCUserProcessor(gs));
 	}
 	
 	protected override GameConnectionInitParam getInitParam () {

@@ -18,12 +18,12 @@ public class GameMessageProcessor : RemoteMessageProcessor
 public class IPCConfigProcessor : GameMessageProcessor
 {
     public IPCConfigProcessor(GameStatics gameStatics)
-        : base(2, gameStatics)
+        : base(IPC_MAIN_CONFIG, gameStatics)
     { }
 
     protected override void init()
     {
-        m_processTable.Add(1, processServerInfo);
+        m_processTable.Add(IPC_SUB_SERVER_INFO, processServerInfo);
     }
 
     /// <summary>
@@ -42,7 +42,7 @@ public class IPCConfigProcessor : GameMessageProcessor
 public class IPCControlProcessor : GameMessageProcessor
 {
     public IPCControlProcessor(GameStatics gameStatics)
-        : base(4, gameStatics)
+        : base(IPC_MAIN_CONTROL, gameStatics)
     { }
 
     protected override void init()
@@ -61,16 +61,16 @@ public class IPCSocketProcessor : GameMessageProcessor
     protected Dictionary<ushort, RemoteMessageProcessor> m_subProcessor;
 
     public IPCSocketProcessor(GameStatics gameStatics)
-        : base(1, gameStatics)
+        : base(IPC_MAIN_SOCKET, gameStatics)
     {
         m_subProcessor = new Dictionary<ushort,RemoteMessageProcessor>();
-        m_subProcessor.Add(100, new SocketGameProcessor(m_gameStatics));
-        m_subProcessor.Add(101, new SocketFrameProcessor(m_gameStatics));
+        m_subProcessor.Add(MDM_GF_GAME, new SocketGameProcessor(m_gameStatics));
+        m_subProcessor.Add(MDM_GF_FRAME, new SocketFrameProcessor(m_gameStatics));
     }
 
     protected override void init()
     {
-        m_processTable.Add(2, processSocketRecv);
+        m_processTable.Add(IPC_SUB_SOCKET_RECV, processSocketRecv);
     }
 
     /// <summary>
