@@ -397,7 +397,7 @@ public class GUIManagerImpl_mono : GUIManagerBase_mono
     {
         // The numbers passed to toggleWindow (1000, 1002, 1004, 1006, 1008) are window ids handled
         // by the base class.
-        toggleWindow(1000);
+        toggleWindow(GameResourceDef.ID_WND_BUY_BULLET);
     }
     private void onRechargeClick(GameObject target)
     {
@@ -408,7 +408,7 @@ public class GUIManagerImpl_mono : GUIManagerBase_mono
     }
     private void onBtnComposeClick(GameObject target)
     {
-        toggleWindow(1002);
+        toggleWindow(GameResourceDef.ID_WND_Cornucopia);
     }
     public void onBtnBalanceClick(GameObject target)
     {
@@ -465,15 +465,15 @@ public class GUIManagerImpl_mono : GUIManagerBase_mono
     }
     private void onBtnSettingClick(GameObject target)
     {
-        toggleWindow(1004);
+        toggleWindow(GameResourceDef.ID_WND_OPTIONS);
     }
     private void onBtnHelpClick(GameObject target)
     {
-        toggleWindow(1006);
+        toggleWindow(GameResourceDef.ID_WND_HELP);
     }
     private void onBtnRankingClick(GameObject target)
     {
-        toggleWindow(1008);
+        toggleWindow(GameResourceDef.ID_WND_RANKING_Window);
     }
 	
 	private void createActivityWindow()

@@ -181,7 +181,7 @@ public class HelpWindow_mono : WindowBaseBehaviour_mono
 	{
 		get
 		{
-			return 1006;
+			return GameResourceDef.ID_WND_HELP;
 		}
 	}
 	
