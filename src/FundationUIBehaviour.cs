@@ -181,7 +181,7 @@ public class FundationUIBehaviour : GameBehaviour, IGameInfoSubscriber
         {
             anchor.side = UIAnchor.Side.TopLeft;
         }
-        var atlas = m_atlasManager.getAtlas(200);
+        var atlas = m_atlasManager.getAtlas(GameResourceDef.ID_Atlas_FundationUI);
 
         // createSpecialEnergy assigns m_gameHeatBar, so heat updates drive the special energy fill
         // sprite found in the scene.
@@ -492,7 +492,7 @@ public class FundationUIBehaviour : GameBehaviour, IGameInfoSubscriber
 
 
         // 创建 网络信号的显示图片
-        var atlas = SpriteAtlasManager.instance.getAtlas(200);
+        var atlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_FundationUI);
 
         NGUIComponentFactory.createSprite<UISprite>(m_networkSignalPanel.gameObject, "networkSignal",
             atlas, "networkSignal", new Vector3(0, 0, 0), UIWidget.Pivot.Center);

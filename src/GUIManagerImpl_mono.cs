@@ -123,9 +123,9 @@ public class GUIManagerImpl_mono : GUIManagerBase_mono
         NGUIPanelObjects.s_centerPanel = GameObject.Find("centerPanel");
         NGUIPanelObjects.s_hintPanel = GameObject.Find("hintPanel");
         NGUIPanelObjects.s_bossHintPanel = GameObject.Find("bossHintPanel");
-        m_foundationUIAtlas = SpriteAtlasManager.instance.getAtlas(200);
-        m_commonUIAtlas = SpriteAtlasManager.instance.getAtlas(100);
-        m_balanceUIAtlas = SpriteAtlasManager.instance.getAtlas(201);
+        m_foundationUIAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_FundationUI);
+        m_commonUIAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_Common);
+        m_balanceUIAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_BalanceUI);
         // Published here so other code can reach this manager through GameKernalObjects.
         GameKernalObjects.s_guiImplMgr = this;
         m_playGuide = null;
@@ -154,7 +154,7 @@ public class GUIManagerImpl_mono : GUIManagerBase_mono
         // only logs an error.
         if (null != NGUIPanelObjects.s_topPanel)
         {
-            UIAtlas rankingtempAtlas = SpriteAtlasManager.instance.getAtlas(203);
+            UIAtlas rankingtempAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_RANKING);
 
             // A missing atlas is logged, but the button is still created with a null atlas.
             if (null == rankingtempAtlas)

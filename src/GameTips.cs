@@ -331,7 +331,7 @@ public class GameTips : MonoBehaviour
         s_instance = null;
         // Whichever instance wakes last becomes the static instance.
         s_instance = this;
-        m_tipsAtlas = SpriteAtlasManager.instance.getAtlas(212);
+        m_tipsAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_Game_Tips);
         m_qcBtnTips = null;
     }
 

@@ -28,7 +28,7 @@ public class GetCardChipHint : Ihint {
 	}
 
 	public override void OnEnter(float time){
-		m_syntheATlas = SpriteAtlasManager.instance.getAtlas (102);
+		m_syntheATlas = SpriteAtlasManager.instance.getAtlas (GameResourceDef.ID_Atlas_Cornucopia);
 		if(m_syntheATlas==null){
 			ResourceItem syntheAtlasItem = GameKernalObjects.getResourceItem(1002);
 			// If the atlas is not loaded yet, OnEnter returns at once and the subscriber calls it
@@ -37,7 +37,7 @@ public class GetCardChipHint : Ihint {
 			GameKernalObjects.resourceManager.load(syntheAtlasItem,new SyntheAtlasLoadSubscriber(this,time));
 			return;
 		}
-		m_miscAtlas = SpriteAtlasManager.instance.getAtlas (105);
+		m_miscAtlas = SpriteAtlasManager.instance.getAtlas (GameResourceDef.ID_Atlas_Misc);
 
 		m_cardChipHintPanel = NGUIComponentFactory.createPanel(NGUIPanelObjects.s_centerPanel,"cardChipHintPanel",new Vector3(0,50,0),false);
 		m_showPanel = NGUIComponentFactory.createPanel(m_cardChipHintPanel,"showPanel",new Vector3(0,0,0),false);

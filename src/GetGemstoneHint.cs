@@ -24,7 +24,7 @@ public class GetGemstoneHint : Ihint {
 	}
 
 	public override void OnEnter(float time){
-		m_syntheAtlas = SpriteAtlasManager.instance.getAtlas (102);
+		m_syntheAtlas = SpriteAtlasManager.instance.getAtlas (GameResourceDef.ID_Atlas_Cornucopia);
 		if(m_syntheAtlas==null){
 			ResourceItem syntheAtlasItem = GameKernalObjects.getResourceItem(1002);
 			GameKernalObjects.resourceManager.load(syntheAtlasItem,new GetCardChipHint.SyntheAtlasLoadSubscriber(this,time));

@@ -50,7 +50,7 @@ public class HandselAnimalGUI
 
       
         m_lightAnisList = new List<UISpriteAnimation>();
-        UIAtlas handselAtlas = SpriteAtlasManager.instance.getAtlas(106);
+        UIAtlas handselAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_HandselUI);
         Com.Assert(handselAtlas != null, " handselAtlas == null");
 
         //2012/9/15 自动适应大小屏幕分辨率16：9或者16：10地下数字实现跟随 

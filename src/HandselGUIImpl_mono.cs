@@ -126,7 +126,7 @@ public class HandselGUIImpl_mono : MonoBehaviour
 
     private void Start()
     {
-        m_handselAtlas = SpriteAtlasManager.instance.getAtlas(106);
+        m_handselAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_HandselUI);
         Com.Assert(m_handselAtlas != null, "handselAtlas == null");
         GameObject nguiCamera = GameObject.Find("NGUICamera");
         m_handselPanel = NGUIComponentFactory.createPanel(nguiCamera, "handselPanel", new Vector3(0f, 0f, 0f), false);

@@ -189,8 +189,8 @@ public class HelpWindow_mono : WindowBaseBehaviour_mono
 	{
 		base.windowResLoadComplete();
 		
-		m_commonAtlas = SpriteAtlasManager.instance.getAtlas(100);
-		m_helpAtlas = SpriteAtlasManager.instance.getAtlas(104);
+		m_commonAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_Common);
+		m_helpAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_Help);
 		createBackground();
 		createBtnGroup();
 		createTurnPageBtn();
