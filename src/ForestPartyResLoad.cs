@@ -21,23 +21,23 @@ public class ForestPartyResLoad {
 		}
 		
 		// Retrieve the scene model.
-		resID = PrefabManager.instance.getResID(107);
+		resID = PrefabManager.instance.getResID(GameResourceDef.ID_Prefab_HandselScene);
 		addResourceItem(resID, ref l_resItemList);
 		
 		// Retrieve the animal under prefab
-		resID = PrefabManager.instance.getResID(114);
+		resID = PrefabManager.instance.getResID(GameResourceDef.ID_Prefab_HandselAniUnderModel);
 		addResourceItem(resID, ref l_resItemList);
 		
 		// Retrieve the color indicator prefab
-		resID = PrefabManager.instance.getResID(115);
+		resID = PrefabManager.instance.getResID(GameResourceDef.ID_Prefab_HandselColorModel);
 		addResourceItem(resID, ref l_resItemList);
 		
 		// Retrieve the snow ball prefab
-		resID = PrefabManager.instance.getResID(116);
+		resID = PrefabManager.instance.getResID(GameResourceDef.ID_Prefab_HandselOpenBallAni);
 		addResourceItem(resID, ref l_resItemList);
 		
 		// Retrieve the cover image.
-		resID = PrefabManager.instance.getResID(SpriteAtlasManager.instance.GetPrefabID(106));
+		resID = PrefabManager.instance.getResID(SpriteAtlasManager.instance.GetPrefabID(GameResourceDef.ID_Atlas_HandselUI));
 		addResourceItem(resID, ref l_resItemList);
 		
 		return l_resItemList;

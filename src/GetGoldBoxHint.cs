@@ -17,8 +17,8 @@ public class GetGoldBoxHint : MonoBehaviour {
 		AudioManager.instance.PlayAudio("baoxiangdiaoluoC.ogg",0.0f,false,0.0f,false);
 		// If the animation resource is not loaded yet, Play returns and the subscriber calls Play
 		// again after loading, so the chest sound plays twice.
-		object res = GameKernalObjects.resourceManager.getResource(2023);
-		ResourceItem aniResItem =GameKernalObjects.getResourceItem(2023);
+		object res = GameKernalObjects.resourceManager.getResource(GameResourceDef.ID_Resource_GetGoldBoxAniAtlas);
+		ResourceItem aniResItem =GameKernalObjects.getResourceItem(GameResourceDef.ID_Resource_GetGoldBoxAniAtlas);
 		if (res==null) {
 			GameKernalObjects.resourceManager.load (aniResItem,new GetGoldBoxAniResSubscriber(this));
 			return;
