@@ -28,9 +28,8 @@ public class GameStatics
 		m_fRevenue = 0f;
 		m_handsel = 0;
 		m_cannonEnergyFactor = 0;
-		// The table has exactly four seats. Every chair check below tests against 0 to 3, so
-		// changing the seat count means changing those checks too.
-		m_players = new PlayerInfo[4];
+		// The table has exactly four seats. Every chair check below tests against 0 to 3.
+		m_players = new PlayerInfo[CMD_CoinPusher.COIN_PUSHER_PLAYERS];
 		for (int i = 0; i < m_players.Length; i++) 
 		{
 			m_players[i]=new PlayerInfo(this);
@@ -71,7 +70,7 @@ public class GameStatics
 	public void playerEnter(GlobalDef.tagUserData userData)
 	{
 		// Chair ids outside 0 to 3 are ignored, not reported as errors.
-		if (userData.wChairID < 0 || userData.wChairID >= 4) {
+		if (userData.wChairID < 0 || userData.wChairID >= CMD_CoinPusher.COIN_PUSHER_PLAYERS) {
 			return;
 		}
 		Debug.Log("playerEnter"+userData.dwUserID);
@@ -80,7 +79,7 @@ public class GameStatics
 	
 	public void playerLeave(int chairid)
 	{
-		if (chairid < 0 || chairid >= 4) {
+		if (chairid < 0 || chairid >= CMD_CoinPusher.COIN_PUSHER_PLAYERS) {
 			return;
 		}
 		m_players[chairid].playerLeave();
@@ -93,7 +92,7 @@ public class GameStatics
 	public PlayerInfo getPlayerInfoByUserID(uint dwUserID)
 	{
 		var userData = null as PlayerInfo;
-		for (int i = 0; i < 4; i++) {
+		for (int i = 0; i < CMD_CoinPusher.COIN_PUSHER_PLAYERS; i++) {
 			if (m_players[i].valid && m_players[i].userData != null && m_players[i].userData.dwUserID == dwUserID) {
 				userData = m_players[i];
 				break;
@@ -104,7 +103,7 @@ public class GameStatics
 	
 	public PlayerInfo getPlayerInfo(int chairid)
 	{
-		if (chairid < 0 || chairid >= 4) {
+		if (chairid < 0 || chairid >= CMD_CoinPusher.COIN_PUSHER_PLAYERS) {
 			return null;
 		}
 		return m_players[chairid];
@@ -120,7 +119,7 @@ public class GameStatics
 			if (m_serverInfo != null) {
 				mychairid = m_serverInfo.wChairID;
 			} else {
-				mychairid = 65535;
+				mychairid = GlobalDef.INVALUD_CHAIR;
 			}
 			return mychairid;
 		}
@@ -157,7 +156,7 @@ public class GameStatics
 		{
 			m_serverInfo = value;
 			// 65535 as the chair means the change is not tied to one seat.
-			invokePlayerInfoSubscribers(65535, GameInfoChangeTypeCode.GameServerInfoChanged);
+			invokePlayerInfoSubscribers(GlobalDef.INVALUD_CHAIR, GameInfoChangeTypeCode.GameServerInfoChanged);
 		}
 	}
 	
@@ -229,7 +228,7 @@ public class GameStatics
 		set
 		{
 			m_handsel = value;
-			invokePlayerInfoSubscribers(65535, GameInfoChangeTypeCode.HandselChanged, m_handsel);
+			invokePlayerInfoSubscribers(GlobalDef.INVALUD_CHAIR, GameInfoChangeTypeCode.HandselChanged, m_handsel);
 		}
 	}
 	public int bulletMinType
@@ -262,12 +261,12 @@ public class GameStatics
 	
 	public void userChat(UserChatMessage message)
 	{
-		invokePlayerInfoSubscribers(65535, GameInfoChangeTypeCode.ChatMessage, message);
+		invokePlayerInfoSubscribers(GlobalDef.INVALUD_CHAIR, GameInfoChangeTypeCode.ChatMessage, message);
 	}
 	
 	public void inventoryInfoChanged()
 	{
-		invokePlayerInfoSubscribers(65535, GameInfoChangeTypeCode.InventoryChanged);
+		invokePlayerInfoSubscribers(GlobalDef.INVALUD_CHAIR, GameInfoChangeTypeCode.InventoryChanged);
 	}
 
 	ArrayList m_gameInfoSubscribers;
