@@ -397,7 +397,7 @@ public class GlobalDef
             lMatchReward = binaryReader.ReadInt32();
             lGoldCoin = binaryReader.ReadInt32();
             lCrystal = binaryReader.ReadInt32();
-            szNickName = MemoryUtil.readString(binaryReader, 32);
+            szNickName = MemoryUtil.readString(binaryReader, NICK_NAME);
             dwGameLevel = binaryReader.ReadUInt32();
             szProvince = MemoryUtil.readString(binaryReader, 32);
             szCity = MemoryUtil.readString(binaryReader, 32);
