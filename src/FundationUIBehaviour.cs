@@ -520,6 +520,6 @@ public class FundationUIBehaviour : GameBehaviour, IGameInfoSubscriber
 
     private void _setKCoin(double value)
     {
-        m_lbKcoin.text = string.Format("{0}:{1:0.00}", getResString(3u), value);
+        m_lbKcoin.text = string.Format("{0}:{1:0.00}", getResString(GameResourceDef.I18N_PriceType_KCoin), value);
     }
 }
