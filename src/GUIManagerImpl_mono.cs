@@ -557,7 +557,7 @@ public class GameMessagePopup : AUIDisplayObjectContainer
         m_fadingTweener.onProgress += _OnFadingProgress;
         // Event 102 fires when the popup is added to a stage; the handler then subscribes to event
         // 101 so the label width follows the screen width.
-        addEventListener(102, _AddedToStage);
+        addEventListener(AUIEvent.AUIType.ADDED_TO_STAGE, _AddedToStage);
     }
     #endregion 构造函数
 
@@ -613,7 +613,7 @@ public class GameMessagePopup : AUIDisplayObjectContainer
 
     private void _AddedToStage(AUIEvent auiEvent)
     {
-        stage.addEventListener(101, _ScreenSizeChanged);
+        stage.addEventListener(AUIEventType.ScreenSizeChanged, _ScreenSizeChanged);
     }
 
     private void _ScreenSizeChanged(AUIEvent auiEvent)
