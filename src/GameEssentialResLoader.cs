@@ -86,7 +86,7 @@ public class GameEssentialResLoader : MonoBehaviour, IBatchResourceLoadSubscribe
             ArrayList itemList = new ArrayList();
             for (int i = 0; i < nodeCount; i++)
             {
-                XmlNode node = (XmlNode)(nodeList.Item(i));
+                XmlNode node = nodeList.Item(i);
                 // Every item needs id, releasePath, editorPath, description, innerVesion and
                 // preload. A missing attribute throws before the batch starts.
                 int id = XmlConvert.ToInt32(node.Attributes["id"].Value);
