@@ -27,7 +27,7 @@ public class FundationUIBehaviour : GameBehaviour, IGameInfoSubscriber
 	private List<UISprite> m_gameCoinList;
 	private List<UISprite> m_handselList;
 	private int m_oldGameCoinLen;
-    private int m_oldGoldCoinLen;
+    private int m_oldHandselLen;
 
     private UIPanel m_networkSignalPanel;
 
@@ -313,14 +313,14 @@ public class FundationUIBehaviour : GameBehaviour, IGameInfoSubscriber
 
 		// Alphas are only recomputed when the digit count changes, so updates of the same length
 		// skip that work.
-		if (digitsLen != m_oldGoldCoinLen) 
+		if (digitsLen != m_oldHandselLen) 
 		{
-			m_oldGoldCoinLen = digitsLen;
+			m_oldHandselLen = digitsLen;
 			for (int i = 0; i < m_handselList.Count; i++) 
 			{
 				changeSpriteAlpha(m_handselList[i], 1);
 			}
-			for (int i = m_handselList.Count - 1; i >= m_oldGoldCoinLen; i--) 
+			for (int i = m_handselList.Count - 1; i >= m_oldHandselLen; i--) 
 			{
 				changeSpriteAlpha(m_handselList[i], 0.1f);
 			}

@@ -80,10 +80,10 @@ public class IPCSocketProcessor : GameMessageProcessor
     private void processSocketRecv(ushort mainCmd, ushort subCmd, IPCPackageReader pkgReader)
     {
         BinaryReader reader = pkgReader.reader;       // 获取数据包读取器。
-        ushort studSubCmd = reader.ReadUInt16();        // (2byte) 此数据包的目标子进程id。
+        ushort subProcessorId = reader.ReadUInt16();    // (2byte) 此数据包的目标子进程id。
         ushort dataSubSubCmd = reader.ReadUInt16();     // (2byte) SOCKET_RECV收到的数据包的子命令。
 
-        if (!m_subProcessor.ContainsKey(studSubCmd))
+        if (!m_subProcessor.ContainsKey(subProcessorId))
         {
             // The log shows the sub command, not the unknown processor ID that caused the failure.
             DebugMsg.instance.appendMessage(String.Format(
@@ -91,11 +91,11 @@ public class IPCSocketProcessor : GameMessageProcessor
                 + "sub command{0} has no entry in processor-table.", dataSubSubCmd));
             return;
         }
-        RemoteMessageProcessor processor = m_subProcessor[studSubCmd];
+        RemoteMessageProcessor processor = m_subProcessor[subProcessorId];
         if (processor != null)
         {
-            // studSubCmd is passed as the main command, so the sub-processor routes on its own ID.
-            processor.process(studSubCmd, dataSubSubCmd, pkgReader);
+            // subProcessorId is passed as the main command, so the sub-processor routes on its own ID.
+            processor.process(subProcessorId, dataSubSubCmd, pkgReader);
         }
     }
 }

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// </summary>
 public class GetCrystalHint : Ihint {
 	private GameObject m_centerPanel;
-	private GameObject m_getGameCoinHint;
+	private GameObject m_getCrystalHint;
 	private GameObject m_bg;
 	private GameObject m_fore;
 	TweenEulerAngles m_tweenAngle;
@@ -21,26 +21,26 @@ public class GetCrystalHint : Ihint {
 
 	public override void OnInit(MonoBehaviour mgr){
 		m_centerPanel = GameObject.Find("centerPanel");
-		m_getGameCoinHint = NGUIComponentFactory.createPanel(m_centerPanel,"crystal",new Vector3(0,50,0),false);
-		m_getGameCoinHint.SetActive(false);
+		m_getCrystalHint = NGUIComponentFactory.createPanel(m_centerPanel,"crystal",new Vector3(0,50,0),false);
+		m_getCrystalHint.SetActive(false);
 
 		m_mgr = (SmallGameHintMgr)mgr;
-		m_bg = NGUIComponentFactory.createSprite<UISprite>(m_getGameCoinHint,"getCrystal",GameKernalObjects.s_guiImplMgr.m_foundationUIAtlas,"getCrystal",Vector3.zero,UIWidget.Pivot.Center,true);
+		m_bg = NGUIComponentFactory.createSprite<UISprite>(m_getCrystalHint,"getCrystal",GameKernalObjects.s_guiImplMgr.m_foundationUIAtlas,"getCrystal",Vector3.zero,UIWidget.Pivot.Center,true);
 		m_bg.GetComponent<UISprite>().depth=-1;
 
-		m_tweenScale = m_getGameCoinHint.AddComponent<TweenScale>();
+		m_tweenScale = m_getCrystalHint.AddComponent<TweenScale>();
 		m_tweenScale.from = Vector3.zero;
 		m_tweenScale.to = Vector3.one;
 		m_tweenScale.enabled = false;
 
-		m_tweenAngle = m_getGameCoinHint.AddComponent<TweenEulerAngles>();
+		m_tweenAngle = m_getCrystalHint.AddComponent<TweenEulerAngles>();
 		m_tweenAngle.onFinishedAndDisabled = OnFinishedTweenAngle;
 		m_tweenAngle.from = new Vector3(0,0,0);
 		m_tweenAngle.to=new Vector3(0, 1440, 0);
 		m_tweenAngle.duration =1.3f;
 		m_tweenAngle.enabled = false;
 
-		m_tweenAlpha = m_getGameCoinHint.AddComponent<TweenAlpha>();
+		m_tweenAlpha = m_getCrystalHint.AddComponent<TweenAlpha>();
 		m_tweenAlpha.from  = 1;
 		m_tweenAlpha.to = 0;
 		m_tweenAlpha.enabled = false;
@@ -58,7 +58,7 @@ public class GetCrystalHint : Ihint {
 		float LAST_POS_X = PER_WIDTH*digitNums/2-PER_WIDTH/2;
 		for(int i=0;i<digitNums;i++){
 			int curDigit = curNum%10;
-			GameObject numObj = NGUIComponentFactory.createSprite<UISprite>(m_getGameCoinHint,"num"+i,GameKernalObjects.s_guiImplMgr.m_foundationUIAtlas,"pd"+curDigit,new Vector3(LAST_POS_X-i*PER_WIDTH,-10,-0.2f),UIWidget.Pivot.Center,true);
+			GameObject numObj = NGUIComponentFactory.createSprite<UISprite>(m_getCrystalHint,"num"+i,GameKernalObjects.s_guiImplMgr.m_foundationUIAtlas,"pd"+curDigit,new Vector3(LAST_POS_X-i*PER_WIDTH,-10,-0.2f),UIWidget.Pivot.Center,true);
 			numObj.transform.localScale = new Vector3(PER_WIDTH,CHANGE_WIDTH,1);
 			curNum/=10;
 			m_numlist.Add(numObj);
@@ -70,7 +70,7 @@ public class GetCrystalHint : Ihint {
 		// The panel stays hidden for 0.2 seconds so the digits appear together with the scale and
 		// spin.
 		yield return new WaitForSeconds(0.2f);
-		m_getGameCoinHint.SetActive(true);
+		m_getCrystalHint.SetActive(true);
 		m_tweenScale.Reset();
 		m_tweenScale.Play(true);
 		m_tweenAngle.Reset();
@@ -92,7 +92,7 @@ public class GetCrystalHint : Ihint {
 	void OnFinishedTweenAlpha(UITweener tween){
 		// Alpha goes back to 1 before hiding, so the next entry starts fully opaque.
 		m_tweenAlpha.alpha = 1;
-		m_getGameCoinHint.SetActive(false);
+		m_getCrystalHint.SetActive(false);
 
 		foreach(GameObject num in m_numlist){
 			Destroy(num);	

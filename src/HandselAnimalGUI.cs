@@ -223,7 +223,7 @@ public class HandselAnimalGUI
             return;
         }
 
-        UIAtlas m_lightAtlas = null;
+        UIAtlas lightAtlas = null;
         GameObject lightGo = null;
         // When packed, the resource arrives as an AssetBundle and the prefab is its mainAsset.
         if (Com.USE_PACK)
@@ -234,15 +234,15 @@ public class HandselAnimalGUI
         {
             lightGo = (GameObject)obj;
         }
-        m_lightAtlas = lightGo.GetComponent<UIAtlas>();
+        lightAtlas = lightGo.GetComponent<UIAtlas>();
 
         UISpriteAnimation uis = null;
-        if (m_lightAtlas != null)
+        if (lightAtlas != null)
         {
             uis = NGUIComponentFactory.createSpriteAni(panel, "01"
                                      , new Vector3(103, 24, 1)
                                      , new Vector3(25, 23, 1)
-                                     , m_lightAtlas, 0, true
+                                     , lightAtlas, 0, true
                                      , UIWidget.Pivot.Center, true).GetComponent<UISpriteAnimation>();
         }
         if (uis != null)

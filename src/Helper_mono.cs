@@ -15,7 +15,7 @@ public class Helper_mono : MonoBehaviour {
 	/// Static so GetFps can read the latest value without a reference to the instance.
 	/// </summary>
 	static int s_fps = 0;
-	int index = 0;
+	int m_screenshotIndex = 0;
 	GameObject m_uiRoot;
 	GameObject m_monsterContainer;
 	bool m_activeMonster = true;
@@ -27,7 +27,7 @@ public class Helper_mono : MonoBehaviour {
 		m_frame = 0;
 		s_fps = 0;
 		m_lastTime = Time.realtimeSinceStartup;
-		index = 0;
+		m_screenshotIndex = 0;
 		m_uiRoot = GameObject.Find("NGUIRoot");
 		m_activeMonster = true;
 	}
@@ -102,12 +102,12 @@ public class Helper_mono : MonoBehaviour {
 		}
 		// Files are named 0.png, 1.png and so on; the counter restarts at 0 in Awake, so earlier
 		// files with those names get replaced.
-		string filename = folder + "/" + index.ToString() + ".png";
+		string filename = folder + "/" + m_screenshotIndex.ToString() + ".png";
 		if(File.Exists(filename))
 		{
 			File.Delete(filename);
 		}
 		Application.CaptureScreenshot(filename, 1);
-		++index;
+		++m_screenshotIndex;
 	}
 }
