@@ -171,7 +171,7 @@ public class LoadHandselGame : IBatchResourceLoadSubscriber
 	}
 
 	void sendHandselFinishedToServer() {
-		IPCPackageWritter outpkg = new IPCPackageWritter(100, 1065);
+		IPCPackageWritter outpkg = new IPCPackageWritter(GlobalFrame.MDM_GF_GAME, CMD_CoinPusher.SUB_C_JACKPOT_FINISH);
 		GameKernalObjects.remoteConnection.sendRemotePackage(outpkg);
 	}
 }

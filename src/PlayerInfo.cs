@@ -91,7 +91,7 @@ public class PlayerInfo
 		// Field order is the wire format: drop count, then tag id and got-by-client byte per drop;
 		// launched, returned, side and coins left as uints; hit count, then game type byte,
 		// launcher byte and monster id per hit.
-		IPCPackageWritter writter = new IPCPackageWritter(100, 1006);
+		IPCPackageWritter writter = new IPCPackageWritter(GlobalFrame.MDM_GF_GAME, CMD_CoinPusher.SUB_GF_SYNC_CACHED_CS);
 		writter.write(m_cachedDropItems.Count);
 		foreach(DropItem item in m_cachedDropItems)
     {

@@ -143,7 +143,7 @@ public class Pullpar : GameBehaviour
 				//此时Boss和大赢家一出场就会关闭,因此视为大赢家关闭提前计费
 				Com.isJackpotAwarding = false;
 				IRemoteConnection connection = GameKernalObjects.remoteConnection;
-				IPCPackageWritter pkg = new IPCPackageWritter(100, 1065);
+				IPCPackageWritter pkg = new IPCPackageWritter(GlobalFrame.MDM_GF_GAME, CMD_CoinPusher.SUB_C_JACKPOT_FINISH);
 				pkg.write(m_currentDropItem.tagId);
 				connection.sendRemotePackage(pkg);
 				Debug.LogWarning("Jackpot Finished: tagId: ." + m_currentDropItem.tagId);
@@ -172,7 +172,7 @@ public class Pullpar : GameBehaviour
 			// Gives the boss hint time to play before the server is told the client is ready.
 			yield return new WaitForSeconds(7.0f);
 
-			IPCPackageWritter pkg = new IPCPackageWritter(100, 1057);
+			IPCPackageWritter pkg = new IPCPackageWritter(GlobalFrame.MDM_GF_GAME, CMD_CoinPusher.SUB_C_BOSS_READY);
 			GameKernalObjects.remoteConnection.sendRemotePackage(pkg);
 		}
 	}
@@ -492,7 +492,7 @@ public class Pullpar : GameBehaviour
 		if(m_currentDropItem.subType != DropItemSubType.DropItemSubType_Jackpot)
 		{
 			IRemoteConnection connection = GameKernalObjects.remoteConnection;
-			IPCPackageWritter pkg = new IPCPackageWritter(100, 1046);
+			IPCPackageWritter pkg = new IPCPackageWritter(GlobalFrame.MDM_GF_GAME, CMD_CoinPusher.SUB_C_PULLPAR_EVENT);
 			pkg.write(m_currentDropItem.tagId);
 			connection.sendRemotePackage(pkg);
 		}
