@@ -47,7 +47,7 @@ public class LoadHandselGame : IBatchResourceLoadSubscriber
 			m_lightGroup = GameObject.Find("lightgroup2");
 		}
 		// Without the prefab, resources are loaded and batchComplete calls back into this method.
-		GameObject handselPrefab = PrefabManager.instance.getPrefab(107);
+		GameObject handselPrefab = PrefabManager.instance.getPrefab(GameResourceDef.ID_Prefab_HandselScene);
 		if( handselPrefab != null){
 			disableMainScene();
 			m_handselGame = Object.Instantiate(handselPrefab) as GameObject;

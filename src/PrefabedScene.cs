@@ -86,7 +86,7 @@ public class PrefabedScene
     // Built only once; later rebuilds keep the existing object.
     if (m_hiddenTriggers == null)
     {
-      GameObject prefab = PrefabManager.instance.getPrefab(101);
+      GameObject prefab = PrefabManager.instance.getPrefab(GameResourceDef.ID_Prefab_HiddenTriggers);
       if (prefab == null)
       {
         Debug.LogError("error");
@@ -112,7 +112,7 @@ public class PrefabedScene
     {
       Object.Destroy((Object)m_pusherBarrierDynamic);
     }
-    m_pusherBarrierDynamic = _buildGameObject(100, "pusherSideBarrierDynamic");
+    m_pusherBarrierDynamic = _buildGameObject(GameResourceDef.ID_Prefab_PusherBarrier_Dynamic, "pusherSideBarrierDynamic");
     if (m_pusherBarrierDynamic == null)
     {
       Debug.LogError("error");

@@ -410,7 +410,7 @@ public class Pullpar : GameBehaviour
 	private System.Collections.IEnumerator waitToGenerateInsCamPart()
 	{
 		yield return new WaitForSeconds(1.3f);
-		ParticleManager.instance.PlayParticle(22,Camera.mainCamera.gameObject.transform,-1);
+		ParticleManager.instance.PlayParticle(GameResourceDef.ID_PARTICLE_INSERT_CAMERA,Camera.mainCamera.gameObject.transform,-1);
 	}
 
 	/// <summary>
@@ -437,8 +437,8 @@ public class Pullpar : GameBehaviour
 		Vector3 pos = this._GetIndicator(m_currentDropItem.startLayer).transform.position;
 		// Pulls the particles one unit toward the camera so they draw in front of the indicator.
 		pos.z--;
-		ParticleManager.instance.PlayParticle(3,pos,-1.0f);
-		ParticleManager.instance.PlayParticle(5,pos,-1.0f);
+		ParticleManager.instance.PlayParticle(GameResourceDef.ID_PARTICLE_PULLPAR_INDICATOR,pos,-1.0f);
+		ParticleManager.instance.PlayParticle(GameResourceDef.ID_PARTICLE_PULLPAR00,pos,-1.0f);
 
 		if (s_curLayer == PullarLayer_E.OutLayer)
 		{

@@ -91,7 +91,7 @@ public class PusherStrikeBehaviour_mono : MonoBehaviour {
 			Debug.LogWarning("PusherMoveMode.Exceed_Clear");
 			return;
 		}
-		ParticleManager.instance.PlayParticle(23,-1);
+		ParticleManager.instance.PlayParticle(GameResourceDef.ID_PARTICLE_PUSH_ALL,-1);
 		GameKernalObjects.s_smallGameHintsMgr.PlayHintRequest(DropItemSubType.DropItemSubType_ClearPush, 10, 0);
 
 		m_moveMode = PusherMoveMode.Exceed_Clear;

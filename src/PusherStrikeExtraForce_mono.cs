@@ -16,7 +16,7 @@ public class PusherStrikeExtraForce_mono : MonoBehaviour {
 		// Pushes coins on layer 11 sideways along +X when they touch the arm.
 		int layer = collision.gameObject.layer;
 		//铜板.
-		if(layer == 11)
+		if(layer == GameResourceDef.Layer_coins)
 		{
 			collision.gameObject.rigidbody.AddForce(new Vector3(50, 0, 0));
 		}
