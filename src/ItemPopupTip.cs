@@ -41,7 +41,7 @@ public class ItemPopupTip : GameBehaviour
 
     private void _Awake()
     {
-        UIAtlas atlas = m_atlasManager.getAtlas(102);
+        UIAtlas atlas = m_atlasManager.getAtlas(GameResourceDef.ID_Atlas_Cornucopia);
 
         m_bg = NGUIComponentFactory.createSprite<UISlicedSprite>(gameObject, "bg", atlas, "itemPopupBg", new Vector3(110f, 90f, 0f), Vector3.zero, UIWidget.Pivot.BottomLeft,false).GetComponent<UISlicedSprite>();
 

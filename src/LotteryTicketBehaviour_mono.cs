@@ -299,13 +299,13 @@ public class LotteryTicketBehaviour_mono : MonoBehaviour, IGameInfoSubscriber
         m_lotteryTicketObject = this.gameObject;
         m_topLotteryTicketPlane = NGUIComponentFactory.createPanel(m_lotteryTicketObject, "LotteryTicket(panel)", new Vector3(0.0f, 0.0f, 20.0f), false);
 
-        m_lotteryTicketAtlas = SpriteAtlasManager.instance.getAtlas(213);
-        m_animalHeadAtlas = SpriteAtlasManager.instance.getAtlas(200);
-        m_animalScrapeAtlas = SpriteAtlasManager.instance.getAtlas(214);
-        m_scrapeLotteryAtlas = SpriteAtlasManager.instance.getAtlas(215);
-        m_rewardAniLongAtlas = SpriteAtlasManager.instance.getAtlas(225);
-        m_rewardAniShortAtlas = SpriteAtlasManager.instance.getAtlas(226);
-        m_lotteryHandredAniAtlas = SpriteAtlasManager.instance.getAtlas(230);
+        m_lotteryTicketAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_LotteryTicket_Wnd);
+        m_animalHeadAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_FundationUI);
+        m_animalScrapeAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_LotteryScrapeAni);
+        m_scrapeLotteryAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_ScrapeLottery);
+        m_rewardAniLongAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_RewardAni1);
+        m_rewardAniShortAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_RewardAni2);
+        m_lotteryHandredAniAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_HandredAni);
 
         createLotteryTicketMainSurface();
         createLotteryHistoryWindow();

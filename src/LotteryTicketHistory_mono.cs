@@ -69,21 +69,21 @@ public class LotteryTicketHistory_mono : WindowBaseBehaviour_mono
     {
         base.windowResLoadComplete();
 
-        m_lotteryTicketAtlas = SpriteAtlasManager.instance.getAtlas(213);  //获取图像集
+        m_lotteryTicketAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_LotteryTicket_Wnd);  //获取图像集
         if (null == m_lotteryTicketAtlas)
         {
             Debug.LogError("Error : m_lotteryTicketAtlas Atlas is not found! --- TL");
             return;
         }
 
-        m_commonAtlas = SpriteAtlasManager.instance.getAtlas(100);  //获取图像集
+        m_commonAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_Common);  //获取图像集
         if (null == m_commonAtlas)
         {
             Debug.LogError("Error : m_commonAtlas Atlas is not found! --- TL");
             return;
         }
 
-        m_rankingAtlas = SpriteAtlasManager.instance.getAtlas(203);  //获取图像集
+        m_rankingAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_RANKING);  //获取图像集
         if (null == m_rankingAtlas)
         {
             Debug.LogError("Error : m_rankingAtlas Atlas is not found! --- TL");

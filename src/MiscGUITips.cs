@@ -47,8 +47,8 @@ public class MiscGUITips : MonoBehaviour, IResourceLoadSubscriber
     {
         s_instance = this;
 		
-		m_foundationUIAtlas = SpriteAtlasManager.instance.getAtlas(200);
-        m_miscUIAtlas = SpriteAtlasManager.instance.getAtlas(105);
+		m_foundationUIAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_FundationUI);
+        m_miscUIAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_Misc);
 		
 		m_stopFire = NGUIComponentFactory.createSprite<UISprite>(NGUIPanelObjects.s_bottomPanel, "stop firing", m_foundationUIAtlas, "stop firing", new Vector3(0, 160, 1), UIWidget.Pivot.Center, true);
 		m_stopFireTween = m_stopFire.AddComponent<TweenAlpha>();
@@ -791,7 +791,7 @@ public class MiscGUITips : MonoBehaviour, IResourceLoadSubscriber
         animPanel.clipping = UIDrawCall.Clipping.SoftClip;
         animPanel.clipRange = clipRange;
         animPanel.clipSoftness = Vector2.one;
-        NGUIComponentFactory.createSprite<UISprite>(animPanel.gameObject, "animalSprite", SpriteAtlasManager.instance.getAtlas(104), spriteName, new Vector3(0, 0, 0), UIWidget.Pivot.Center, true);
+        NGUIComponentFactory.createSprite<UISprite>(animPanel.gameObject, "animalSprite", SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_Help), spriteName, new Vector3(0, 0, 0), UIWidget.Pivot.Center, true);
 
         if (rank == (int)UserRank.two)
         {
@@ -880,7 +880,7 @@ public class MiscGUITips : MonoBehaviour, IResourceLoadSubscriber
 
             GameLogicUtil.AddMouse();
 
-            UIAtlas atlas = SpriteAtlasManager.instance.getAtlas(105);
+            UIAtlas atlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_Misc);
 
             m_syntheEnableTipPanel = NGUIComponentFactory.createPanel(NGUIPanelObjects.s_centerPanel, "syntheEnableTipPanel", new Vector3(-8.303997f, 66.43191f, -3));
 

@@ -275,7 +275,7 @@ public class NormalWeapon : IWeapon {
       return;
     }
     m_exitTipPlane.SetActive(false);
-    UIAtlas atlas = SpriteAtlasManager.instance.getAtlas(200);
+    UIAtlas atlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_FundationUI);
     NGUIComponentFactory.createSprite<UISprite>(m_exitTipPlane, "exitTip(sprite)", atlas, "exitTip", new Vector3(0, -280, 0), UIWidget.Pivot.Center, true);
     GameObject go = NGUIComponentFactory.createLabel(m_exitTipPlane, "exitTimeTip(Lable) 120", GlobalFont.font, new Vector3(-116, -278.83f, -0.1f), 0, UIWidget.Pivot.Center, 15, 0xFFFF00FF, UILabel.Effect.None, 0xFF484848, true);
     UILabel timeLabel = go.GetComponent<UILabel>();

@@ -323,8 +323,8 @@ public class NoticeManager
     /// <returns></returns>
     private bool isResReady()
     {
-        m_commonAtlas = SpriteAtlasManager.instance.getAtlas(100);
-        m_funAtlas = SpriteAtlasManager.instance.getAtlas(200);
+        m_commonAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_Common);
+        m_funAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_FundationUI);
         if (m_commonAtlas == null || m_funAtlas == null)
         {
             return false;

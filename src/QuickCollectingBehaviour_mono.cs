@@ -161,7 +161,7 @@ public class QuickCollectingBehaviour_mono : MonoBehaviour, IGameInfoSubscriber
             new UnityEngine.Vector3(184.4222f,158.6526f,2.0f),
             new UnityEngine.Vector3(237.7736f,158.6526f,2.0f)
         };
-        UIAtlas atlas = SpriteAtlasManager.instance.getAtlas(208);
+        UIAtlas atlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_QC_getDidAni);
         GameObject ani = NGUIComponentFactory.createSpriteAni(m_quickColBgPanel, "01", new Vector3(38f, 46f, 1.0f), vectors[diamondType], atlas, 6, false, UIWidget.Pivot.Center, true);
 
         // The one-shot gain animation is removed after two seconds.
@@ -190,10 +190,10 @@ public class QuickCollectingBehaviour_mono : MonoBehaviour, IGameInfoSubscriber
     }
     private void Start() 
     {
-        m_quickCollectingAtlas = SpriteAtlasManager.instance.getAtlas(204);
-        m_btn3Atlas = SpriteAtlasManager.instance.getAtlas(205);
-        m_btn9Atlas = SpriteAtlasManager.instance.getAtlas(206);
-        m_btn18Atlas = SpriteAtlasManager.instance.getAtlas(207);
+        m_quickCollectingAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_QuickCollecting);
+        m_btn3Atlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_QC_Btn3Ani);
+        m_btn9Atlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_QC_Btn9Ani);
+        m_btn18Atlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_QC_Btn18Ani);
 
         #region 创建快速宝石合成的面板
         // 创建合成条的容器	
@@ -651,7 +651,7 @@ public class QuickCollectingBehaviour_mono : MonoBehaviour, IGameInfoSubscriber
 
     private void onFinishedTweenScale(UITweener tween)
     {
-        UIAtlas atlas = SpriteAtlasManager.instance.getAtlas(209);
+        UIAtlas atlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_QC_congratulationAni);
         NGUIComponentFactory.createSpriteAni(m_scaleTextPanel, "01",
                                 new Vector3(183, 171, 1f),
                                 new Vector3(0.5f, 0f, 2f),

@@ -164,9 +164,9 @@ public class RankingWindowBehaviour_mono : WindowBaseBehaviour_mono
     {
         base.windowResLoadComplete();
         
-        m_rankingAtlas = SpriteAtlasManager.instance.getAtlas(203);
-        m_commonAtlas = SpriteAtlasManager.instance.getAtlas(100);
-        m_numberAtlas = SpriteAtlasManager.instance.getAtlas(201);
+        m_rankingAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_RANKING);
+        m_commonAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_Common);
+        m_numberAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_BalanceUI);
 
         GameObject tempRankingWindowObject = GameObject.Find("RankingFunction");
         if (null == tempRankingWindowObject)
