@@ -99,8 +99,8 @@ public class ItemGetAnimation : AUIDisplayObjectContainer
         m_aniOpenBox = new AUISpriteSheet_Pingpong(atlas, "aniItemGetBox", 127, 128, 8, 15);
         m_aniOpenBox.x = -m_aniOpenBox.width * 0.5f;
         m_aniOpenBox.y = -m_aniOpenBox.height * 0.5f;
-        m_aniOpenBox.addEventListener(105, _OpenBoxAniEnd);
-        m_aniOpenBox.addEventListener(106, delegate(AUIEvent auiEvent)
+        m_aniOpenBox.addEventListener(AUIEventType.AnimationPing, _OpenBoxAniEnd);
+        m_aniOpenBox.addEventListener(AUIEventType.AnimationPong, delegate(AUIEvent auiEvent)
         {
             // 播放结束后停止
             m_aniOpenBox.stop();

@@ -14,7 +14,7 @@ public class ItemPopupTip : GameBehaviour
     public void setMaterialInfo(SyntheMaterial material) 
     {
         string materialName = DropItem.getItemName(material.itemType);
-        if (material.itemType > 16u)
+        if (material.itemType > (uint)DropItemSubType.DropItemSubType_BeforeClientItem)
         {
             //读取道具信息
             ClientItem clientItem = DropItem.getClientItem(material.itemType);

@@ -388,7 +388,7 @@ public class LotteryTicketBehaviour_mono : MonoBehaviour, IGameInfoSubscriber
 
         // Grade 0 is NOREREWARD, the first value set in RewardData. These grades auto-clear, and
         // all others wait for clickClear.
-        if ((int)m_rewardData.rewardGrade == 0 || m_rewardData.rewardGrade == RewardType.SMALL)
+        if (m_rewardData.rewardGrade == RewardType.NOREREWARD || m_rewardData.rewardGrade == RewardType.SMALL)
         {
             restoreLottetyState();
         }
@@ -692,7 +692,7 @@ public class LotteryTicketBehaviour_mono : MonoBehaviour, IGameInfoSubscriber
     /// </summary>
     private void clickClear()
     {
-        if ((int)m_rewardData.rewardGrade != 0 && m_rewardData.rewardGrade != RewardType.SMALL)
+        if (m_rewardData.rewardGrade != RewardType.NOREREWARD && m_rewardData.rewardGrade != RewardType.SMALL)
         {
             restoreLottetyState();
             m_emptyBtn.SetActive(false);

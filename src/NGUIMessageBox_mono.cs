@@ -56,7 +56,7 @@ public class NGUIMessageBox_mono : WindowBaseBehaviour_mono {
 	}
 	
 	protected override int windowID {
-		get { return 1;}
+		get { return WindowID.WND_MESSAGE_BOX;}
 	}
 	
 	protected override void windowResLoadComplete(){

@@ -198,7 +198,7 @@ public class NormalWeapon : IWeapon {
       // Online, the server-side tally decides the bullet type and effect; a mismatch is only
       // logged.
       bulletType = info.localShot();
-      hasSpecialEffect = info.launcherEffectEnabled(1);
+      hasSpecialEffect = info.launcherEffectEnabled(LauncherEffect.Acceleration);
     }
     if (bulletType != info.bulletType) {
       Debug.LogError("error, " + bulletType + " local bulletType " + info.bulletType);

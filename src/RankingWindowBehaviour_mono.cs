@@ -12,7 +12,7 @@ public class RankingWindowBehaviour_mono : WindowBaseBehaviour_mono
 
     protected override int windowID
     {
-        get { return 1008; }
+        get { return GameResourceDef.ID_WND_RANKING_Window; }
     }
 
 	#endregion
