@@ -47,10 +47,10 @@ internal class LevelConstraint
 	{
 		XmlNodeList nodes = doc.GetElementsByTagName("Item");
 		foreach (XmlNode node in nodes) {
-			uint topLevel = (uint)(XmlConvert.ToUInt32(node.Attributes["topLevel"].Value));
-			int topLaucher = (int)(XmlConvert.ToInt32(node.Attributes["topLauncher"].Value));
-			int launcherEffect = (int)(XmlConvert.ToInt32(node.Attributes["launcherEffect"].Value));
-			int synthFormulas = (int)(XmlConvert.ToInt32(node.Attributes["synthFormulas"].Value));
+			uint topLevel = XmlConvert.ToUInt32(node.Attributes["topLevel"].Value);
+			int topLaucher = XmlConvert.ToInt32(node.Attributes["topLauncher"].Value);
+			int launcherEffect = XmlConvert.ToInt32(node.Attributes["launcherEffect"].Value);
+			int synthFormulas = XmlConvert.ToInt32(node.Attributes["synthFormulas"].Value);
 			string description = node.Attributes["description"].Value;
 			m_configList.Add(new LevelConstraintConfig(topLevel, topLaucher, launcherEffect, synthFormulas, description));
 		}
@@ -60,7 +60,7 @@ internal class LevelConstraint
 		m_levelExpList.Add(0);
 		nodes = levelExpDoc.GetElementsByTagName("Item");
 		foreach (XmlNode node in nodes) {
-			m_levelExpList.Add((int)XmlConvert.ToInt32(node.Attributes["expr"].Value));
+			m_levelExpList.Add(XmlConvert.ToInt32(node.Attributes["expr"].Value));
 		}
 	}
 	

@@ -465,7 +465,7 @@ public class NGUIComponentFactory  {
 			
 		sliderObj.transform.localScale = sliderScale;
 		sliderObj.transform.localPosition = sliderPos;	
-		BoxCollider bgSprBDColider = sliderObj.AddComponent<BoxCollider>() as BoxCollider;//根节点加载box collider
+		BoxCollider bgSprBDColider = sliderObj.AddComponent<BoxCollider>();//根节点加载box collider
 		bgSprBDColider.isTrigger = true;
 		// The collider spans x = 0 to the background width, the same range as the left-pivoted
 		// background, so a click anywhere on the track reaches the slider.
@@ -482,7 +482,7 @@ public class NGUIComponentFactory  {
 		                                                       fgSprScale, Vector3.zero, UIWidget.Pivot.Left, makePixelPerfect);
 		
 		GameObject thumbObj = createSprite<UISlicedSprite>(sliderObj, "thumb", atlas, thumbSpr, tSprScale, Vector3.zero, UIWidget.Pivot.Center, makePixelPerfect);
-		BoxCollider tmColider = thumbObj.AddComponent<BoxCollider>() as BoxCollider;//thumb挂上碰撞盒
+		BoxCollider tmColider = thumbObj.AddComponent<BoxCollider>();//thumb挂上碰撞盒
 		tmColider.isTrigger = true;
 		thumbObj.AddComponent<UIButtonColor>();
 		thumbObj.AddComponent<UIButtonScale>();

@@ -431,7 +431,7 @@ public class PlayerInfo
         m_nGameHeat = (int)(m_nGameHeat % 1000.0f);
       }
       #endregion
-      m_gameStatics.invokePlayerInfoSubscribers(userData.wChairID, GameInfoChangeTypeCode.GameHeatChanged, (int)m_nGameHeat);
+      m_gameStatics.invokePlayerInfoSubscribers(userData.wChairID, GameInfoChangeTypeCode.GameHeatChanged, m_nGameHeat);
     }
   }
   public int lastSyncBullet

@@ -51,7 +51,7 @@ public class PrefabedScene
     // Zero friction lets coins slide. Collider.material returns a per-collider instance, so other
     // colliders sharing the asset keep their friction.
     _changeToIceMode(GameObject.Find("pfPusherStrike_collider").collider);
-    GameKernalObjects.s_pusherStrike = m_pusherStrike.AddComponent<PusherStrikeBehaviour_mono>() as PusherStrikeBehaviour_mono;
+    GameKernalObjects.s_pusherStrike = m_pusherStrike.AddComponent<PusherStrikeBehaviour_mono>();
 
     m_zombieRoulette = GameObject.Find("pfZombieRoulette");
     if (m_zombieRoulette == null)
@@ -61,7 +61,7 @@ public class PrefabedScene
     }
     m_zombieRoulette.name = "zombieRoulette";
     _changeToIceMode(m_zombieRoulette.collider);
-    GameKernalObjects.s_zombieRoulette = m_zombieRoulette.AddComponent<ZombieRoulette>() as ZombieRoulette;
+    GameKernalObjects.s_zombieRoulette = m_zombieRoulette.AddComponent<ZombieRoulette>();
 
     GameKernalObjects.s_mainCamera = Camera.mainCamera;
     
@@ -78,7 +78,7 @@ public class PrefabedScene
     }
     m_pullpar.transform.parent = m_mainScene.transform;
     m_pullpar.name = "pullpar";
-    GameKernalObjects.s_pullpar = m_pullpar.AddComponent<Pullpar>() as Pullpar;
+    GameKernalObjects.s_pullpar = m_pullpar.AddComponent<Pullpar>();
   }
 
   void _buildHiddenTriggers()
