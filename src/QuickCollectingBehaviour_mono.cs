@@ -490,8 +490,7 @@ public class QuickCollectingBehaviour_mono : MonoBehaviour, IGameInfoSubscriber
         // The order of steps matters here: the packet must be fully written before it is sent. It
         // carries a single byte, the set size (3, 9 or 18).
         IPCPackageWritter pkgWritter = new IPCPackageWritter(GlobalFrame.MDM_GF_GAME, CMD_CoinPusher.SUB_C_MIX_FOX_DIAMONDS);
-        byte color = (byte)type;
-        pkgWritter.write(color);
+        pkgWritter.write((byte)type);
         GameKernalObjects.remoteConnection.sendRemotePackage(pkgWritter);
         Debug.Log("quick collecting requested...");
     }
