@@ -15,7 +15,7 @@ public class LotteryTicketGuide : MonoBehaviour, IGameInfoSubscriber {
 	private TweenAlpha m_tip2Alpha;
 	private TweenAlpha m_tip3Alpha;
 	private bool m_isGuideOver = true;
-	private int index;
+	private int m_pausedTimer;
 	private bool m_isEnterHandsel;
 	
 	public bool GuideOver {
@@ -309,7 +309,7 @@ public class LotteryTicketGuide : MonoBehaviour, IGameInfoSubscriber {
 
 	/// <summary>
 	/// Each frame, while the bonus game is open, cancels whichever pending guide timer exists and
-	/// records it in index (1 for auto-scrape, 2 for auto-complete) so it can be restarted on
+	/// records it in m_pausedTimer (1 for auto-scrape, 2 for auto-complete) so it can be restarted on
 	/// return.
 	/// </summary>
 	private void disposeEnterHandsel() {
@@ -319,31 +319,31 @@ public class LotteryTicketGuide : MonoBehaviour, IGameInfoSubscriber {
 			IsInvoking("createAutoScrapeLottery")) {
 			
 			CancelInvoke("createAutoScrapeLottery");
-			index = 1;
+			m_pausedTimer = 1;
 		} else if(LoadHandselGame.s_IsEnable &&
 			IsInvoking("onBtnCompleteClick")) {
 			
 			CancelInvoke("onBtnCompleteClick");
-			index = 2;
+			m_pausedTimer = 2;
 		}
 	}
 	
 	/// <summary>
 	/// Once the bonus game closes, restarts the recorded timer with its full delay rather than the
-	/// time left, then clears index so it restarts only once.
+	/// time left, then clears m_pausedTimer so it restarts only once.
 	/// </summary>
 	private void disposeLeaveHandsel() {
 		
 		if(!LoadHandselGame.s_IsEnable) {
 
-			if(index == 1) {
+			if(m_pausedTimer == 1) {
 				Invoke("createAutoScrapeLottery", 10f);
 			}
 			
-			if(index == 2) {
+			if(m_pausedTimer == 2) {
 				Invoke("onBtnCompleteClick", 15f);
 			}
-			index = 0;
+			m_pausedTimer = 0;
 		}
 	}
 }

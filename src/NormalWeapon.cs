@@ -119,9 +119,9 @@ public class NormalWeapon : IWeapon {
     }
     // 持续移动
     m_moveDuration += Time.deltaTime * 0.9f;
-    float xx = Mathf.Sin(m_moveDuration) * 3f;
+    float swayX = Mathf.Sin(m_moveDuration) * 3f;
     m_currentPos = m_bulletLauncher.transform.position;
-    m_currentPos.x = xx + m_origiPos.x;
+    m_currentPos.x = swayX + m_origiPos.x;
     m_bulletLauncher.transform.position = m_currentPos;
   }
 
@@ -237,18 +237,18 @@ public class NormalWeapon : IWeapon {
   private float m_endTime;
   private GameObject m_exitTipPlane;
   private UILabel m_exitLabel;
-  private int m_index = 30;
+  private int m_exitCountdown = 30;
   private void gameExitTip() {
 	// Any key, scratch or handsel game resets the idle countdown and hides the tip.
 	if (Input.anyKey || LotteryTicketBehaviour_mono.instance.IsScrapeing || LoadHandselGame.s_IsEnable) {
 		m_deltaTime = 0;
 		m_begintime = Time.time;
 		m_startTime = m_endTime = 0;
-		m_index = 30;
+		m_exitCountdown = 30;
 		disAppearExitTip();
 	} else {
 		m_deltaTime = Time.time - m_begintime;
-		// After 120 idle seconds, m_index counts down from 30 once a second and the game quits
+		// After 120 idle seconds, m_exitCountdown counts down from 30 once a second and the game quits
 		// when it goes below 0.
 		if (m_deltaTime >= 120) {
 			m_endTime += Time.deltaTime;
@@ -257,12 +257,12 @@ public class NormalWeapon : IWeapon {
 				// Carries the fractional second over so the ticks stay on whole seconds.
 				m_endTime = (m_endTime - m_startTime) % 1;
 				m_startTime = m_endTime;
-				m_index -= n;
-				if (m_index < 0) {
+				m_exitCountdown -= n;
+				if (m_exitCountdown < 0) {
 					GameLogicUtil.QuitGame(true);
 					return;
 				}
-				appearExitTip(m_index);
+				appearExitTip(m_exitCountdown);
 			}
 		}
 	}
@@ -284,16 +284,16 @@ public class NormalWeapon : IWeapon {
     m_exitLabel = go.GetComponent<UILabel>();
     m_exitLabel.text = "30";
   }
-  private void appearExitTip(int index) {
+  private void appearExitTip(int secondsLeft) {
     if (null == m_exitTipPlane) {
       Debug.LogError("Error : m_exitTipPlane is null! --- TL");
       return;
     }
     m_exitTipPlane.SetActive(true);
-    m_exitLabel.text = index.ToString();
+    m_exitLabel.text = secondsLeft.ToString();
   }
   private void disAppearExitTip() {
-    m_index = 30;
+    m_exitCountdown = 30;
     if (null != m_exitTipPlane) {
       m_exitTipPlane.SetActive(false);
     } else {

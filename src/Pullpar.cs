@@ -155,14 +155,14 @@ public class Pullpar : GameBehaviour
 	}
 
 	/// <summary>
-	/// m_flag keeps the boss-ready message from being sent twice until BossOverToReStartPupllpar
-	/// clears it.
+	/// m_bossReadySent keeps the boss-ready message from being sent twice until
+	/// BossOverToReStartPupllpar clears it.
 	/// </summary>
 	private System.Collections.IEnumerator waitToSendBossReady()
 	{
-		if( GetCurState() == PullparState.Idle && SpecialEnergyManager.instance.GetCurState() == SpecialEnergy_E.IDLE && !m_flag)
+		if( GetCurState() == PullparState.Idle && SpecialEnergyManager.instance.GetCurState() == SpecialEnergy_E.IDLE && !m_bossReadySent)
 		{
-			m_flag = true;
+			m_bossReadySent = true;
 
 			if(MonsterManager.instance.BossType != MonsterType.NORMAL_MONSTER && MonsterManager.instance.BossType != MonsterType.BOSS_LITTLE_LION)
 			{
@@ -212,7 +212,7 @@ public class Pullpar : GameBehaviour
 		}
 	}
 	
-	private bool m_flag;
+	private bool m_bossReadySent;
 	public void WaitToSendBossReady()
 	{
 		StartCoroutine("waitToSendBossReady");
@@ -220,7 +220,7 @@ public class Pullpar : GameBehaviour
 
 	public void BossOverToReStartPupllpar()
 	{
-		m_flag = false;
+		m_bossReadySent = false;
 		if( BalanceWindowBehaviour_mono.BalanceState == Balance_E.BalNone)
 		{
 			m_pullparQueue.doNextRequest();
