@@ -350,20 +350,20 @@ public class LotteryTicketHistory_mono : WindowBaseBehaviour_mono
             m_pagePlaneDic.Add(i, pageplane);
 
             int indexColumn = 0;
-            int flag = 0;
+            int rowsOnPage = 0;
 
             // A page is full when all ten of its slots exist. Otherwise it takes the remainder,
             // e.g. page index 2 of 25 records gets 25 % 10 = 5 rows.
             if ((i + 1) * CountinPage <= m_LotteryHistoryBookDic.Count)
             {
-                flag = CountinPage;
+                rowsOnPage = CountinPage;
             }
             else
             {
-                flag = m_LotteryHistoryBookDic.Count % CountinPage;
+                rowsOnPage = m_LotteryHistoryBookDic.Count % CountinPage;
             }
 
-            for (int j = 0; j < flag; j++) //Row
+            for (int j = 0; j < rowsOnPage; j++) //Row
             {
                 // j is always below 10, so this equals j. The rows step down 32.1 units each from
                 // y = 122, so row 9 sits at about -166.9.

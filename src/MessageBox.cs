@@ -38,10 +38,10 @@ public class MessageBox  {
 
     public void show(string title, string content, MessageBoxButtonMode buttonMode, string okTitle, MessageButtonClick okHandler = null, string cancelTitle = null, MessageButtonClick cancelHandler = null)
     {
-        GameObject item = new GameObject();
+        GameObject boxObject = new GameObject();
         // A random suffix keeps each box's object name distinct in the hierarchy.
-        item.name = string.Format("messagebox.{0}", Random.value);
-        MessageBox_mono item2 = item.AddComponent<MessageBox_mono>();
-        item2.show(title, content, buttonMode, okTitle, okHandler, cancelTitle, cancelHandler);
+        boxObject.name = string.Format("messagebox.{0}", Random.value);
+        MessageBox_mono box = boxObject.AddComponent<MessageBox_mono>();
+        box.show(title, content, buttonMode, okTitle, okHandler, cancelTitle, cancelHandler);
     }
 }

@@ -716,11 +716,11 @@ public class MiscGUITips : MonoBehaviour, IResourceLoadSubscriber
     /// </summary>
     void createConfirmBtn()
     {
-        GameObject tmp = NGUIComponentFactory.createButton(m_rankLimitWindow, "confirmBtn", GameKernalObjects.s_guiImplMgr.m_foundationUIAtlas, "confirmBtn", new Vector3(93, 41, 1), new Vector3(0, -168.48f, 0), true);
+        GameObject confirmBtn = NGUIComponentFactory.createButton(m_rankLimitWindow, "confirmBtn", GameKernalObjects.s_guiImplMgr.m_foundationUIAtlas, "confirmBtn", new Vector3(93, 41, 1), new Vector3(0, -168.48f, 0), true);
         GameLogicUtil.AddMouse();
-        ButtonBaseBehaviour_mono tmpMb = tmp.AddComponent<ButtonBaseBehaviour_mono>();
+        ButtonBaseBehaviour_mono confirmMono = confirmBtn.AddComponent<ButtonBaseBehaviour_mono>();
 
-        tmpMb.clickHander = delegate(GameObject target)
+        confirmMono.clickHander = delegate(GameObject target)
         {
             GameLogicUtil.ReleaseMouse();
             if (target != null)

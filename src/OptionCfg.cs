@@ -96,7 +96,7 @@ public class OptionCfg{
             Debug.LogError("error.");
         }
 
-        int octemp;
+        int parsedValue;
         if(root != null) {
             XmlNode ch = root.SelectSingleNode("music");
             if(ch != null) {
@@ -133,13 +133,13 @@ public class OptionCfg{
             if(ch != null) {
                 // The cast is not range-checked: an unknown number gives an enum value that no
                 // switch case handles.
-                int.TryParse(ch.Attributes["value"].Value, out octemp);
-                m_curQuality = (Quality_E)octemp;
+                int.TryParse(ch.Attributes["value"].Value, out parsedValue);
+                m_curQuality = (Quality_E)parsedValue;
             }
             ch = root.SelectSingleNode("screen");
             if(ch != null) {
-                int.TryParse(ch.Attributes["value"].Value, out octemp);
-                m_curScreen = (ScreenMode_E)octemp;
+                int.TryParse(ch.Attributes["value"].Value, out parsedValue);
+                m_curScreen = (ScreenMode_E)parsedValue;
             }
         }
     }

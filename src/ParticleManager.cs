@@ -107,25 +107,25 @@ public class ParticleManager
 		public void onLoadEnd(ResourceItem item, Object obj)
 		{
 			// Raw mode: obj is the prefab itself.
-			GameObject prefab = Object.Instantiate(obj) as GameObject;
-			prefab.AddComponent<ParticleLifeDetector_mono>();
+			GameObject particleObj = Object.Instantiate(obj) as GameObject;
+			particleObj.AddComponent<ParticleLifeDetector_mono>();
 			if (m_parent != null)
 			{
-				prefab.transform.parent = m_parent;
+				particleObj.transform.parent = m_parent;
 			}
 			if (m_isSetPos)
 			{
-				prefab.transform.position = m_pos;
+				particleObj.transform.position = m_pos;
 			}
 			else if (m_isSetLocal)
 			{
-				prefab.transform.localPosition = m_localPos;
-				prefab.transform.localScale = m_localScale;
-				prefab.transform.localEulerAngles = m_localRot;
+				particleObj.transform.localPosition = m_localPos;
+				particleObj.transform.localScale = m_localScale;
+				particleObj.transform.localEulerAngles = m_localRot;
 			}
 			if (m_lifeTime > 0)
             {
-				Object.Destroy(prefab, m_lifeTime);
+				Object.Destroy(particleObj, m_lifeTime);
 			}
 		}
 	}

@@ -143,23 +143,23 @@ public class PrefabedScene
   /// </summary>
   GameObject _buildGameObject(int prefabID, string objName, bool iceMode = true)
   {
-    GameObject go = PrefabManager.instance.getPrefab(prefabID);
-    if (go == null)
+    GameObject prefab = PrefabManager.instance.getPrefab(prefabID);
+    if (prefab == null)
     {
       return null;
     }
-    GameObject n = Object.Instantiate(go) as GameObject;
-    n.name = objName;
+    GameObject instance = Object.Instantiate(prefab) as GameObject;
+    instance.name = objName;
     if (iceMode)
     {
-      Collider col = n.collider;
+      Collider col = instance.collider;
       if (col != null)
       {
         col.material.staticFriction = 0.0f;
         col.material.dynamicFriction = 0.0f;
       }
     }
-    return n;
+    return instance;
   }
 
   void _changeToIceMode(Collider col)

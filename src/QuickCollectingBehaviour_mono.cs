@@ -618,19 +618,19 @@ public class QuickCollectingBehaviour_mono : MonoBehaviour, IGameInfoSubscriber
                                                                         new Vector3(0.5f, 39.90643f, 1f),
                                                                         UIWidget.Pivot.Center, true);
         int num = m_bonus;
-        int digit = MathUtils.GetNumDigits(num);
+        int digitCount = MathUtils.GetNumDigits(num);
         int interval = 20;  // 间隔
         // This is the x of the rightmost digit, and digits are laid out from the lowest one
         // leftward, 20 apart. For 300 there are 3 digits, start = 20 × 3 / 2 − 10 = 20, so the
         // digits land at 20, 0 and −20, centred on 0.
-        float start = interval * digit / 2 - interval / 2; // 从右边开始画   
-        for (int i = 0; i < digit; ++i)
+        float start = interval * digitCount / 2 - interval / 2; // 从右边开始画   
+        for (int i = 0; i < digitCount; ++i)
         {
             // Each pass takes the lowest digit. Its sprite name is that digit as text in the
             // balance atlas.
-            int pix = num % 10;
+            int digitValue = num % 10;
             NGUIComponentFactory.createSprite<UISprite>(m_scaleTextPanel, "num" + i.ToString(),
-                GameKernalObjects.s_guiImplMgr.m_balanceUIAtlas, pix.ToString(),
+                GameKernalObjects.s_guiImplMgr.m_balanceUIAtlas, digitValue.ToString(),
                                                                            new Vector3(start - interval * i, 0f, 1f),
                                                                            UIWidget.Pivot.Center, true);
             num /= 10;
@@ -1078,7 +1078,7 @@ public class QuickCollectingBehaviour_mono : MonoBehaviour, IGameInfoSubscriber
 
             if (m_jsonData["Rank"].IsArray)
             {
-                string ceShiText = "sample";
+                string lastDate = "sample";
                 for (int i = 0; i < m_jsonData["Rank"].Count; i++)
                 {
                     // Only rows of exactly three fields (time, name, bonus) are kept. Any other
@@ -1102,13 +1102,13 @@ public class QuickCollectingBehaviour_mono : MonoBehaviour, IGameInfoSubscriber
                         // A date equal to the previous record's date is blanked, so each day is
                         // printed once at the top of its group. The comparison is against the last
                         // date shown, so only consecutive equal dates collapse.
-                        if (ceShiText == rec.date)
+                        if (lastDate == rec.date)
                         {
                             rec.date = string.Empty; ;
                         }
                         else
                         {
-                            ceShiText = rec.date;
+                            lastDate = rec.date;
                         }
                         #endregion
 
