@@ -70,7 +70,7 @@ public class SpecialEnergyManager
                 pi.syncDataToServer(GameKernalObjects.remoteConnection);
             }
 
-            IPCPackageWritter ipcPackage = new IPCPackageWritter(100, 1070);
+            IPCPackageWritter ipcPackage = new IPCPackageWritter(GlobalFrame.MDM_GF_GAME, CMD_CoinPusher.SUB_C_CANNON_REQUEST);
             GameKernalObjects.remoteConnection.sendRemotePackage(ipcPackage);
 
             WeaponManager.ChangeWeapon(type);

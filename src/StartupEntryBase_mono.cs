@@ -163,7 +163,7 @@ public class StartupEntryBase_mono : MonoBehaviour ,ISplashViewStateListener
 		yield return new WaitForSeconds(0.5f);
 		// Waits half a second, then sends the readiness package (65535, 65535) before startGame
 		// runs.
-		m_connection.sendRemotePackage(new IPCPackageWritter(65535, 65535));
+		m_connection.sendRemotePackage(new IPCPackageWritter(GlobalFrame.IPC_UNITY_TRANSFER, GlobalFrame.IPC_SUB_UNITY_INITIALIZED));
 		startGame();
 	}
 	

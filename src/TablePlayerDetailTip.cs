@@ -98,7 +98,7 @@ public class TablePlayerDetailTip : GameBehaviour
         {
             CMD_Game.CMD_GR_InGameSocialActionData cmd = new CMD_Game.CMD_GR_InGameSocialActionData();
             cmd.dwUserID = m_userData.dwUserID;
-            m_remoteConnection.sendRemotePackage(cmd.toPackageWritter(19000, 19001));
+            m_remoteConnection.sendRemotePackage(cmd.toPackageWritter(CMD_Game.MDM_GR_CLIENT_ONLY, CMD_Game.SUB_GR_SET_USER_FRIEND));
         };
 
         // Leaving the background hides the tip, except when the pointer moved onto the button or
