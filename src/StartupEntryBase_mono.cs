@@ -151,7 +151,7 @@ public class StartupEntryBase_mono : MonoBehaviour ,ISplashViewStateListener
 		GlobalFont.font = globalUIFont;
 		// Prefab 110 is instantiated as the GUI root, and it needs PrefabManager to be initialized
 		// by configFileLoaded beforehand.
-		GameObject goGuiRoot = UnityEngine.Object.Instantiate(PrefabManager.instance.getPrefab(110)) as GameObject;
+		GameObject goGuiRoot = UnityEngine.Object.Instantiate(PrefabManager.instance.getPrefab(GameResourceDef.ID_Prefab_MainPanel)) as GameObject;
 		goGuiRoot.transform.parent = GameObject.Find("NGUICamera").transform;
 		goGuiRoot.transform.localScale = Vector3.one;
 

@@ -18,7 +18,7 @@ public class SuperCannon : IWeapon {
   }
 
   public override void Initialize() {
-    GameObject prefab = PrefabManager.instance.getPrefab(104);
+    GameObject prefab = PrefabManager.instance.getPrefab(GameResourceDef.ID_Prefab_Cannon);
     Com.Assert(prefab != null, "prefab == null");
     m_superCannon = GameObject.Instantiate(prefab) as GameObject;
     m_superCannon.SetActive(false);
@@ -126,7 +126,7 @@ public class SuperCannon : IWeapon {
     if (holCannonBall != null) {
       GameObject.DestroyImmediate(holCannonBall);
     }
-    GameObject cannonBallPref = PrefabManager.instance.getPrefab(105);
+    GameObject cannonBallPref = PrefabManager.instance.getPrefab(GameResourceDef.ID_Prefab_CannonBall);
     GameObject canBall = GameObject.Instantiate(cannonBallPref) as GameObject;
     canBall.rigidbody.velocity = CAN_BALL_SPEED;
     GameKernalObjects.s_smallGameHintsMgr.ForceStopHint(DropItemSubType.DropItemSubType_SuperCannon);

@@ -17,7 +17,7 @@ public class SuperLaserCannon : IWeapon {
   }
 
   public override void Initialize() {
-    GameObject prefab = PrefabManager.instance.getPrefab(106);
+    GameObject prefab = PrefabManager.instance.getPrefab(GameResourceDef.ID_Prefab_LaserCannon);
     Com.Assert(prefab != null, "prefab == null");
     m_laserCannon = GameObject.Instantiate(prefab) as GameObject;
     m_laserCannon.SetActive(false);

@@ -207,7 +207,7 @@ public class ZombieRoulette : MonoBehaviour {
         GameKernalObjects.s_bloodContainer = m_bloodBufferContainer;
 		
 		for (int i = 0, count = MAX_SLOT; i < count; i++){
-			GameObject bloodPrefab = PrefabManager.instance.getPrefab(102);
+			GameObject bloodPrefab = PrefabManager.instance.getPrefab(GameResourceDef.ID_Prefab_BloodBar);
 			// If the prefab is missing, that slot's entry stays null.
 			if (bloodPrefab == null) {
 				Debug.LogError("error. time: " + Time.realtimeSinceStartup);
@@ -274,7 +274,7 @@ public class ZombieRoulette : MonoBehaviour {
 			Debug.LogError("addGemstonePlane param == null");
 			return;
 		}
-		GameObject gemstonePlanePrefab = PrefabManager.instance.getPrefab(117);
+		GameObject gemstonePlanePrefab = PrefabManager.instance.getPrefab(GameResourceDef.ID_Prefab_GemstonePlane);
 		if (gemstonePlanePrefab != null) {
 			// Builds the bone path from the instance name without the "(Clone)" suffix, so it
 			// matches the child named after the prefab.
@@ -290,7 +290,7 @@ public class ZombieRoulette : MonoBehaviour {
 			}
 		} else {
 			Debug.LogWarning("gemstonePlanePrefab == null.");
-			ResourceItem resItem = GameKernalObjects.getResourceItem(PrefabManager.instance.getResID(117));
+			ResourceItem resItem = GameKernalObjects.getResourceItem(PrefabManager.instance.getResID(GameResourceDef.ID_Prefab_GemstonePlane));
 			if (resItem == null) {
 				Debug.LogError("gemstonePlane resourceItem == null");
 				return;

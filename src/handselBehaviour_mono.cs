@@ -127,14 +127,14 @@ public class handselBehaviour_mono : MonoBehaviour {
     {
 		GameObject holderObj = gameObject.transform.FindChild("monsterContainer").gameObject;
 		for (int i = 0; i < MAX_MONSTERS; i++) {
-            GameObject item = PrefabManager.instance.getPrefab(114);
+            GameObject item = PrefabManager.instance.getPrefab(GameResourceDef.ID_Prefab_HandselAniUnderModel);
             Com.Assert(item != null, "animalUnderModel == null");
             GameObject monsterPlatformObj = (GameObject)Instantiate(item);
 			monsterPlatformObj.transform.parent = holderObj.transform;
 			monsterPlatformObj.name = "monsterPlatform"+i;
 			setTransByRadius(monsterPlatformObj, MONSTER_PLATFORM_RADIUS, i);
 
-			item = PrefabManager.instance.getPrefab(115);
+			item = PrefabManager.instance.getPrefab(GameResourceDef.ID_Prefab_HandselColorModel);
             Com.Assert(item != null, "handselColorModel == null");
             GameObject giftPlatformObj = (GameObject)Instantiate(item);
 			giftPlatformObj.transform.parent = holderObj.transform;
@@ -268,7 +268,7 @@ public class handselBehaviour_mono : MonoBehaviour {
 
 	private IEnumerator _waitOpenBallFinish(){
 		m_temOpenBall.SetActive (false);
-        GameObject item = PrefabManager.instance.getPrefab(116);
+        GameObject item = PrefabManager.instance.getPrefab(GameResourceDef.ID_Prefab_HandselOpenBallAni);
         Com.Assert(item != null, "openBallAni == null");
         GameObject openBall = (GameObject)(GameObject.Instantiate(item));
 		openBall.animation.Play("openBall");
