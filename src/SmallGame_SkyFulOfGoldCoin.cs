@@ -147,7 +147,7 @@ public class SmallGame_SkyFulOfGoldCoin : GameBehaviour
 
     private void _generateFlyPigFllowing(GameObject monster)
     {
-        ParticleManager.instance.PlayParticle(17, monster.transform.FindChild("Ene_pig/Hips/Spine"), Vector3.zero, Vector3.one, Vector3.zero, 15f);
+        ParticleManager.instance.PlayParticle(GameResourceDef.ID_PARTICLE_FLY_PIG, monster.transform.FindChild("Ene_pig/Hips/Spine"), Vector3.zero, Vector3.one, Vector3.zero, 15f);
 
     }
 
@@ -155,7 +155,7 @@ public class SmallGame_SkyFulOfGoldCoin : GameBehaviour
     {
         yield return new WaitForSeconds(0.0f);
 
-        ParticleManager.instance.PlayParticle(16, -1.0f);
+        ParticleManager.instance.PlayParticle(GameResourceDef.ID_PARTICLE_FLY_GOLD, -1.0f);
     }
 
     private void _awake()

@@ -67,7 +67,7 @@ public class SuperCannon : IWeapon {
       // Divided by TRANS_TIME, so the slide lasts 0.5 s.
       m_superCannon.transform.position = Vector3.Lerp(m_endPos, m_originPos, m_runTime / TRANS_TIME);
     } else {
-      ParticleManager.instance.PlayParticle(24, -1);
+      ParticleManager.instance.PlayParticle(GameResourceDef.ID_PARTICLE_HOLD_ENERGY, -1);
       m_state = State_E.FIRE;
       m_runTime = 0;
     }

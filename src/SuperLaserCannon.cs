@@ -129,7 +129,7 @@ public class SuperLaserCannon : IWeapon {
   }
 
   private void __fire() {
-    ParticleManager.instance.PlayParticle(11, -1);
+    ParticleManager.instance.PlayParticle(GameResourceDef.ID_PARTICLE_LASER, -1);
   }
 
   private enum State_E {

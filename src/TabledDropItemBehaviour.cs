@@ -174,7 +174,7 @@ public class TabledDropItemBehaviour : GameBehaviour
         {
             m_firstHitRig = false;
 
-            ParticleManager.instance.PlayParticle(2, this.gameObject.transform.position, -1.0f);
+            ParticleManager.instance.PlayParticle(GameResourceDef.ID_PARTICLE_ITEM_DROP, this.gameObject.transform.position, -1.0f);
         }
     }
 
@@ -216,7 +216,7 @@ public class TabledDropItemBehaviour : GameBehaviour
             }
             m_firstHitRig = false;
 
-            ParticleManager.instance.PlayParticle(2, this.gameObject.transform.position, -1.0f);
+            ParticleManager.instance.PlayParticle(GameResourceDef.ID_PARTICLE_ITEM_DROP, this.gameObject.transform.position, -1.0f);
         }
     }
 

@@ -229,7 +229,7 @@ public class DropItem
         behaviour.targetItem = this;
         itemPrefab.transform.localPosition = m_dropPosition;
         itemPrefab.transform.parent = GameKernalObjects.s_bulletContainer.transform;
-        ParticleManager.instance.PlayParticle(8, itemPrefab.transform.position, -1);
+        ParticleManager.instance.PlayParticle(GameResourceDef.ID_PARTICLE_PRESENT, itemPrefab.transform.position, -1);
 
         // Client item 4 gets an extra spin and upward push when it lands on the table.
         if (m_clientItemId == 4u)

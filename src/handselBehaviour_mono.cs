@@ -323,7 +323,7 @@ public class handselBehaviour_mono : MonoBehaviour {
 	}
 
 	private void generateCamParticle(){
-		ParticleManager.instance.PlayParticle(20, m_handselGameCamera.transform, new Vector3(0f, 0.7f, 14f), new Vector3(1f, 1f, 1f), new Vector3(90f, 0f, 0f));
+		ParticleManager.instance.PlayParticle(GameResourceDef.ID_PARTICLE_HANDSEL_CAMERA, m_handselGameCamera.transform, new Vector3(0f, 0.7f, 14f), new Vector3(1f, 1f, 1f), new Vector3(90f, 0f, 0f));
 	}
 
 	private void generateCongParticle(){
@@ -331,7 +331,7 @@ public class handselBehaviour_mono : MonoBehaviour {
 	}
 
 	private void genetateLightBox(){
-		ParticleManager.instance.PlayParticle (18, gameObject.transform);
-		ParticleManager.instance.PlayParticle (19, gameObject.transform);
+		ParticleManager.instance.PlayParticle (GameResourceDef.ID_PARTICLE_HANDSEL_CONGRATULATION, gameObject.transform);
+		ParticleManager.instance.PlayParticle (GameResourceDef.ID_PARTICLE_HANDSEL_ANIMAL_APPEAR, gameObject.transform);
 	}
 }
