@@ -27,7 +27,7 @@ public class ShowHandselResult
     {
         m_handselPanel = GameObject.Find("handselPanel");
         Com.Assert(m_handselPanel != null, "handselPanel == null");
-        m_handselAtlas = SpriteAtlasManager.instance.getAtlas(106);
+        m_handselAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_HandselUI);
         m_centerPanel = NGUIComponentFactory.createPanel(m_handselPanel, "centerPanel", Vector3.zero, false);
         NGUIComponentFactory.createSprite<UISprite>(m_centerPanel, "getbg", m_handselAtlas, "getbg", new Vector3(0f, 0f, 3f));
         NGUIComponentFactory.createSprite<UISprite>(m_centerPanel, "congratulations", m_handselAtlas, "congratulations", new Vector3(0f, 101f, 0f));

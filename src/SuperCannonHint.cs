@@ -255,7 +255,7 @@ public class SuperCannonHint : Ihint
         }
 
         // The digit sprites come from atlas 200; if it is missing, no countdown digits are built.
-        UIAtlas atlas = SpriteAtlasManager.instance.getAtlas(200);
+        UIAtlas atlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_FundationUI);
 
         if (null == atlas || null == m_SuperCannonPlane || null == m_SuperCannonLastTimeList) {
             Debug.LogError("create SuperCannonTip is failure!");

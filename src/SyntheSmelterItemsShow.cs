@@ -89,7 +89,7 @@ public class SyntheSmelterItemsShow
 
         m_otherPanel = NGUIComponentFactory.createPanel(m_categoryPanel, "otherPanel",
                                                         Vector3.zero, false);
-        m_syntheAtlas = SpriteAtlasManager.instance.getAtlas(102);
+        m_syntheAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_Cornucopia);
 
         //执行创作逻辑 
 
@@ -236,7 +236,7 @@ public class SyntheSmelterItemsShow
     //2012/8/2 增加 在创作类视下方增加左右箭头翻按钮 
     private void createTurnPageBtn()
     {
-        UIAtlas normalAtlas = SpriteAtlasManager.instance.getAtlas(100);
+        UIAtlas normalAtlas = SpriteAtlasManager.instance.getAtlas(GameResourceDef.ID_Atlas_Common);
         m_turnLeftBtn = NGUIComponentFactory.createButton(m_otherPanel, "leftBtn", normalAtlas
                                                     , "leftBtn", new Vector3(36, 35, 1), new Vector3(-167.1242f, -56.5256f,-10), true);
         // The buttons only queue steps; Update performs them one at a time.

@@ -76,7 +76,7 @@ public class TablePlayerDetailTip : GameBehaviour
 
         // Background hangs left of the anchor at x -200 because the anchor is on the right side of
         // the screen.
-        m_background = NGUIComponentFactory.createSprite<UISlicedSprite>(gameObject, "background", m_atlasManager.getAtlas(200), "playerDetailsBg",
+        m_background = NGUIComponentFactory.createSprite<UISlicedSprite>(gameObject, "background", m_atlasManager.getAtlas(GameResourceDef.ID_Atlas_FundationUI), "playerDetailsBg",
             new Vector3(200, 150), new Vector3(-200, 0, -2), UIWidget.Pivot.TopLeft, true);
         NGUITools.AddWidgetCollider(m_background);
 

@@ -76,11 +76,11 @@ public class TablePlayerPanel : GameBehaviour
         anchor.panelContainer = gameObject.GetComponent<UIPanel>();
 
         NGUIComponentFactory.createSprite<UISprite>(obj_main, "character information",
-             m_atlasManager.getAtlas(200), "character information",
+             m_atlasManager.getAtlas(GameResourceDef.ID_Atlas_FundationUI), "character information",
              new Vector3(112, -28.5f, 32), UIWidget.Pivot.Center, true).GetComponent<UISprite>();
 
         m_playerHeader = NGUIComponentFactory.createSprite<UISprite>(obj_main, "playerHeader",
-             m_atlasManager.getAtlas(200), "coon",
+             m_atlasManager.getAtlas(GameResourceDef.ID_Atlas_FundationUI), "coon",
              new Vector3(112, -28.5f, 31), UIWidget.Pivot.Center, true).GetComponent<UISprite>();
 
         m_lbName = NGUIComponentFactory.createLabel(obj_main, "lbName", GlobalFont.font,
