@@ -100,7 +100,7 @@ public class SuperLaserCannon : IWeapon {
     m_runTime += Time.deltaTime;
     RaycastHit hitInfo;
     if (Physics.Raycast(m_ray, out hitInfo, 50)) {
-      if (hitInfo.collider.gameObject.layer == 8) {
+      if (hitInfo.collider.gameObject.layer == GameResourceDef.Layer_monster) {
         int cost = 8;
         MonsterBaseBehaviour_mono monster = hitInfo.collider.gameObject.GetComponent<MonsterBaseBehaviour_mono>();
         // About 8 coins per second, but CeilToInt gives at least 1 per hit frame.

@@ -49,7 +49,7 @@ public class TabledDropItemBehaviour : GameBehaviour
             Ray ray = GameKernalObjects.s_mainCamera.ScreenPointToRay(Input.mousePosition);
             // Casts only against layer 10 within 30 units, and counts a hit only when it is this
             // object, so overlapping items each track their own hover.
-            bool hit = Physics.Raycast(ray, out hitInfo, 30f, 1 << 10) &&
+            bool hit = Physics.Raycast(ray, out hitInfo, 30f, 1 << GameResourceDef.Layer_clientItems) &&
                 hitInfo.collider.gameObject == gameObject;
             if (m_ownMouse && !hit)
             {
@@ -93,7 +93,7 @@ public class TabledDropItemBehaviour : GameBehaviour
     {
         // Layer 27 collects the item; the ModelID table picks a hint, and 3001 plays the gold-box
         // animation instead.
-        if (targetCollider.gameObject.layer == 27 && m_isDestroy == false)
+        if (targetCollider.gameObject.layer == GameResourceDef.Layer_bullet_return && m_isDestroy == false)
         {
             m_isDestroy = true;
             switch (targetItem.ModelID)
@@ -170,7 +170,7 @@ public class TabledDropItemBehaviour : GameBehaviour
 
         // The first touch of layer 9 plays the landing particle once, sharing its flag with
         // OnCollisionEnter.
-        if (targetCollider.gameObject.layer == 9 && m_firstHitRig)
+        if (targetCollider.gameObject.layer == GameResourceDef.Layer_pusherBody && m_firstHitRig)
         {
             m_firstHitRig = false;
 
@@ -252,7 +252,7 @@ public class TabledDropItemBehaviour : GameBehaviour
 
             foreach (Renderer ren in rens)
             {
-                if (ren.gameObject.layer != 10)
+                if (ren.gameObject.layer != GameResourceDef.Layer_clientItems)
                 {
                     continue;
                 }
@@ -279,7 +279,7 @@ public class TabledDropItemBehaviour : GameBehaviour
 
             foreach (Renderer ren in rens)
             {
-                if (ren.gameObject.layer != 10)
+                if (ren.gameObject.layer != GameResourceDef.Layer_clientItems)
                 {
                     continue;
                 }
