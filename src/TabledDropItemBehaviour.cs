@@ -99,34 +99,34 @@ public class TabledDropItemBehaviour : GameBehaviour
             switch (targetItem.ModelID)
             {
 
-                case 3002:
+                case GameResourceDef.ID_Resource_GiftBox1:
                     GameKernalObjects.s_dropItemHintMgr.PlayDropItemHint(DropItemHint_E.GiftBox1, (int)m_targetItem.realCount);
                     break;
-                case 3003:
+                case GameResourceDef.ID_Resource_GiftBox2:
                     GameKernalObjects.s_dropItemHintMgr.PlayDropItemHint(DropItemHint_E.GiftBox2, (int)m_targetItem.realCount);
                     break;
-                case 3004:
+                case GameResourceDef.ID_Resource_GiftBox3:
                     GameKernalObjects.s_dropItemHintMgr.PlayDropItemHint(DropItemHint_E.GiftBox3, (int)m_targetItem.realCount);
                     break;
-                case 3005:
+                case GameResourceDef.ID_Resource_GiftBox4:
                     GameKernalObjects.s_dropItemHintMgr.PlayDropItemHint(DropItemHint_E.GiftBox4, (int)m_targetItem.realCount);
                     break;
-                case 3006:
+                case GameResourceDef.ID_Resource_GiftBox5:
                     GameKernalObjects.s_dropItemHintMgr.PlayDropItemHint(DropItemHint_E.GiftBox5, (int)m_targetItem.realCount);
                     break;
-                case 3007:
+                case GameResourceDef.ID_Resource_GiftBox6:
                     GameKernalObjects.s_dropItemHintMgr.PlayDropItemHint(DropItemHint_E.GiftBox6, (int)m_targetItem.realCount);
                     break;
-                case 3008:
+                case GameResourceDef.ID_Resource_GiftBox8:
                     GameKernalObjects.s_dropItemHintMgr.PlayDropItemHint(DropItemHint_E.GiftBox8, (int)m_targetItem.realCount);
                     break;
-                case 3009:
+                case GameResourceDef.ID_Resource_GiftBox10:
                     GameKernalObjects.s_dropItemHintMgr.PlayDropItemHint(DropItemHint_E.GiftBox10, (int)m_targetItem.realCount);
                     break;
-                case 3000:
+                case GameResourceDef.ID_Resource_SilverBox:
                     GameKernalObjects.s_dropItemHintMgr.PlayDropItemHint(DropItemHint_E.SilverBox, (int)m_targetItem.realCount);
                     break;
-                case 3001:
+                case GameResourceDef.ID_Resource_GoldBox:
                     createGetGoldBoxAni();
                     break;
             }
@@ -203,11 +203,11 @@ public class TabledDropItemBehaviour : GameBehaviour
                 }
             }
 
-            else if (targetItem.ModelID == 3001)
+            else if (targetItem.ModelID == GameResourceDef.ID_Resource_GoldBox)
             {
                 AudioManager.instance.PlayAudio("baoxiangdiaoluoC.ogg");
             }
-            else if(targetItem.ModelID == 3000) {
+            else if(targetItem.ModelID == GameResourceDef.ID_Resource_SilverBox) {
                 AudioManager.instance.PlayAudio("baoxiangdiaoluoB.ogg");
             }
              else

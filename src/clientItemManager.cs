@@ -37,12 +37,12 @@ public class DropItem
             //推币机金币掉落数判断
             if (m_realCount > 20 * GameStatics.instance.cellScore)
             {
-                m_modelId = 3001;
+                m_modelId = GameResourceDef.ID_Resource_GoldBox;
                 GameKernalObjects.s_smallGameHintsMgr.PlayHintRequest(DropItemSubType.DropItemSubType_Unknown, 0f, 1);
             }
             else
             {
-                m_modelId = 3000;
+                m_modelId = GameResourceDef.ID_Resource_SilverBox;
                 GameKernalObjects.s_smallGameHintsMgr.PlayHintRequest(DropItemSubType.DropItemSubType_Unknown, 0, 0);
             }
         }
@@ -55,36 +55,36 @@ public class DropItem
             }
             else if (m_realCount >= (100.001f * GameStatics.instance.cellScore))
             {
-                m_modelId = 3009;
+                m_modelId = GameResourceDef.ID_Resource_GiftBox10;
 
             }
             else if (m_realCount >= (8.001f * GameStatics.instance.cellScore))
             {
-                m_modelId = 3008;
+                m_modelId = GameResourceDef.ID_Resource_GiftBox8;
             }
             else if (m_realCount >= (5.001f * GameStatics.instance.cellScore))
             {
-                m_modelId = 3007;
+                m_modelId = GameResourceDef.ID_Resource_GiftBox6;
             }
             else if (m_realCount >= (4.001f * GameStatics.instance.cellScore))
             {
-                m_modelId = 3006;
+                m_modelId = GameResourceDef.ID_Resource_GiftBox5;
             }
             else if (m_realCount >= (3.001f * GameStatics.instance.cellScore))
             {
-                m_modelId = 3005;
+                m_modelId = GameResourceDef.ID_Resource_GiftBox4;
             }
             else if (m_realCount >= (2.001f * GameStatics.instance.cellScore))
             {
-                m_modelId = 3004;
+                m_modelId = GameResourceDef.ID_Resource_GiftBox3;
             }
             else if (m_realCount >= (1.001f * GameStatics.instance.cellScore))
             {
-                m_modelId = 3003;
+                m_modelId = GameResourceDef.ID_Resource_GiftBox2;
             }
             else
             {
-                m_modelId = 3002;
+                m_modelId = GameResourceDef.ID_Resource_GiftBox1;
             }
         }
 
