@@ -58,7 +58,7 @@ public class SyntheMaterial
     {
       if (count[i] <= 0)
         continue;
-      retStr.AppendFormat(rep.getResString(39u), count[i], DropItem.getItemName(dataList[i].itemType));
+      retStr.AppendFormat(rep.getResString(GameResourceDef.I18N_SYNTHE_ITEMS_COUNT), count[i], DropItem.getItemName(dataList[i].itemType));
       retStr.Append("\n");
     }
     return retStr.ToString();

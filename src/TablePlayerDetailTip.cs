@@ -37,7 +37,7 @@ public class TablePlayerDetailTip : GameBehaviour
         m_triggerCollider = triggerCollider;
         m_userData = userData;
         // Only the low 16 bits of dwGameLevel are shown as the level.
-        m_lbGameLevel.text = getResString(17, (userData.dwGameLevel & 0x0000FFFF));
+        m_lbGameLevel.text = getResString(GameResourceDef.I18N_TablePlayer_Level, (userData.dwGameLevel & 0x0000FFFF));
         m_lbZone.text = string.Format("{0} {1}", userData.szProvince, userData.szCity);
         m_panelAnchor.relativeOffset = m_anchorOffsets[posIndex];
 

@@ -334,7 +334,7 @@ public class DropItem
                     m_hoverTip = ClientItemsManager.GetClientItemDescription((int)m_clientItemId);
                     if (m_hoverTip == string.Empty)
                     {
-                        m_hoverTip = I18NReposite.instance.getResString(25);
+                        m_hoverTip = I18NReposite.instance.getResString(GameResourceDef.I18N_Mysterious_Item);
                     }
                 }
                 else
@@ -428,19 +428,19 @@ public class DropItem
         switch ((DropItemSubType)itemType)
         {
             case DropItemSubType.DropItemSubType_GoldCoin:
-                fmt = res.getResString(1);
+                fmt = res.getResString(GameResourceDef.I18N_PriceType_GoldCoin);
                 break;
             case DropItemSubType.DropItemSubType_Crystal:
-                fmt = res.getResString(2);
+                fmt = res.getResString(GameResourceDef.I18N_PriceType_Crystal);
                 break;
             case DropItemSubType.DropItemSubType_KCoin:
-                fmt = res.getResString(3);
+                fmt = res.getResString(GameResourceDef.I18N_PriceType_KCoin);
                 break;
             case DropItemSubType.DropItemSubType_Exp:
-                fmt = res.getResString(22);
+                fmt = res.getResString(GameResourceDef.I18N_EXP);
                 break;
             case DropItemSubType.DropItemSubType_GameCoins:
-                fmt = res.getResString(23);
+                fmt = res.getResString(GameResourceDef.I18N_Game_Coins);
                 break;
             default:
                 break;
