@@ -111,7 +111,7 @@ public class SmallGame_SkyFulOfGoldCoin : GameBehaviour
     public void EnemyAppear()
     {
         // Monster config 102; if it is missing, no monster appears, but the coins still fall.
-        MonsterConfigItem monsterCfg = MonsterManager.instance.getMonsterConfig(102);
+        MonsterConfigItem monsterCfg = MonsterManager.instance.getMonsterConfig((int)MonsterType.BOSS_FLY_PIG);
         if (monsterCfg == null) return;
 
         PrefabManager prefabMgr = PrefabManager.instance;

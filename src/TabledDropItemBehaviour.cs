@@ -151,15 +151,15 @@ public class TabledDropItemBehaviour : GameBehaviour
                         break;
                     case ClientItem_E.GreenStone:
                         GameStatics.instance.getLocalPlayer().CurSyntheElementsData.GreenStoneNum++;
-                        GameKernalObjects.s_dropItemHintMgr.PlayDropItemHint(DropItemHint_E.Gemstone, 101);
+                        GameKernalObjects.s_dropItemHintMgr.PlayDropItemHint(DropItemHint_E.Gemstone, (int)ClientItem_E.GreenStone);
                         break;
                     case ClientItem_E.RedStone:
                         GameStatics.instance.getLocalPlayer().CurSyntheElementsData.RedStoneNum++;
-                        GameKernalObjects.s_dropItemHintMgr.PlayDropItemHint(DropItemHint_E.Gemstone, 103);
+                        GameKernalObjects.s_dropItemHintMgr.PlayDropItemHint(DropItemHint_E.Gemstone, (int)ClientItem_E.RedStone);
                         break;
                     case ClientItem_E.YellowStone:
                         GameStatics.instance.getLocalPlayer().CurSyntheElementsData.YellowStoneNum++;
-                        GameKernalObjects.s_dropItemHintMgr.PlayDropItemHint(DropItemHint_E.Gemstone, 102);
+                        GameKernalObjects.s_dropItemHintMgr.PlayDropItemHint(DropItemHint_E.Gemstone, (int)ClientItem_E.YellowStone);
                         break;
                 }
             }

@@ -190,19 +190,19 @@ public class DropItem
             // seconds but does nothing.
             case DropItemSubType.DropItemSubType_ClientItem:
                 //娃娃券变身碎片
-                if (m_clientItemId == 201u)
+                if (m_clientItemId == (uint)ClientItem_E.CardChip10)
                 {
                     GameStatics.instance.getLocalPlayer().CurSyntheElementsData.CardChip10++;
                     GameKernalObjects.s_smallGameHintsMgr.PlayHintRequest(DropItemSubType.DropItemSubType_ClientItem
                         , 10, (int)m_clientItemId);
                 }
-                else if (m_clientItemId == 202u)
+                else if (m_clientItemId == (uint)ClientItem_E.CardChip50)
                 {
                     GameStatics.instance.getLocalPlayer().CurSyntheElementsData.CardChip50++;
                     GameKernalObjects.s_smallGameHintsMgr.PlayHintRequest(DropItemSubType.DropItemSubType_ClientItem
                         , 50, (int)m_clientItemId);
                 }
-                else if (m_clientItemId == 203u)
+                else if (m_clientItemId == (uint)ClientItem_E.CardChip100)
                 {
                     GameStatics.instance.getLocalPlayer().CurSyntheElementsData.CardChip100++;
                     GameKernalObjects.s_smallGameHintsMgr.PlayHintRequest(DropItemSubType.DropItemSubType_ClientItem
