@@ -221,7 +221,7 @@ public class ZombieRoulette : MonoBehaviour {
 
 			// Uses the same 30-degree spacing as the monsters; the swapped sin/cos in the position
 			// call puts bar i on the same angle as slot i, at radius 7.2.
-			float angle = i * (360 / 12);
+			float angle = i * (360 / MAX_SLOT);
 			float tmpX = m_rouletteR * Mathf.Cos(angle * Mathf.Deg2Rad);
 			float tmpZ = m_rouletteR * Mathf.Sin(angle * Mathf.Deg2Rad);
 		 	t.localPosition = new Vector3(tmpZ, 0.0f, tmpX);
