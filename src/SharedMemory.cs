@@ -66,7 +66,7 @@ public class SharedMemory
                     new System.IntPtr(-1), 
                     System.IntPtr.Zero, 
 					0x08000004u,
-                    (uint)0, (uint)memorySize, fileMappingName);
+                    (uint)0, memorySize, fileMappingName);
         if ( _fileMappingHandle == System.IntPtr.Zero )
         {
             return SharedMemoryCreateRet.SharedMemoryCreateRet_fileMappingError;

@@ -39,7 +39,7 @@ public class SpiralGenerator_mono : MonoBehaviour {
 		}
 		m_spiralRender.SetVertexCount (m_spirals.Count);
 		for (int i = 0; i < m_spirals.Count; ++i) {
-			m_spiralRender.SetPosition(i, (Vector3)m_spirals[i]);
+			m_spiralRender.SetPosition(i, m_spirals[i]);
 		}
 	}
 

@@ -191,7 +191,7 @@ public class StartupEntryBase_mono : MonoBehaviour ,ISplashViewStateListener
 		GameKernalObjects.guiManager = gameObject.AddComponent(param.guiMgrType) as GUIManagerBase_mono;
 
 		m_splashViewBase = gameObject.AddComponent(m_splashViewType) as SplashViewBase_mono;
-		(m_splashViewBase as SplashViewBase_mono).startSplash(this);
+		m_splashViewBase.startSplash(this);
 	}
 
 

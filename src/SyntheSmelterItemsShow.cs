@@ -494,7 +494,7 @@ public class SyntheSmelterItemsShow
             
             // Green when the owned count covers the required count, yellow otherwise. An unmapped
             // element id counts as 0 owned.
-            uint color = getNumByElementId((ClientItem_E)list[i].Id) >= list[i].Count ? (uint)0xFF00AA00 : (uint)0xFFFFFF00;
+            uint color = getNumByElementId((ClientItem_E)list[i].Id) >= list[i].Count ? 0xFF00AA00 : 0xFFFFFF00;
             UILabel lb = NGUIComponentFactory.createLabel(panel, "num"
                 , GlobalFont.font, new Vector3(0,-35,0), 0, UIWidget.Pivot.Center
                 , 16, color, UILabel.Effect.None).GetComponent<UILabel>();

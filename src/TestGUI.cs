@@ -19,7 +19,7 @@ public class TestGUI : MonoBehaviour
 		// The skin must be set before the button is drawn so the button uses it.
 		GUI.skin = m_skin;
 
-		if (GUI.Button(new Rect(100, 100, 100, 100), (Texture2D)m_tex))
+		if (GUI.Button(new Rect(100, 100, 100, 100), m_tex))
 		{
 			Debug.Log("hahahaha");
 		}

@@ -85,7 +85,7 @@ public class UnityUtils {
     /// </summary>
     public static Color parseSolidColor(uint input)
     {
-        return new Color((float)((input>>16) & 0xff)/255,(float)((input>>8) & 0xff)/255,(float)(input & 0xff)/255,(float)(1.0f));
+        return new Color((float)((input>>16) & 0xff)/255,(float)((input>>8) & 0xff)/255,(float)(input & 0xff)/255,1.0f);
     }
 
     /// <summary>
