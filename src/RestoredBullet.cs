@@ -49,8 +49,7 @@ public class SyncRestoredBullet
 
   public int getBulletsOnTable()
   {
-    List<GameObject> bullets = BulletBaseBehaviour_mono.RestoredBullets;
-    return bullets.Count;
+    return BulletBaseBehaviour_mono.RestoredBullets.Count;
   }
 
 

@@ -23,9 +23,7 @@ public class SplashViewImpl_mono : SplashViewBase_mono
     private void createLoading()
     {
         m_NGUICamObj = GameObject.Find("NGUICamera");
-        float x = 0;
-        float y = 0;
-        m_loadingPanel = NGUIComponentFactory.createPanel(m_NGUICamObj, "loadingPanel", new Vector3(x,y,-200), false);
+        m_loadingPanel = NGUIComponentFactory.createPanel(m_NGUICamObj, "loadingPanel", new Vector3(0,0,-200), false);
         NGUIComponentFactory.createSprite<UISprite>(m_loadingPanel, "loadingBg", m_bgAtlas, "splashBG", new Vector3(0, 0, 0), UIWidget.Pivot.Center);
         m_processBar = NGUIComponentFactory.createProgressBar(m_loadingPanel, "loadingProgress", new Vector3(1, 1, 1), new Vector3(-502.3283f, -312.4442f, -1), new Vector2(751, 21),
             "loadingMask", new Vector3(994, 40, 1) , new Vector3(0, 0, 0), "loadingProcess", new Vector3(950, 13, 1) , new Vector3(26,-4.5f,0), m_loadingAtlas, UIFilledSprite.FillDirection.Horizontal).GetComponent<UISlider>();

@@ -298,8 +298,7 @@ public class TabledDropItemBehaviour : GameBehaviour
 
     private void createGetGoldBoxAni()
     {
-        GameObject obj = NGUIComponentFactory.createPanel(NGUIPanelObjects.s_centerPanel, "getGoldBoxPanel", new Vector3(0.0f, 0.0f, 0.0f), false);
-        GameObject root = obj;
+        GameObject root = NGUIComponentFactory.createPanel(NGUIPanelObjects.s_centerPanel, "getGoldBoxPanel", new Vector3(0.0f, 0.0f, 0.0f), false);
         GetGoldBoxHint getGoldBoxhint = root.AddComponent<GetGoldBoxHint>();
         // The hint keeps a reference to this behaviour, which is destroyed right after
         // OnTriggerEnter returns.

@@ -135,27 +135,23 @@ public class DropItem
                 activeTime = 13.0f;
                 break;
             case DropItemSubType.DropItemSubType_DoubleAttack_5:
-                IWeapon tmpWeapon1 = WeaponManager.GetWeaponByType(Weapon_E.NORMAL_WEAPON);
-                NormalWeapon normalWeapon1 = (NormalWeapon)tmpWeapon1;
+                NormalWeapon normalWeapon1 = (NormalWeapon)WeaponManager.GetWeaponByType(Weapon_E.NORMAL_WEAPON);
                 normalWeapon1.SetDoubleAttack(8f);
                 activeTime = 10.0f;
                 break;
             case DropItemSubType.DropItemSubType_DoubleAttack_10:
                 GameKernalObjects.s_smallGameHintsMgr.PlayHintRequest(DropItemSubType.DropItemSubType_DoubleAttack_10, 10.0f, 0);
-                IWeapon tmpWeapon2 = WeaponManager.GetWeaponByType(Weapon_E.NORMAL_WEAPON);
-                NormalWeapon normalWeapon2 = (NormalWeapon)tmpWeapon2;
+                NormalWeapon normalWeapon2 = (NormalWeapon)WeaponManager.GetWeaponByType(Weapon_E.NORMAL_WEAPON);
                 normalWeapon2.SetDoubleAttack(10f);
                 activeTime = 12.0f;
                 break;
             case DropItemSubType.DropItemSubType_AutoAttack_10:
-                IWeapon tmpWeapon3 = WeaponManager.GetWeaponByType(Weapon_E.NORMAL_WEAPON);
-                NormalWeapon normalWeapon3 = (NormalWeapon)tmpWeapon3;
+                NormalWeapon normalWeapon3 = (NormalWeapon)WeaponManager.GetWeaponByType(Weapon_E.NORMAL_WEAPON);
                 normalWeapon3.StartAutoRun(10);
                 activeTime = 100f;
                 break;
             case DropItemSubType.DropItemSubType_AutoAttack_30:
-                IWeapon tmpWeapon4 = WeaponManager.GetWeaponByType(Weapon_E.NORMAL_WEAPON);
-                NormalWeapon normalWeapon4 = (NormalWeapon)tmpWeapon4;
+                NormalWeapon normalWeapon4 = (NormalWeapon)WeaponManager.GetWeaponByType(Weapon_E.NORMAL_WEAPON);
                 normalWeapon4.StartAutoRun(30);
                 activeTime = 100f;
                 break;
