@@ -55,8 +55,8 @@ public class SyntheItemPanel : GameBehaviour {
 	void _Awake() {
 		m_item = null;
 
-		UIAtlas luckyDrawAtlas = m_atlasManager.getAtlas((int)ATLAS_ID.BAG_GUI);
-		NGUIComponentFactory.createSprite<UISprite>(gameObject, "syntheItemBg", luckyDrawAtlas,
+		UIAtlas bagAtlas = m_atlasManager.getAtlas((int)ATLAS_ID.BAG_GUI);
+		NGUIComponentFactory.createSprite<UISprite>(gameObject, "syntheItemBg", bagAtlas,
 		                                            "synthItemBg", new Vector3(345F, 106F, 1F), new Vector3(53.5F, 19F, 0F));
 
 		//create result
@@ -76,7 +76,7 @@ public class SyntheItemPanel : GameBehaviour {
 				(int)ANCHOR_METHOD.UPPER_LEFT, UIWidget.Pivot.Center, 12, 0xFFFFFF00).GetComponent<UILabel>()));
 		}
 
-		createButtons(luckyDrawAtlas);
+		createButtons(bagAtlas);
 	}
 
 	void createButtons(UIAtlas atlas) {

@@ -191,10 +191,10 @@ public class handselBehaviour_mono : MonoBehaviour {
 	/// The config holds three values per animal ID, starting at (id-1)*3. The second value picks
 	/// the colour, and for mode 2 the third value is compared with 80 cell scores.
 	/// </summary>
-	void setGiftPlatformColor(GameObject gp, int index){
+	void setGiftPlatformColor(GameObject gp, int animalId){
 		GameObject trunTableTop = gp.transform.FindChild("SG_disk_a1").gameObject;
 		Com.Assert (trunTableTop != null, "SG_disk_a1 == null");
-		int startIndex = (index - 1) * 3;
+		int startIndex = (animalId - 1) * 3;
 		// The check covers only the start index, while +1 and +2 are the values read below.
 		Com.Assert (startIndex < LoadHandselGame.s_handselCfg.Length, " handsel set color error");
 		if (LoadHandselGame.s_handselCfg [startIndex+1] == 1) {
