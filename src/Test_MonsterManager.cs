@@ -55,15 +55,15 @@ public class Test_MonsterManager : MonoBehaviour
 
 		private GameObject _instanceOne (Vector3 pos)
 		{
-				// Random.Range with int bounds excludes the upper bound, so nPos is already below
+				// Random.Range with int bounds excludes the upper bound, so index is already below
 				// Length; an empty prefab array still fails at the index.
-				int nPos = UnityEngine.Random.Range (0, m_monstersPrefab.Length);
-				if( nPos>=m_monstersPrefab.Length )
+				int index = UnityEngine.Random.Range (0, m_monstersPrefab.Length);
+				if( index>=m_monstersPrefab.Length )
 				{
-					nPos -= 1;
+					index -= 1;
 				}
 
-				GameObject go = GameObject.Instantiate (m_monstersPrefab [nPos], pos, Quaternion.identity) as GameObject;
+				GameObject go = GameObject.Instantiate (m_monstersPrefab [index], pos, Quaternion.identity) as GameObject;
 				// Each new monster is turned to face the main camera.
 				go.transform.LookAt (Camera.main.transform);
 				return go;

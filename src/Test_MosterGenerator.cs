@@ -57,11 +57,11 @@ public class Test_MosterGenerator : MonoBehaviour
 				// Slot angle in radians, e.g. slot 3 of 12 gives 2*3*PI/12 = PI/2.
 				float radtain = 2 * m_idleSlot * Mathf.PI / m_slotCount;
 
-				float y = m_rouletteR * Mathf.Sin (radtain);
-				float x = m_rouletteR * Mathf.Cos (radtain);
+				float localX = m_rouletteR * Mathf.Sin (radtain);
+				float localZ = m_rouletteR * Mathf.Cos (radtain);
 
 				// Sine goes to local x and cosine to local z, so slot 0 sits at (0, 0.01, 0.25).
-				go.transform.localPosition = new Vector3 (y, m_monsterY, x);
+				go.transform.localPosition = new Vector3 (localX, m_monsterY, localZ);
 
 				// Yaws the monster by the same angle so every slot faces the same way relative to
 				// the circle.

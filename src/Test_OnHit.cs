@@ -31,12 +31,12 @@ public class Test_OnHit : MonoBehaviour
 		{
 				Debug.LogWarning ("OnCollisionEnter:  " + collisionInfo.collider.gameObject.name);
 				
-				Test_Monster tll = collisionInfo.collider.gameObject.GetComponent<Test_Monster> ();
+				Test_Monster monster = collisionInfo.collider.gameObject.GetComponent<Test_Monster> ();
 				// Only the first monster hit does damage and shows the effect; later collisions
 				// are only logged.
-				if (tll != null && !m_firstHit) {
+				if (monster != null && !m_firstHit) {
 						m_firstHit = true;
-						tll.OnHited (m_force); 
+						monster.OnHited (m_force); 
 
 						//播放特效
 						_playEffect(gameObject.transform.position);

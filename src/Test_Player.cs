@@ -15,7 +15,7 @@ public class Test_Player : MonoBehaviour
 		private Transform m_transform;
 		private float m_moveDuration;
 
-		private bool m_isStop;
+		private bool m_isMoving;
 
 		// Use this for initialization
 		void Start ()
@@ -24,7 +24,7 @@ public class Test_Player : MonoBehaviour
 
 				m_origiPos = m_transform.position;
 
-				m_isStop = true;
+				m_isMoving = true;
 		}
 	
 		// Update is called once per frame
@@ -40,12 +40,12 @@ public class Test_Player : MonoBehaviour
 				}
 
 				if (Input.GetKeyDown (KeyCode.P)) {
-						m_isStop = !m_isStop;
+						m_isMoving = !m_isMoving;
 				}
 
-				// m_isStop being true turns on the side-to-side motion; false snaps back to the
+				// m_isMoving being true turns on the side-to-side motion; false snaps back to the
 				// starting position.
-				if (m_isStop) {
+				if (m_isMoving) {
 						updateMove ();
 				} else {
 						if (m_transform.position != m_origiPos) {
@@ -64,17 +64,17 @@ public class Test_Player : MonoBehaviour
 				}
 
 				// Velocity of magnitude 15 toward the world point under the mouse.
-				Vector3 force = _getDirection (gameObject.transform.position) * 15f;
+				Vector3 velocity = _getDirection (gameObject.transform.position) * 15f;
 				GameObject go = GameObject.Instantiate (m_bulletPrefab, gameObject.transform.position, Quaternion.identity) as GameObject;
-				go.rigidbody.velocity = force;
+				go.rigidbody.velocity = velocity;
 		}
 
 		private Vector3 _getDirection (Vector3 src)
 		{
 				// m_zDis is the distance from the camera at which the mouse point is projected; at
 				// zero it lands on the camera's own position.
-				Vector3 ss = new Vector3 (Input.mousePosition.x, Input.mousePosition.y, m_zDis);
-				Vector3 mousePos = Camera.main.ScreenToWorldPoint (ss);
+				Vector3 screenPoint = new Vector3 (Input.mousePosition.x, Input.mousePosition.y, m_zDis);
+				Vector3 mousePos = Camera.main.ScreenToWorldPoint (screenPoint);
 
 				Vector3 direc = mousePos - src;
 				// When the mouse point equals the source, Normalize leaves a zero vector and the
@@ -88,11 +88,11 @@ public class Test_Player : MonoBehaviour
 				m_moveDuration += Time.deltaTime;
 				// Swings x by up to 2 units on either side of the start, with a period of about
 				// 6.28 s.
-				float cosDis = Mathf.Sin (m_moveDuration) * 2;
+				float offsetX = Mathf.Sin (m_moveDuration) * 2;
 
 				m_currentPos = m_transform.position;
 
-				m_currentPos.x = cosDis + m_origiPos.x;
+				m_currentPos.x = offsetX + m_origiPos.x;
 
 				m_transform.position = m_currentPos;
 		}
