@@ -177,7 +177,7 @@ public class MonsterBaseBehaviour_mono : GameBehaviour
 
         if ( !MonsterManager.instance.IsBoss( m_cfgItem.id ) )
         {
-            _incBloodBuffer( coinType );
+            _decBloodBuffer( coinType );
         }
 
         if ( TipsConfig.instance.mFtHitedAnimal == true )
@@ -374,7 +374,7 @@ public class MonsterBaseBehaviour_mono : GameBehaviour
         }
     }
 
-    private void _incBloodBuffer( int coinType )
+    private void _decBloodBuffer( int coinType )
     {
         int newBloodBuffer = 0;
         if ( GameKernalObjects.s_pullpar.GetCurDropItem() == DropItemSubType.DropItemSubType_DoubleAttack_5 ||
