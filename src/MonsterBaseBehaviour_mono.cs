@@ -653,24 +653,18 @@ public class MonsterBaseBehaviour_mono : GameBehaviour
     /// </summary>
     private void checkPosCanPlayIdleSound()
     {
-        if ( !m_isCanPlayIdleSound )
+        bool inBox = m_parentTrans.position.x > -4 && m_parentTrans.position.x < 4 &&
+                     m_parentTrans.position.z > 3f && m_parentTrans.position.z < 5;
+        if ( !m_isCanPlayIdleSound && inBox )
         {
-            if ( m_parentTrans.position.x > -4 &&
-                m_parentTrans.position.x < 4 )
-            {
-                if ( m_parentTrans.position.z > 3f &&
-                    m_parentTrans.position.z < 5 )
-                {
-                    m_isCanPlayIdleSound = true;
-                    IdleAudioManager.instance.AddMonster( gameObject );
-                    return;
-                }
-            }
+            m_isCanPlayIdleSound = true;
+            IdleAudioManager.instance.AddMonster( gameObject );
+            return;
         }
 
         // A registered monster that is no longer inside the box is removed
         // from the idle audio list.
-        if ( m_isCanPlayIdleSound && !( m_parentTrans.position.x > -4 && m_parentTrans.position.x < 4 && m_parentTrans.position.z > 3f && m_parentTrans.position.z < 5 ) )
+        if ( m_isCanPlayIdleSound && !inBox )
         {
             m_isCanPlayIdleSound = false;
             IdleAudioManager.instance.RemoveMonster( gameObject );
