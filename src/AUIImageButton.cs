@@ -73,6 +73,11 @@ public class AUIImageButton : AUIDisplayObject
     // protected functions
     protected override void _render()
     {
+        if (!visible)
+        {
+            return;
+        }
+
         Rect uvRect = m_sprite.uvRect;
         uvRect.width /= m_stateCount;
         switch (m_state)

@@ -147,6 +147,11 @@ public abstract class AUISpriteSheet : AUIImage
 
     protected override void _render()
     {
+        if (m_atlas == null || m_atlas.atlasTexture == null || m_atlasSprite == null || !visible)
+        {
+            return;
+        }
+
         m_renderRect = m_atlasSprite.uvRect;
         // rows holds the number of frame rows (sprite height over frame height), and cols holds
         // frames per row.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -77,6 +78,13 @@ public class AUITests
             Assert.Contains("Once 104", s_events);
             Assert.Contains("PingPong 105", s_events);
             Assert.Contains("PingPong 106", s_events);
+
+            // A sheet whose sprite the atlas lacks draws nothing
+            StringWriter log = new StringWriter();
+            Console.SetOut(log);
+            AUIStage.instance.addChild(new AUISpriteSheet_Loop(atlas, "none", 10, 10, 3, 10));
+            Engine.Step();
+            Assert.DoesNotContain("[Error]", log.ToString());
         });
     }
 
