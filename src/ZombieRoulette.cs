@@ -27,7 +27,7 @@ public class ZombieRoulette : MonoBehaviour {
 	private Dictionary<uint, GameBehaviour> m_normalMonsterMap;
 	
 	/// <summary>
-	/// In standalone mode a repeated object ID replaces the existing map entry; otherwise a repeat
+	/// In standalone mode a repeated object ID replaces the existing monster; otherwise a repeat
 	/// is ignored. When the prefab is not loaded yet, loading starts and the listener calls this
 	/// method again once it finishes.
 	/// </summary>
@@ -37,6 +37,7 @@ public class ZombieRoulette : MonoBehaviour {
         {
             if (m_normalMonsterMap.ContainsKey(objectID))
             {
+                GameObject.Destroy(m_normalMonsterMap[objectID].transform.parent.gameObject);
                 m_normalMonsterMap.Remove(objectID);
             }
         }

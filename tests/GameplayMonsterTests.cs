@@ -130,6 +130,14 @@ public class GameplayMonsterTests
             {
                 Assert.Equal(drop.targetItem.tagId == 9002 ? new Vector3(0f, 2f, -4f) : new Vector3(-1.2f, 3f, 1.5f), drop.transform.position);
             }
+
+            // In standalone mode the same id again replaces the monster
+            MonsterBaseBehaviour_mono third = ServerTable.monsterInSlot(3);
+            Com.isStandaloneEnabled = true;
+            ServerTable.send(CMD_CoinPusher.SUB_GF_NORMAL_MONSTER_SC, w => { w.Write(third.configItem.id); w.Write(third.objectId); w.Write(3); w.Write(100); w.Write(100); });
+            TestScene.StepUntil(() => GameKernalObjects.s_zombieRoulette.GetMonsterById(third.objectId) != third);
+            Engine.Step();
+            Assert.True(third == null);
         }, Isolated.LobbyArgs());
     }
 
