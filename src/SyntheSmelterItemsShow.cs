@@ -160,10 +160,10 @@ public class SyntheSmelterItemsShow
         }
 
         m_isMoving = false;
-        // m_curIndex is both the starting item and the pending-step counter that Update consumes;
-        // it drives no move here because Update only moves on nonzero values, and StartShow leaves
-        // it as itemID.
-        m_curIndex = itemID; 
+        // m_curIndex is the pending-step counter that Update consumes: card itemID starts in slot
+        // itemID and each right turn moves every card back one slot, so itemID right turns bring
+        // it to the centre.
+        m_curIndex = -itemID; 
         ShowFormula(temp[itemID]);
     }
 
